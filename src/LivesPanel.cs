@@ -1,0 +1,243 @@
+using DG.Tweening;
+using Facebook.Unity;
+using LitJson;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Lists friends who asked for lives and sends lives back to the selected ones.
+/// </summary>
+public class LivesPanel : LivesPanelBase
+{
+	public static LivesPanel panel;
+
+	public Text LivesTitle;
+
+	public Text LivesTitleS;
+
+	public Text LivesSelect;
+
+	public Text LivesBtn;
+
+	public GameObject Sendbtn;
+
+	public GameObject Closebtn;
+
+	public GameObject LLive;
+
+	public GameObject LiveParent;
+
+	private List<GameObject> LiveListObj;
+
+	public GameObject SelectImg;
+
+	private List<FaceBookMessage> FaceBookAskList;
+
+	private int iNowCount;
+
+	private bool bSelect = true;
+
+	public void InitLanguageFont()
+	{
+		Singleton<DataManager>.Instance.SetLanguageFont(this.LivesSelect, Singleton<DataManager>.Instance.LanguageColor[3], Singleton<DataManager>.Instance.LanguageColor[3], 0f, "LivesSelect", "Public");
+		Singleton<DataManager>.Instance.SetLanguageFont(this.LivesBtn, Singleton<DataManager>.Instance.LanguageColor[3], Singleton<DataManager>.Instance.LanguageColor[3], 0f, "LivesSendBtn", "Public");
+	}
+
+	public override void InitUI()
+	{
+		LivesPanel.panel = this;
+		Singleton<DataManager>.Instance.bFacebookSend = true;
+		this.InitLanguageFont();
+		this.InitFaceBookSent();
+	}
+
+	public void InitFaceBookSent()
+	{
+		Debug.Log("InitFaceBookSent>2");
+		this.LiveListObj = new List<GameObject>();
+		int num = 0;
+		List<string> lFaceListID = new List<string>();
+		this.FaceBookAskList = new List<FaceBookMessage>();
+		// Rows are built inside the Graph callback, so the list stays empty until the reply
+		// arrives.
+		FB.API("/me/apprequests", HttpMethod.GET, delegate(IGraphResult result)
+		{
+			JsonData jsonData = JsonMapper.ToObject(result.RawResult);
+			Debug.Log("InitFaceBookSent> dJsonData 3" + jsonData);
+			for (int i = 0; i < jsonData["data"].Count; i++)
+			{
+				FaceBookMessage item = new FaceBookMessage
+				{
+					id = jsonData["data"][i]["id"].ToString(),
+					from_id = jsonData["data"][i]["from"]["id"].ToString(),
+					from_name = jsonData["data"][i]["from"]["name"].ToString(),
+					message = jsonData["data"][i]["message"].ToString(),
+					created_time = jsonData["data"][i]["created_time"].ToString()
+				};
+				Debug.Log("Live FaceBookMessage.message=" + item.message);
+				// Only requests whose text equals the ask string count; the first one per sender
+				// makes a row and later duplicates are deleted on the server.
+				if (item.message == DataManager.FacebookAskString)
+				{
+					Debug.Log("Live1 FaceBookMessage.message=" + item.message);
+					if (!lFaceListID.Contains(item.from_id))
+					{
+						Debug.Log("Live 2FaceBookMessage.message=" + item.message);
+						lFaceListID.Add(item.from_id);
+						this.FaceBookAskList.Add(item);
+						num++;
+						GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.LLive);
+						gameObject.transform.SetParent(this.LiveParent.transform, false);
+						LLives component = gameObject.GetComponent<LLives>();
+						component.SetFaceBookID(item.from_id);
+						this.LiveListObj.Add(gameObject);
+					}
+					else
+					{
+						FB.API(item.id, HttpMethod.DELETE, delegate(IGraphResult _result)
+						{
+							Debug.Log("DELETE Result:" + _result.RawResult);
+						}, null);
+					}
+				}
+			}
+			// Unlike the invite panel, the content box grows only past four rows: 140 per extra
+			// row, moved down half as much.
+			if (num > 4)
+			{
+				int num2 = 140;
+				int num3 = num - 4;
+				RectTransform component2 = this.LiveParent.transform.GetComponent<RectTransform>();
+				component2.localPosition = new Vector3(component2.localPosition.x, component2.localPosition.y - (float)(num2 * num3 / 2), component2.localPosition.z);
+				component2.sizeDelta = new Vector2(component2.sizeDelta.x, component2.sizeDelta.y + (float)(num2 * num3));
+			}
+			this.iNowCount = num;
+		}, null);
+	}
+
+	public override void OnLive_Button()
+	{
+		if (!DataManager.bClick)
+		{
+			return;
+		}
+		BaseUIAnimation.action.ClickButton(this.Sendbtn.gameObject);
+		base.StartCoroutine(this.Call_SentLife(DataManager.btnAnimationTime));
+	}
+
+	private IEnumerator Call_SentLife(float time)
+	{
+		yield return new WaitForSeconds(time);
+		string NowTime = DateTime.Now.ToString("yyyy-MM-dd");
+		if (this.LiveListObj == null)
+		{
+			yield break;
+		}
+		if (this.LiveListObj.Count <= 0)
+		{
+			yield break;
+		}
+		List<string> LSendFriendList = new List<string>();
+		int iCount = 0;
+		for (int j = 0; j < this.LiveListObj.Count; j++)
+		{
+			GameObject gameObject = this.LiveListObj[j];
+			LLives component = gameObject.GetComponent<LLives>();
+			if (component.getSelect())
+			{
+				string friendID = component.getFriendID();
+				// Friends already sent a life today are skipped; the key holds the last send date
+				// as yyyy-MM-dd.
+				string dBKey = Singleton<DataManager>.Instance.GetDBKey("SEND_" + friendID, string.Empty);
+				if (!(NowTime == dBKey))
+				{
+					LSendFriendList.Add(friendID);
+					iCount++;
+				}
+			}
+		}
+		if (iCount <= 0)
+		{
+			yield break;
+		}
+		FB.AppRequest(FaceBookApi.FacebookSendLiftString, LSendFriendList, null, null, null, null, "Send Loves Title", delegate(IAppRequestResult result)
+		{
+			JsonData jsonData = JsonMapper.ToObject(result.RawResult.ToString());
+			string text2 = string.Empty;
+			// A 15-character "to" value is handled as a single ID; otherwise the array is joined
+			// with a leading comma, which produces an empty first entry when split.
+			if (jsonData["to"].ToString().Length == 15)
+			{
+				text2 = jsonData["to"].ToString();
+			}
+			else
+			{
+				for (int j = 0; j < jsonData["to"].Count; j++)
+				{
+					text2 = text2 + "," + jsonData["to"][j].ToString();
+				}
+			}
+			text2 = text2.Replace("\"", string.Empty);
+			// Fewer than 3 characters means nothing was sent, so the panel stays open.
+			if (text2.Length >= 3)
+			{
+				if (text2.LastIndexOf(",") >= 0)
+				{
+					for (int k = 0; k < text2.Split(new char[]
+					{
+						','
+					}).Length; k++)
+					{
+						FaceBookApi.Action.DeleteMsg(text2.Split(new char[]
+						{
+							','
+						})[k]);
+						Singleton<DataManager>.Instance.SaveDBKey("SEND_" + text2.Split(new char[]
+						{
+							','
+						})[k], NowTime);
+					}
+				}
+				else
+				{
+					// The single-ID path deletes the message but does not record the send date.
+					FaceBookApi.Action.DeleteMsg(text2);
+				}
+				// Marks that lives were sent today.
+				Singleton<DataManager>.Instance.SaveDBKey("DB_iDaySendLives" + Util.GetNowTime_Day(), 1);
+				UI.Instance.ClosePanel(true, false);
+			}
+		});
+		yield break;
+	}
+
+	public override void OnSelectAll_Button()
+	{
+		for (int i = 0; i < this.LiveListObj.Count; i++)
+		{
+			GameObject gameObject = this.LiveListObj[i];
+			LLives component = gameObject.GetComponent<LLives>();
+			if (this.bSelect)
+			{
+				component.OffSelect();
+			}
+			else
+			{
+				component.OnSelect();
+			}
+		}
+		if (this.bSelect)
+		{
+			this.bSelect = false;
+			this.SelectImg.SetActive(false);
+		}
+		else
+		{
+			this.bSelect = true;
+			this.SelectImg.SetActive(true);
+		}
+	}
+}
