@@ -259,7 +259,7 @@ public class LivesUI : BaseUI
             if (iTmp.getSelect() == true)
             {
                 string IDTmp = iTmp.getFriendID();
-                string timeTmp = DataManager.Instance.GetDBKey("SEND_" + IDTmp);
+                string timeTmp = DataManager.Instance.GetDBKey("SEND_" + IDTmp, string.Empty);
 
                 // A stored date equal to today means this friend was already sent a life today, so
                 // they are skipped until the date changes.

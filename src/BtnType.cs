@@ -1,0 +1,5 @@
+public enum BtnType
+{
+    NONE,
+    STATIC,
+}

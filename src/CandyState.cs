@@ -1,0 +1,10 @@
+public enum CandyState
+{
+    IDLE,
+    MOVE,
+    MOVING,
+    REMOVE,
+    REMOVING,
+    REMOVEEND,
+    WAIT
+}

@@ -1,0 +1,5 @@
+public enum CornerABType
+{
+    A,
+    B
+}

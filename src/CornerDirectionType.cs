@@ -1,0 +1,7 @@
+public enum CornerDirectionType
+{
+    Left,
+    Top,
+    Right,
+    Bot
+}

@@ -1,0 +1,6 @@
+public enum CornerType
+{
+    Line,
+    OutSide,
+    InSide
+}

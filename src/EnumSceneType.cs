@@ -1,0 +1,7 @@
+public enum EnumSceneType
+{
+    None = 0,
+    MainScene,
+    LevelScene,
+    GameScene,
+}

@@ -1,0 +1,8 @@
+public struct FaceBookMessage
+{
+    public string id;
+    public string from_id;
+    public string from_name;
+    public string message;
+    public string created_time;
+}

@@ -1,0 +1,41 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class FreeDropsChinaPanelBase : BasePanel
+{
+    private void Start()
+    {
+        try
+        {
+            SetAllMemberValue();
+            InitUI();
+        }
+        catch (Exception ex)
+        {
+            Debug.LogError("UI error :" + ex);
+        }
+    }
+
+    /// <summary>
+    /// 成员赋值
+    /// </summary>
+    public void SetAllMemberValue()
+    {
+        BtnAnimationBase retrytBtnAB = base.transform.Find("Panel/bg/RetrytBtn").gameObject.AddComponent<BtnAnimationBase>();
+        retrytBtnAB.SetType(BtnType.NONE);
+        retrytBtnAB.SetAction(OnRetrytBtn);
+    }
+
+    /// <summary>
+    ///初始化UI，设置UI的显示和隐藏，状态，文字内容，图片等
+    /// </summary>
+    public virtual void InitUI()
+    {
+    }
+
+    //RetrytBtn按钮的点击事件
+    public virtual void OnRetrytBtn()
+    {
+    }
+}

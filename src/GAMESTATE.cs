@@ -1,0 +1,6 @@
+public enum GAMESTATE
+{
+    WAIT,
+    SWAP,
+    OVER
+}

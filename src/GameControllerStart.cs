@@ -1,0 +1,28 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class GameControllerStart : MonoBehaviour
+{
+    public static GameControllerStart Instance;
+
+    private void Awake()
+    {
+        Instance = this;
+    }
+
+    //点击检测: the topmost UI image under the screen point, or null
+    public GameObject TouchChecker(Vector3 mousePosition)
+    {
+        GameObject hit = null;
+        foreach (Image image in FindObjectsOfType<Image>())
+        {
+            RectTransform rt = image.transform as RectTransform;
+            Rect rect = rt != null ? rt.rect : new Rect(-0.5f, -0.5f, 1f, 1f);
+            if (rect.Contains(image.transform.InverseTransformPoint(mousePosition)))
+            {
+                hit = image.gameObject;
+            }
+        }
+        return hit;
+    }
+}

@@ -1,0 +1,92 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class LevelSceneUI : BaseUI
+{
+    public static LevelSceneUI action;
+    public Text GoldText;
+    public Text LivesText;
+    public GameObject LevelParent;
+    public GameObject LevelBtn;
+    public GameObject people;
+    public GameObject FreeDropsChinaBtn;
+
+    public override EnumUIType GetUIType()
+    {
+        return EnumUIType.LevelSceneUI;
+    }
+
+    protected override void OnAwake()
+    {
+        base.OnAwake();
+        action = this;
+    }
+
+    public override void OnStart()
+    {
+        LevelBtn.SetActive(false);
+        int nowLv = Singleton<UserManager>.Instance.iNowPassLevelID + 1;
+        for (int lv = 1; Singleton<DataManager>.Instance.dDataLevelSelect.ContainsKey(lv + string.Empty); lv++)
+        {
+            GameObject btn = Instantiate(LevelBtn);
+            btn.name = lv + string.Empty;
+            btn.transform.SetParent(LevelParent.transform, false);
+            btn.transform.localPosition = new Vector3(lv % 2 == 0 ? 100 : -100, lv * 150, 0);
+            btn.SetActive(true);
+            SelcetLevel level = btn.GetComponent<SelcetLevel>();
+            level.SetiNoImage(lv);
+            int star = Singleton<DataManager>.Instance.GetDBKey("DB_LevelStar_" + lv, 0);
+            // 过关后回到地图: the level just won pops its stars in
+            if (PassLevel.isWinFlag && lv == DataManager.iSelectNowLv)
+            {
+                for (int i = 0; i < level.starLv.Length; i++)
+                {
+                    level.starLv[i].enabled = false;
+                }
+                level.StarAni(star);
+            }
+            else
+            {
+                level.SetStarLv(star);
+            }
+            if (lv == nowLv)
+            {
+                people.transform.localPosition = btn.transform.localPosition + new Vector3(0, 60, 0);
+            }
+        }
+        PassLevel.isWinFlag = false;
+        RefreshUI();
+        ResBtnChina();
+        // 重玩: the lose and exit screens come back here to open the level again
+        if (Singleton<DataManager>.Instance.bReplay)
+        {
+            Singleton<DataManager>.Instance.bReplay = false;
+            DataManager.iSelectNowLv = Singleton<DataManager>.Instance.iReplay;
+            Singleton<LevelManager>.Instance.iLevelIndex = Singleton<DataManager>.Instance.iReplay;
+            UI.Instance.OpenPanel(UIPanelType.Play, null);
+        }
+    }
+
+    public void RefreshUI()
+    {
+        GoldText.text = Singleton<UserManager>.Instance.getGold() + string.Empty;
+        if (Singleton<UserManager>.Instance.getLoveInfinite() > 0)
+        {
+            LivesText.text = "∞";
+        }
+        else
+        {
+            LivesText.text = Singleton<UserManager>.Instance.getPower() + string.Empty;
+        }
+    }
+
+    public void ResBtnChina()
+    {
+        FreeDropsChinaBtn.SetActive(InitGame.isChina);
+    }
+
+    protected override void OnRelease()
+    {
+        base.OnRelease();
+    }
+}

@@ -1,0 +1,5 @@
+public enum LevelsType
+{
+    NORMAL = 1,
+    TIGER = 2
+}

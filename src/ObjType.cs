@@ -1,0 +1,7 @@
+public enum ObjType
+{
+    CANDY,
+    BARRIER,
+    TOP,
+    ICE
+}

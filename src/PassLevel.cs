@@ -1,0 +1,308 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+/// <summary>
+/// Targets, score, the win with its bonus, the out-of-moves flow and the boss turn.
+/// </summary>
+public class PassLevel : MonoBehaviour
+{
+    public static PassLevel action;
+    public static bool isWinFlag;
+    public static bool isLoseFlag;
+    public static bool isLevelStart;
+    public bool isRestChange;
+    public bool isWolfSkill;
+    public Dictionary<string, int> dRemoveTime = new Dictionary<string, int>();
+    public Sprite[] lSpecialSprite;
+    public int olddibancount;
+    public GameObject CandyIcoPrefab;
+    /// <summary>
+    /// Target key to how many are still wanted, in the level's order.
+    /// </summary>
+    public Dictionary<string, int> dTarget = new Dictionary<string, int>();
+    public List<string> lTargetKey = new List<string>();
+    bool isLifeSpent;
+    int iMoveCount;
+
+    void Awake()
+    {
+        action = this;
+        isWinFlag = false;
+        isLoseFlag = false;
+        isLevelStart = false;
+        foreach (KeyValuePair<string, int> kv in Singleton<LevelManager>.Instance.target)
+        {
+            dTarget[kv.Key] = kv.Value;
+            lTargetKey.Add(kv.Key);
+        }
+    }
+
+    public static ObjType GetObjType(string key)
+    {
+        if (Singleton<DataManager>.Instance.dDataGameBarrier.ContainsKey(key)) return ObjType.BARRIER;
+        if (Singleton<DataManager>.Instance.dDataGameTop.ContainsKey(key)) return ObjType.TOP;
+        if (Singleton<DataManager>.Instance.dDataIce.ContainsKey(key)) return ObjType.ICE;
+        return ObjType.CANDY;
+    }
+
+    /// <summary>
+    /// The board rests: nothing moving, removing, shaking or reshuffling.
+    /// </summary>
+    public bool isCanUseSkill(bool isCheckMove)
+    {
+        if (isRestChange)
+            return false;
+        for (int i = 0; i < Singleton<LevelManager>.Instance.GribVisibleSize.height; i++)
+        {
+            for (int j = 0; j < Singleton<LevelManager>.Instance.GribVisibleSize.width; j++)
+            {
+                CandyObj co = CandySpawner.spawn.CandyObjArray[i, j];
+                if (co && (co.candy.State != CandyState.IDLE || (isCheckMove && co.candyObjAnim.IsHighShaking)))
+                    return false;
+            }
+        }
+        return true;
+    }
+
+    /// <summary>
+    /// Counts a removed board object: score, and one less of its target with the icon flying to
+    /// the target's slot.
+    /// </summary>
+    public void RemoveTarget(ObjType objType, GameObject obj, string key)
+    {
+        Singleton<LevelManager>.Instance.iScore += objType == ObjType.CANDY ? 10 : 20;
+        if (!dTarget.ContainsKey(key) || dTarget[key] <= 0)
+            return;
+        dTarget[key]--;
+        Sprite_cow cow = GamePanelUI.action.GetCow(key);
+        cow.SetNumber(dTarget[key]);
+
+        GameObject go = Instantiate(CandyIcoPrefab) as GameObject;
+        go.transform.SetParent(CandySpawner.spawn.transform, false);
+        go.transform.localPosition = obj.transform.localPosition;
+        if (objType == ObjType.ICE)
+        {
+            go.transform.localPosition = obj.GetComponent<IceCreamObj>().GetPos();
+        }
+        CandyIco ico = go.GetComponent<CandyIco>();
+        ico.SetSprite(cow.bubble.BubbleSprite.GetComponent<SpriteRenderer>().sprite);
+        Vector3 vPos = CandySpawner.spawn.transform.InverseTransformPoint(cow.transform.position);
+        ico.StartCoroutine(ico.ClearRemoveDotween(false, vPos, cow, false, objType == ObjType.CANDY, key));
+    }
+
+    public bool IsAllTargetDone()
+    {
+        foreach (int v in dTarget.Values)
+        {
+            if (v > 0)
+                return false;
+        }
+        return true;
+    }
+
+    /// <summary>
+    /// Called when a player's move has settled.
+    /// </summary>
+    public void CheckEnd()
+    {
+        if (isWinFlag || isLoseFlag)
+            return;
+        if (IsAllTargetDone())
+        {
+            isWinFlag = true;
+            StartCoroutine(IEWin());
+            return;
+        }
+        if (LevelManager.iNowMove <= 0)
+        {
+            OutOfMoves();
+            return;
+        }
+        iMoveCount++;
+        if (Singleton<LevelManager>.Instance.levelTpye == LevelsType.TIGER && iMoveCount % Singleton<LevelManager>.Instance.wolfbout == 0)
+        {
+            WolfSkill();
+        }
+        RemoveControlle.Controlle.CheckStalemateGoIEnumerator(false);
+    }
+
+    /// <summary>
+    /// The boss drops each wolfskill top onto as many plain candies as the level says.
+    /// </summary>
+    void WolfSkill()
+    {
+        List<CandyObj> list = RemoveControlle.Controlle.GetPlainCandys();
+        foreach (KeyValuePair<string, int> kv in Singleton<LevelManager>.Instance.wolfskill)
+        {
+            for (int i = 0; i < kv.Value && list.Count > 0; i++)
+            {
+                CandyObj co = list[Random.Range(0, list.Count)];
+                list.Remove(co);
+                isWolfSkill = true;
+                GameObject go = Instantiate(CandyIcoPrefab) as GameObject;
+                go.transform.SetParent(CandySpawner.spawn.transform, false);
+                go.transform.localPosition = Ulti.GetPositionByRowCol(Singleton<LevelManager>.Instance.GribVisibleSize.height + 1, Singleton<LevelManager>.Instance.GribVisibleSize.width / 2);
+                go.SetActive(false);
+                CandyIco ico = go.GetComponent<CandyIco>();
+                ico.SetSprite(GameController.Instance.TopSprite[int.Parse(Singleton<DataManager>.Instance.dDataGameTop[kv.Key]["type"]) - 1]);
+                StartCoroutine(ico.DotweenSkill(go, co.candy.Position, kv.Key));
+            }
+        }
+    }
+
+    void OutOfMoves()
+    {
+        int index = -1;
+        int count = 0;
+        for (int i = 0; i < lTargetKey.Count; i++)
+        {
+            if (dTarget[lTargetKey[i]] > 0)
+            {
+                count++;
+                index = i;
+            }
+        }
+        Singleton<DataManager>.Instance.bLoseTip = count == 1;
+        Singleton<DataManager>.Instance.iLoseTipCount1 = dTarget[lTargetKey[index]];
+        Singleton<DataManager>.Instance.iLoseTipCount2 = index;
+        olddibancount = dTarget[lTargetKey[index]];
+        Singleton<LevelManager>.Instance.bLose = true;
+        GamePanelUI.action.isOpenLoseBuyStep = true;
+        Singleton<UIManager>.Instance.OpenUI(EnumUIType.LoseBuyStepUI);
+    }
+
+    public Sprite getNewSprite(int index)
+    {
+        return GamePanelUI.action.GetCow(lTargetKey[index]).bubble.BubbleSprite.GetComponent<SpriteRenderer>().sprite;
+    }
+
+    /// <summary>
+    /// After the buy-moves screen: true = moves were bought, play on; false = the level is lost.
+    /// </summary>
+    public void PlayLoseAn(bool isBuy = true)
+    {
+        if (isBuy)
+        {
+            GameLogic.action.mGameState = GAMESTATE.WAIT;
+        }
+        else
+        {
+            GameLogic.action.mGameState = GAMESTATE.OVER;
+            SpendLife();
+        }
+    }
+
+    /// <summary>
+    /// Gives the level up (restart or quit): the attempt costs its life once.
+    /// </summary>
+    public void overlevelGame()
+    {
+        GameLogic.action.mGameState = GAMESTATE.OVER;
+        SpendLife();
+    }
+
+    void SpendLife()
+    {
+        if (isLifeSpent)
+            return;
+        isLifeSpent = true;
+        if (Singleton<UserManager>.Instance.getLoveInfinite() <= 0)
+        {
+            Singleton<UserManager>.Instance.delPower(Singleton<UserManager>.Instance.iCutLove);
+        }
+    }
+
+    public int GetStar(int score)
+    {
+        LevelManager level = Singleton<LevelManager>.Instance;
+        if (score >= level.levelMasteryScore3) return 3;
+        if (score >= level.levelMasteryScore2) return 2;
+        return 1;
+    }
+
+    /// <summary>
+    /// Remaining moves become specials (RemainMoveChangeSkill weights), every special goes off,
+    /// then score and stars are kept and the map opens.
+    /// </summary>
+    IEnumerator IEWin()
+    {
+        yield return new WaitForSeconds(0.5f);
+        Dictionary<string, int> chance = Singleton<LevelManager>.Instance.RemainMoveChangeSkill;
+        while (LevelManager.iNowMove > 0 && chance.Count > 0)
+        {
+            List<CandyObj> list = RemoveControlle.Controlle.GetPlainCandys();
+            if (list.Count == 0)
+                break;
+            CandyObj co = list[Random.Range(0, list.Count)];
+            co.candy.State = CandyState.WAIT;
+            LevelManager.iNowMove--;
+            GamePanelUI.action.SetMovesView(LevelManager.iNowMove, 0.68f);
+            Singleton<LevelManager>.Instance.iScore += 50;
+            GameObject go = Instantiate(CandyIcoPrefab) as GameObject;
+            go.transform.SetParent(CandySpawner.spawn.transform, false);
+            go.transform.localPosition = Ulti.GetPositionByRowCol(Singleton<LevelManager>.Instance.GribVisibleSize.height + 1, 0);
+            CandyIco ico = go.GetComponent<CandyIco>();
+            SkillType type = (SkillType)System.Enum.Parse(typeof(SkillType), RandomKey(chance));
+            StartCoroutine(ico.DotweenMoveSkill(true, go, co.transform.localPosition, co.candy.Position, co.candy.Key, type));
+            StartCoroutine(IEIdle(co, 1.5f));
+            yield return new WaitForSeconds(0.2f);
+        }
+        LevelManager.iNowMove = 0;
+        GamePanelUI.action.SetMovesView(0, 0.68f);
+        yield return new WaitForSeconds(1.6f);
+        while (true)
+        {
+            while (!GameLogic.action.IsSettled())
+                yield return null;
+            List<CandyObj> skills = RemoveControlle.Controlle.GetSkillCandys();
+            if (skills.Count == 0)
+                break;
+            RemoveControlle.Controlle.RemoveSkills(skills, null);
+            yield return new WaitForSeconds(0.3f);
+        }
+        SaveWin();
+        yield return new WaitForSeconds(1f);
+        GameLogic.action.mGameState = GAMESTATE.OVER;
+        Singleton<SceneManager>.Instance.ChangeScene(EnumSceneType.LevelScene);
+    }
+
+    IEnumerator IEIdle(CandyObj co, float time)
+    {
+        yield return new WaitForSeconds(time);
+        if (co)
+            co.candy.State = CandyState.IDLE;
+    }
+
+    string RandomKey(Dictionary<string, int> chance)
+    {
+        int sum = 0;
+        foreach (int v in chance.Values)
+            sum += v;
+        int r = Random.Range(0, sum);
+        foreach (KeyValuePair<string, int> kv in chance)
+        {
+            if (r < kv.Value)
+                return kv.Key;
+            r -= kv.Value;
+        }
+        return "H_SKILL";
+    }
+
+    void SaveWin()
+    {
+        int lv = Singleton<LevelManager>.Instance.iLevelIndex;
+        int score = Singleton<LevelManager>.Instance.GetScore();
+        int star = GetStar(score);
+        DataManager data = Singleton<DataManager>.Instance;
+        if (data.GetDBKey("DB_LevelStar_" + lv, 0) < star)
+            data.SaveDBKey("DB_LevelStar_" + lv, star);
+        if (data.GetDBKey("DB_LevelScore_" + lv, 0) < score)
+            data.SaveDBKey("DB_LevelScore_" + lv, score);
+        if (Singleton<UserManager>.Instance.iNowPassLevelID < lv)
+        {
+            Singleton<UserManager>.Instance.iNowPassLevelID = lv;
+            data.SaveDBKey("DB_iNowPassLevelID", lv);
+        }
+    }
+}

@@ -1,0 +1,81 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIManager : Singleton<UIManager>
+{
+    private class UIInfo
+    {
+        public BaseUI ui;
+        public EnumUIType[] next;
+    }
+
+    private List<UIInfo> openUIs = new List<UIInfo>();
+
+    public void OpenUI(params EnumUIType[] uiTypes)
+    {
+        for (int i = 0; i < uiTypes.Length; i++)
+        {
+            if (uiTypes[i] == EnumUIType.None)
+            {
+                continue;
+            }
+            GameObject go = LoadUI(ClassName(uiTypes[i]));
+            UIInfo info = new UIInfo();
+            info.ui = go.GetComponent<BaseUI>();
+            info.next = new EnumUIType[uiTypes.Length - i - 1];
+            System.Array.Copy(uiTypes, i + 1, info.next, 0, info.next.Length);
+            openUIs.Add(info);
+            return;
+        }
+    }
+
+    public void CloseUI(BaseUI ui)
+    {
+        UIInfo info = openUIs.Find(x => x.ui == ui);
+        openUIs.RemoveAll(x => x.ui == null || x.ui == ui);
+        UI.Instance.Remove(ui.gameObject);
+        Object.Destroy(ui.gameObject);
+        if (info != null)
+        {
+            OpenUI(info.next);
+        }
+    }
+
+    public void CloseAll()
+    {
+        openUIs.Clear();
+        foreach (Transform child in Root())
+        {
+            Object.Destroy(child.gameObject);
+        }
+    }
+
+    public static string ClassName(EnumUIType type)
+    {
+        if (type == EnumUIType.BuyLivesUI)
+        {
+            return "BuyLivesChinaUI";
+        }
+        return type.ToString();
+    }
+
+    public static GameObject LoadUI(string name)
+    {
+        GameObject go = Object.Instantiate(Resources.Load<GameObject>("UI/" + name));
+        go.name = name;
+        go.transform.SetParent(Root(), false);
+        return go;
+    }
+
+    public static Transform Root()
+    {
+        GameObject root = GameObject.Find("UIRoot");
+        if (root == null)
+        {
+            root = new GameObject("UIRoot");
+            root.AddComponent<Canvas>();
+            Object.DontDestroyOnLoad(root);
+        }
+        return root.transform;
+    }
+}

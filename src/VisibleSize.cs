@@ -1,0 +1,5 @@
+public class VisibleSize
+{
+    public int width;
+    public int height;
+}

@@ -1,0 +1,132 @@
+using UnityEngine;
+using Xunit;
+
+/// Jobs 1, 2, 3 and 25: boot, the level map, the Play panel, the rate prompt.
+public class ScreenTests
+{
+    [Fact]
+    public void BootOpensTheMapWithItsLevelsGoldAndLives()
+    {
+        Boot.Start(before: () => Singleton<DataManager>.Instance.SaveDBKey("DB_Gold", 120));
+
+        Assert.Equal(EnumSceneType.MainScene, Singleton<DataManager>.Instance.ChangeSceneType);
+        LevelSceneUI map = Boot.Find<LevelSceneUI>();
+        Assert.NotNull(map);
+        int levels = Singleton<DataManager>.Instance.dDataLevelSelect.Count;
+        Assert.Equal(levels, Object.FindObjectsOfType<SelcetLevel>().Length);
+        Assert.NotNull(Boot.Find<SelcetLevel>("1"));
+        Assert.Equal("120", map.GoldText.text);
+        Assert.Equal("5", map.LivesText.text);
+    }
+
+    [Fact]
+    public void MapButtonsShowTheSavedStars()
+    {
+        Boot.Start(before: () =>
+        {
+            PlayerPrefs.SetInt("DB_iNowPassLevelID", 2);
+            PlayerPrefs.SetInt("DB_LevelStar_1", 2);
+            PlayerPrefs.SetInt("DB_LevelStar_2", 3);
+        });
+
+        SelcetLevel one = Boot.Find<SelcetLevel>("1");
+        Assert.False(one.starLv[0].enabled);
+        Assert.True(one.starLv[1].enabled && one.starLv[2].enabled);
+        Assert.True(Boot.Find<SelcetLevel>("2").starLv[0].enabled);
+        Assert.False(Boot.Find<SelcetLevel>("3").starLv[2].enabled);
+    }
+
+    [Fact]
+    public void ALockedLevelIsRefusedAndLevelOneOpensThePlayPanel()
+    {
+        Boot.Start();
+
+        Boot.Find<SelcetLevel>("3").SelectMap();
+        Driver.Run(0.2f);
+        Assert.Null(Boot.Find<PlayUI>());
+
+        Boot.Find<SelcetLevel>("1").SelectMap();
+        Driver.Run(0.2f);
+        PlayUI play = Boot.Find<PlayUI>();
+        Assert.NotNull(play);
+        Assert.Equal("Level 1", play.Level_Interface_LevelS.text);
+        Assert.Contains("20", play.TextRemark.text);
+
+        play.Play_CloseUI();
+        Driver.Run(0.5f);
+        Assert.Null(Boot.Find<PlayUI>());
+        Assert.NotNull(Boot.Find<LevelSceneUI>());
+    }
+
+    [Fact]
+    public void PlaySpendsALifeAndStartsTheLevel()
+    {
+        Boot.Start();
+        Boot.Find<SelcetLevel>("1").SelectMap();
+        Driver.Run(0.2f);
+
+        Boot.Find<PlayUI>().PlayGame();
+        Driver.Run(1f);
+
+        Assert.Equal(4, Singleton<UserManager>.Instance.getPower());
+        Assert.Equal(EnumSceneType.GameScene, Singleton<DataManager>.Instance.ChangeSceneType);
+        Assert.Null(Boot.Find<LevelSceneUI>());
+        Assert.NotNull(Boot.Find<GameSceneUI>());
+    }
+
+    [Fact]
+    public void PlayWithNoLivesOffersLivesInstead()
+    {
+        Boot.Start(before: () =>
+        {
+            PlayerPrefs.SetInt("DB_Power", 0);
+            PlayerPrefs.SetInt("DB_FullLoveTime", Util.GetNowTime() + 5 * UserManager.LoveTime);
+        });
+        Boot.Find<SelcetLevel>("1").SelectMap();
+        Driver.Run(0.2f);
+
+        Boot.Find<PlayUI>().PlayGame();
+        Driver.Run(1f);
+
+        Assert.Equal(EnumSceneType.MainScene, Singleton<DataManager>.Instance.ChangeSceneType);
+        Assert.Null(Boot.Find<PlayUI>());
+        Assert.NotNull(Boot.Find<BuyLivesChinaUI>());
+    }
+
+    [Fact]
+    public void BoostersOnThePlayPanelAreSelectedOnlyWhenOwned()
+    {
+        Boot.Start(before: () => PlayerPrefs.SetInt("DB_Skill_play2", 2));
+        Boot.Find<SelcetLevel>("1").SelectMap();
+        Driver.Run(0.2f);
+
+        SkillPlayBtn second = Boot.Find<SkillPlayBtn>("SkillPlayBtn2");
+        Assert.Equal("2", second.Count.text);
+        second.ClickSkill();
+        Assert.True(Singleton<DataManager>.Instance.bSelectPlaySkill2);
+
+        Boot.Find<SkillPlayBtn>("SkillPlayBtn1").ClickSkill();
+        Driver.Run(0.2f);
+        Assert.False(Singleton<DataManager>.Instance.bSelectPlaySkill1);
+        Assert.Equal(Put_SkillType.play1, Singleton<DataManager>.Instance.OpenBuySkillSwitchIconType);
+        Assert.NotNull(Boot.Find<BuySkillUI>());
+    }
+
+    [Fact]
+    public void TheRatePromptClosesOnATapOutsideIt()
+    {
+        Boot.Start();
+        Singleton<UIManager>.Instance.OpenUI(EnumUIType.GoodRepuationUI);
+        Driver.Run(0.1f);
+
+        Driver.MouseDown(0, 0);
+        Driver.MouseUp(0, 0);
+        Driver.Run(0.1f);
+        Assert.NotNull(Boot.Find<GoodRepuationUI>());
+
+        Driver.MouseDown(400, -300);
+        Driver.MouseUp(400, -300);
+        Driver.Run(0.1f);
+        Assert.Null(Boot.Find<GoodRepuationUI>());
+    }
+}
