@@ -35,7 +35,31 @@ public class GameLogic : MonoBehaviour
         GribSpawner.spawn.InitGrib();
         TopSpawner.spawn.InitTops();
         CandySpawner.spawn.InitCandys();
+        UsePlaySkill();
         Singleton<UIManager>.Instance.OpenUI(EnumUIType.ReadyGoUI);
+    }
+
+    /// <summary>
+    /// The boosters picked on the Play panel: 3 more moves, a bomb, a colour bomb.
+    /// </summary>
+    void UsePlaySkill()
+    {
+        DataManager data = Singleton<DataManager>.Instance;
+        if (data.bSelectPlaySkill1 && Singleton<UserManager>.Instance.useSkill(Put_SkillType.play1))
+        {
+            LevelManager.iNowMove += 3;
+        }
+        if (data.bSelectPlaySkill2 && Singleton<UserManager>.Instance.useSkill(Put_SkillType.play2))
+        {
+            List<CandyObj> list = RemoveControlle.Controlle.GetPlainCandys();
+            list[Random.Range(0, list.Count)].ChangeToSkill(SkillType.BOMB_SKILL, true, false, true);
+        }
+        if (data.bSelectPlaySkill3 && Singleton<UserManager>.Instance.useSkill(Put_SkillType.play3))
+        {
+            List<CandyObj> list = RemoveControlle.Controlle.GetPlainCandys();
+            list[Random.Range(0, list.Count)].ChangeToSkill(SkillType.C_5_SKILL, true, false, true);
+        }
+        data.bSelectPlaySkill1 = data.bSelectPlaySkill2 = data.bSelectPlaySkill3 = false;
     }
 
     void Update()

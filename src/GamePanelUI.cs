@@ -119,6 +119,16 @@ public class GamePanelUI : BaseUI
     /// </summary>
     public void UseSkill(int row, int col)
     {
+        if (pandaSkill.action.isOpen)
+        {
+            if (RemoveControlle.Controlle.CheckCandyNull(row, col, true))
+            {
+                RemoveControlle.Controlle.RemoveSkills(new List<CandyObj> { CandySpawner.spawn.CandyObjArray[row, col] }, null);
+                GameLogic.action.isSkillRun = true;
+                GameUI.action.CloseBgFrozen();
+            }
+            return;
+        }
         if (nowSkill == Put_SkillType.skill_xipai)
         {
             Singleton<UserManager>.Instance.useSkill(nowSkill);

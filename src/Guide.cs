@@ -2,14 +2,16 @@ using UnityEngine;
 using System.Collections;
 
 /// <summary>
-/// The level's tutorial: GuideObj marks with "2" the two cells of the hinted swap; the hinted
-/// swap (or the next button) ends the step.
+/// The level's tutorial. Step 0: GuideObj marks with "2" the two cells of the hinted swap, and
+/// only that swap is allowed; the swap ends the step. Step 1: the targets are shown with the next
+/// button, whose tap ends the tutorial.
 /// </summary>
 public class Guide : MonoBehaviour
 {
     public static Guide action;
     public string[,] GuideObj;
     public bool isGuide;
+    public int iStep;
     bool isPandaSkill;
 
     void Awake()
@@ -21,22 +23,20 @@ public class Guide : MonoBehaviour
     {
         GuideObj = Singleton<LevelManager>.Instance.guide;
         isGuide = true;
+        iStep = 0;
         GuideUI.action.ShowBgMask();
-        GuideUI.action.ShowGuideObjText("Guide_" + Singleton<LevelManager>.Instance.iLevelIndex, false, false);
+        GuideUI.action.ShowGuideObjText("Guide_1", false, false);
         GuideUI.action.moveCandyLoop();
     }
 
-    /// <summary>
-    /// During the step only the hinted cells may be swapped.
-    /// </summary>
     public bool CanSwap(int row, int col)
     {
-        return !isGuide || int.Parse(GuideObj[row, col]) == 2;
+        return !isGuide || (iStep == 0 && int.Parse(GuideObj[row, col]) == 2);
     }
 
     public void SwapDone()
     {
-        if (isGuide)
+        if (isGuide && iStep == 0)
         {
             StartCoroutine(NextGuide());
         }
@@ -44,7 +44,6 @@ public class Guide : MonoBehaviour
 
     public IEnumerator NextGuide()
     {
-        isGuide = false;
         GuideUI.action.Inithide();
         for (int i = 0; i < Singleton<LevelManager>.Instance.GribVisibleSize.height; i++)
         {
@@ -54,7 +53,22 @@ public class Guide : MonoBehaviour
                     CandySpawner.spawn.CandyObjArray[i, j].HideTips();
             }
         }
-        yield return null;
+        iStep++;
+        if (iStep == 1)
+        {
+            yield return new WaitForSeconds(1f);
+            GuideUI.action.ShowBgMask();
+            GuideUI.action.ShowGuideObjText("Guide_3", false, true);
+            foreach (Sprite_cow cow in GamePanelUI.action.lCow)
+                cow.bubble.GuideEnhanceSprite();
+            GuideUI.action.ShowGuideBtnText("Guide_3");
+        }
+        else
+        {
+            foreach (Sprite_cow cow in GamePanelUI.action.lCow)
+                cow.bubble.GuideRestoreSprite();
+            isGuide = false;
+        }
     }
 
     public bool GET_PANDASKILL()

@@ -67,6 +67,23 @@ public class LevelSceneUI : BaseUI
         }
     }
 
+    //地图上的按钮
+    public void OpenPanel(UIPanelType type)
+    {
+        if (DataManager.bClick == false)
+            return;
+        SoundController.Sound.playNow("button");
+        UI.Instance.OpenPanel(type, null);
+    }
+
+    public void OpenUI(EnumUIType type)
+    {
+        if (DataManager.bClick == false)
+            return;
+        SoundController.Sound.playNow("button");
+        Singleton<UIManager>.Instance.OpenUI(type);
+    }
+
     public void RefreshUI()
     {
         GoldText.text = Singleton<UserManager>.Instance.getGold() + string.Empty;

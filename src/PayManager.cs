@@ -97,12 +97,18 @@ public class PayManager : MonoBehaviour
         BaseUIAnimation.action.ShowProp(new List<int> { id }, new List<int> { count }, null);
     }
 
-    //道具id: 1 spoon, 2 xipai, 3 brush, 4 dropper, 5 cream, 9-11 play1-3, 13 a life in the bag; 100+ timed (hours)
+    //道具id: 1 spoon, 2 xipai, 3 brush, 4 dropper, 5 cream, 6/7 one/five lives in the bag, 9-11 play1-3,
+    //13 lives at once; 100+ timed boosters (hours)
     public void buyForIDSendRewardNoShow(int id, int count)
     {
-        if (id == 13)
+        if (id == 6 || id == 7)
         {
-            Singleton<DataManager>.Instance.SaveDBKey("DB_Love1", Singleton<DataManager>.Instance.GetDBKey("DB_Love1", 0) + count);
+            string key = id == 6 ? "DB_Love1" : "DB_Love5";
+            Singleton<DataManager>.Instance.SaveDBKey(key, Singleton<DataManager>.Instance.GetDBKey(key, 0) + count);
+        }
+        else if (id == 13)
+        {
+            Singleton<UserManager>.Instance.addPower(count, true);
         }
         else if (id >= 100)
         {

@@ -318,9 +318,13 @@ public class RemoveControlle : MonoBehaviour
                 if (isBlast) top.RemvoeSZ();
                 else for (int s = 1; s <= 4; s++) top.RemvoeSZ2(s);
             }
-            else if (!top.CheckByGroundRemove() && isBlast)
+            else
             {
-                HitTop(top);
+                string key = top.top.Key;
+                if (top.CheckByGroundRemove())
+                    GameLogic.action.removeObj(ObjType.TOP, top.gameObject, 0f, key);
+                else if (isBlast)
+                    HitTop(top);
             }
         }
         HitBarrier(row, col);
@@ -364,20 +368,26 @@ public class RemoveControlle : MonoBehaviour
     }
 
     /// <summary>
-    /// A lock ("Z") that opens frees every chain on the board.
+    /// A hit top counts for its target; a lock ("Z") that opens frees every chain on the board.
     /// </summary>
     void HitTop(TopObj top)
     {
         string key = top.top.Key;
-        if (top.CheckRemove() && key == "Z")
+        if (!top.CheckRemove())
+            return;
+        GameLogic.action.removeObj(ObjType.TOP, top.gameObject, 0f, key);
+        if (key != "Z")
+            return;
+        for (int i = 0; i < Height; i++)
         {
-            for (int i = 0; i < Height; i++)
+            for (int j = 0; j < Width; j++)
             {
-                for (int j = 0; j < Width; j++)
+                TopObj t = TopSpawner.spawn.TopObjArray[i, j];
+                if (t && t.top.Key.StartsWith("bgdj"))
                 {
-                    TopObj t = TopSpawner.spawn.TopObjArray[i, j];
-                    if (t && t.top.Key.StartsWith("bgdj"))
-                        t.RemoveTopBySuo();
+                    string chain = t.top.Key;
+                    if (t.RemoveTopBySuo())
+                        GameLogic.action.removeObj(ObjType.TOP, t.gameObject, 0f, chain);
                 }
             }
         }

@@ -68,9 +68,9 @@ public class UI : Singleton<UI>
             case UIPanelType.BuyGold: return "BuyGoldUI";
             case UIPanelType.BuyChina: return "BuyChinaUI";
             case UIPanelType.SaleChina: return "SaleChinaUI";
-            case UIPanelType.ADNotification: return "ADNotificationPanel";
             case UIPanelType.CdKey: return "CdKey2Panel";
+            case UIPanelType.LivesFriends: return "LivesPanel";
         }
-        return type.ToString();
+        return type + "Panel";
     }
 }

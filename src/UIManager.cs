@@ -35,6 +35,12 @@ public class UIManager : Singleton<UIManager>
         openUIs.RemoveAll(x => x.ui == null || x.ui == ui);
         UI.Instance.Remove(ui.gameObject);
         Object.Destroy(ui.gameObject);
+        // 暂停界面的退出/重玩: the exit panel follows the closed screen
+        if (Singleton<DataManager>.Instance.bOpenExitUI)
+        {
+            Singleton<DataManager>.Instance.bOpenExitUI = false;
+            UI.Instance.OpenPanel(UIPanelType.Exit, null);
+        }
         if (info != null)
         {
             OpenUI(info.next);

@@ -9,4 +9,12 @@ public enum UIPanelType
     Lose,
     Play,
     SaleChina,
+    BeiBao,
+    Challenge,
+    Exit,
+    FreeDrops,
+    FreeDropsChina,
+    Friends,
+    Invite,
+    LivesFriends,
 }

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The panda on the game screen; it lights up while the frozen booster mask is open.
+/// The panda on the game screen: while its frozen mask is open a tap removes one piece for free.
 /// </summary>
 public class pandaSkill : MonoBehaviour
 {
@@ -16,7 +16,21 @@ public class pandaSkill : MonoBehaviour
 
     void Start()
     {
+        transform.localPosition = new Vector3(-1.5f, -1.5f, 0);
         light.SetActive(false);
+    }
+
+    /// <summary>
+    /// A tap on the panda opens the frozen mask, a second tap closes it.
+    /// </summary>
+    void OnMouseUp()
+    {
+        if (!PassLevel.isLevelStart || PassLevel.isWinFlag)
+            return;
+        if (isOpen)
+            GameUI.action.CloseBgFrozen();
+        else
+            GameUI.action.OpenBgFrozen();
     }
 
     public void ClickPanda(bool isOpen)

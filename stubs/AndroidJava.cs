@@ -37,8 +37,8 @@ namespace UnityEngine
     /// The Java activity's answers (stand-in only).
     public static class AndroidBridge
     {
-        /// Object that receives the activity's UnitySendMessage callbacks.
-        public const string CallbackObject = "PayManager";
+        /// Object that receives the activity's UnitySendMessage callbacks: the boot object, which holds PayManager.
+        public const string CallbackObject = "InitGame";
         /// What billing answers: false (unpaid) unless a test sets it; cleared on Driver.OnReset.
         public static bool PayAnswer;
 

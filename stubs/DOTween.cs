@@ -42,6 +42,7 @@ namespace DG.Tweening
         }
 
         internal abstract void Render(float fraction);
+        internal virtual void Restart() { }
 
         /// A callback's exception is logged and the tweens go on, as DOTween's safe mode does.
         internal static void Safe(TweenCallback callback)
@@ -49,7 +50,6 @@ namespace DG.Tweening
             try { callback?.Invoke(); }
             catch (Exception e) { Debug.LogException(e); }
         }
-        internal virtual void Restart() { }
 
         internal void Step(float dt)
         {

@@ -48,7 +48,7 @@ namespace Facebook.Unity
 
         internal Result(JsonNode raw, string error = null, bool cancelled = false, AccessToken token = null)
         {
-            RawResult = raw.ToJsonString(); Error = error; Cancelled = cancelled; AccessToken = token;
+            RawResult = raw.ToJsonString(FB.Json); Error = error; Cancelled = cancelled; AccessToken = token;
         }
 
         static object Plain(JsonNode n)
@@ -70,6 +70,7 @@ namespace Facebook.Unity
     public static class FB
     {
         static readonly List<Action> pending = new List<Action>();
+        internal static readonly JsonSerializerOptions Json = new JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
         static string GraphFile => Path.Combine(Application.persistentDataPath, "facebook.json");
 
         public static bool IsInitialized { get; private set; }
@@ -88,7 +89,7 @@ namespace Facebook.Unity
         }
 
         static JsonObject Load() => System.IO.File.Exists(GraphFile) ? JsonNode.Parse(System.IO.File.ReadAllText(GraphFile)) as JsonObject : null;
-        static void Save(JsonObject g) => System.IO.File.WriteAllText(GraphFile, g.ToJsonString(new JsonSerializerOptions { WriteIndented = true }));
+        static void Save(JsonObject g) => System.IO.File.WriteAllText(GraphFile, g.ToJsonString(new JsonSerializerOptions(Json) { WriteIndented = true }));
         static JsonObject User(JsonObject g) => g?["user"] as JsonObject;
         static JsonArray List(JsonObject g, string key) => g[key] as JsonArray ?? (JsonArray)(g[key] = new JsonArray());
         static Result Fail(string message) => new Result(new JsonObject { ["error"] = new JsonObject { ["message"] = message } }, message);
@@ -156,7 +157,7 @@ namespace Facebook.Unity
             if (ids.Count == 0) { Later<IAppRequestResult>(callback, new Result(new JsonObject { ["cancelled"] = true }, cancelled: true)); return; }
             JsonArray requests = List(g, "apprequests");
             long number = requests.Select(r => long.TryParse(((string)r["id"]).Split('_')[0], out long n) ? n : 0).DefaultIfEmpty(0).Max();
-            string request = Math.Max(number + 1, 100000000000001L).ToString();
+            string request = Math.Max(number + 1, 400000000000001L).ToString();
             foreach (string friend in ids)
                 requests.Add(new JsonObject
                 {
