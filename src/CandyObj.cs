@@ -24,6 +24,7 @@ public class CandyObj : MonoBehaviour
     {
         candy = new Candy();
         candy.Key = key;
+        gameObject.name = "Candy_" + key;
         candy.Position = new Vector2(row, col);
         candy.State = CandyState.IDLE;
         candy.CandyType = int.Parse(Singleton<DataManager>.Instance.dDataGameObj[key]["type"]);
@@ -112,6 +113,7 @@ public class CandyObj : MonoBehaviour
         candy.skillType = skillType;
         candy.nowSkillType = skillType;
         candy.isUseSkill = isUseSkill;
+        gameObject.name = "Candy_" + candy.Key + "_" + skillType;
         bomb.gameObject.SetActive(true);
         bomb.SetSkillStyle((int)skillType);
         if (isAnim)

@@ -2,7 +2,7 @@ using UnityEngine;
 using DG.Tweening;
 
 /// <summary>
-/// Landing bounce and shake of a candy.
+/// Landing bounce of a candy; IsHighShaking holds the piece while it shakes.
 /// </summary>
 public class CandyObjAnim : MonoBehaviour
 {

@@ -60,6 +60,7 @@ public class ChallengePanel : ChallengePanelBase
             ChallengeObjScript2 = tmp[1].GetComponent<ChallengeObj>();
             ChallengeObjScript2.InitObj(ChallengeID2, 2);
             tmp[1].SetActive(true);
+            CheckLBTime();
         }
 
         if (ChallengeID3 > 0)

@@ -24,4 +24,5 @@ public enum EnumUIType
     PlayUI,
     ReadBuy,
     ReadyGoUI,
+    SaleChinaUI,
 }

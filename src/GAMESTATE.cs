@@ -1,6 +1,5 @@
 public enum GAMESTATE
 {
     WAIT,
-    SWAP,
     OVER
 }

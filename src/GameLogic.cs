@@ -36,6 +36,7 @@ public class GameLogic : MonoBehaviour
         TopSpawner.spawn.InitTops();
         CandySpawner.spawn.InitCandys();
         UsePlaySkill();
+        RemoveControlle.Controlle.CheckStalemateGoIEnumerator(false);
         Singleton<UIManager>.Instance.OpenUI(EnumUIType.ReadyGoUI);
     }
 

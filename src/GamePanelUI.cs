@@ -42,6 +42,8 @@ public class GamePanelUI : BaseUI
     {
         SetMovesView(LevelManager.iNowMove, 0f);
         SkillMask.SetActive(false);
+        GuideUI.action.Inithide();
+        CowParent.transform.localPosition = new Vector3(0, (Singleton<LevelManager>.Instance.GribVisibleSize.height + 1) * DataManager.CandySzie, 0);
         for (int i = 0; i < PassLevel.action.lTargetKey.Count; i++)
         {
             string key = PassLevel.action.lTargetKey[i];
@@ -53,11 +55,19 @@ public class GamePanelUI : BaseUI
         }
     }
 
+    /// <summary>
+    /// Back from the pause screen: touch again, and its quit or restart asks through ExitPanel.
+    /// </summary>
     void Update()
     {
         if (!GameLogic.action.isTouch && !PauseUI.action)
         {
             GameLogic.action.isTouch = true;
+        }
+        if (Singleton<DataManager>.Instance.bOpenExitUI)
+        {
+            Singleton<DataManager>.Instance.bOpenExitUI = false;
+            UI.Instance.OpenPanel(UIPanelType.Exit, null);
         }
     }
 

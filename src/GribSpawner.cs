@@ -38,7 +38,7 @@ public class GribSpawner : MonoBehaviour
                 string key = LevelManager.GetSubKeyByID(level.sub[i, j]);
                 if (Singleton<DataManager>.Instance.dDataGameSub[key]["isgrid"] != "Y")
                     continue;
-                CellObjArray[i, j] = Create(CellPrefab).GetComponent<CellObj>();
+                CellObjArray[i, j] = Create(CellPrefab, "Cell").GetComponent<CellObj>();
                 CellObjArray[i, j].InitCellObj(i, j, key);
             }
         }
@@ -52,27 +52,28 @@ public class GribSpawner : MonoBehaviour
                 string barrier = level.barrier[i, j].Split('#')[0];
                 if (barrier != "N")
                 {
-                    BarrierArray[i, j] = Create(BarrierPrefab).GetComponent<BarrierObj>();
+                    BarrierArray[i, j] = Create(BarrierPrefab, "Barrier_" + barrier).GetComponent<BarrierObj>();
                     BarrierArray[i, j].InitBarrier(i, j, barrier);
                 }
                 string transfer = level.transfer[i, j].Split('#')[0];
                 if (Singleton<DataManager>.Instance.dDataGameTransfer[transfer]["function"] == "2")
                 {
-                    BeltArray[i, j] = Create(BeltPrefab).GetComponent<BeltObj>();
+                    BeltArray[i, j] = Create(BeltPrefab, "Belt_" + transfer).GetComponent<BeltObj>();
                     BeltArray[i, j].InitBelt(i, j, transfer);
                 }
                 string ice = level.ice[i, j].Split('#')[0];
                 if (ice != "X")
                 {
-                    Create(IcePrefab).GetComponent<IceCreamObj>().InitIceCream(i, j, ice);
+                    Create(IcePrefab, "Ice_" + ice).GetComponent<IceCreamObj>().InitIceCream(i, j, ice);
                 }
             }
         }
     }
 
-    GameObject Create(GameObject prefab)
+    GameObject Create(GameObject prefab, string name)
     {
         GameObject go = Instantiate(prefab) as GameObject;
+        go.name = name;
         go.transform.SetParent(transform, false);
         return go;
     }
@@ -106,6 +107,6 @@ public class GribSpawner : MonoBehaviour
 
     void NewCorner(int row, int col, CornerType type, CornerDirectionType direction, CornerABType ab)
     {
-        Create(CornerPrefab).GetComponent<CornerObj>().InitCorner(row, col, type, direction, ab);
+        Create(CornerPrefab, "Corner").GetComponent<CornerObj>().InitCorner(row, col, type, direction, ab);
     }
 }

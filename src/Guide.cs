@@ -24,6 +24,7 @@ public class Guide : MonoBehaviour
         GuideObj = Singleton<LevelManager>.Instance.guide;
         isGuide = true;
         iStep = 0;
+        GuideUI.action.Inithide();
         GuideUI.action.ShowBgMask();
         GuideUI.action.ShowGuideObjText("Guide_1", false, false);
         GuideUI.action.moveCandyLoop();

@@ -17,9 +17,7 @@ public class InitGame : MonoBehaviour
         gameObject.AddComponent<GameControllerStart>();
         gameObject.AddComponent<YunBuAD>();
         gameObject.AddComponent<LorroFenAD>();
-        GameObject payObj = new GameObject("PayManager");
-        DontDestroyOnLoad(payObj);
-        payObj.AddComponent<PayManager>();
+        gameObject.AddComponent<PayManager>();
     }
 
     private void Start()

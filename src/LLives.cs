@@ -1,6 +1,9 @@
 using UnityEngine;
 using UnityEngine.UI;
 
+/// <summary>
+/// 好友一行: a friend's id, name and picture, selected at start.
+/// </summary>
 public class LLives : MonoBehaviour
 {
     public Text Name;
@@ -12,11 +15,15 @@ public class LLives : MonoBehaviour
     public void SetPeopleImage(string id)
     {
         friendId = id;
+        string name;
+        FaceBookApi.Action.dFacebookName.TryGetValue(id, out name);
+        Name.text = name;
+        FaceBookApi.Action.SetImage(id, Icon);
     }
 
     public void SetFaceBookID(string id)
     {
-        friendId = id;
+        SetPeopleImage(id);
     }
 
     public bool getSelect()

@@ -55,6 +55,7 @@ public class LevelSceneUI : BaseUI
             }
         }
         PassLevel.isWinFlag = false;
+        ChallengeObj.TakeChallenges();
         RefreshUI();
         ResBtnChina();
         // 重玩: the lose and exit screens come back here to open the level again

@@ -22,7 +22,6 @@ public class PassLevel : MonoBehaviour
     /// </summary>
     public Dictionary<string, int> dTarget = new Dictionary<string, int>();
     public List<string> lTargetKey = new List<string>();
-    bool isLifeSpent;
     int iMoveCount;
 
     void Awake()
@@ -182,35 +181,15 @@ public class PassLevel : MonoBehaviour
     /// </summary>
     public void PlayLoseAn(bool isBuy = true)
     {
-        if (isBuy)
-        {
-            GameLogic.action.mGameState = GAMESTATE.WAIT;
-        }
-        else
-        {
-            GameLogic.action.mGameState = GAMESTATE.OVER;
-            SpendLife();
-        }
+        GameLogic.action.mGameState = isBuy ? GAMESTATE.WAIT : GAMESTATE.OVER;
     }
 
     /// <summary>
-    /// Gives the level up (restart or quit): the attempt costs its life once.
+    /// The level is given up (restart or quit); its life went when Play started it.
     /// </summary>
     public void overlevelGame()
     {
         GameLogic.action.mGameState = GAMESTATE.OVER;
-        SpendLife();
-    }
-
-    void SpendLife()
-    {
-        if (isLifeSpent)
-            return;
-        isLifeSpent = true;
-        if (Singleton<UserManager>.Instance.getLoveInfinite() <= 0)
-        {
-            Singleton<UserManager>.Instance.delPower(Singleton<UserManager>.Instance.iCutLove);
-        }
     }
 
     public int GetStar(int score)

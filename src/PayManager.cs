@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Payments and ads are handed to the Java side (currentActivity), which answers through
-/// UnitySendMessage to this object ("PayManager"); granting what was bought is done here.
+/// UnitySendMessage to the boot object that holds this; granting what was bought is done here.
 /// </summary>
 public class PayManager : MonoBehaviour
 {

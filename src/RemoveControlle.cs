@@ -273,6 +273,12 @@ public class RemoveControlle : MonoBehaviour
         {
             if (IsBlocked((int)co.candy.Position.x, (int)co.candy.Position.y)) blocked.Add(co);
         }
+        foreach (CandyObj co in remove)
+        {
+            if (blocked.Contains(co)) continue;
+            GameLogic.action.removeObj(ObjType.CANDY, co.gameObject, 0f, co.candy.Key);
+            co.Remove(0.05f);
+        }
         List<CandyObj> hitCandys = new List<CandyObj>();
         foreach (Vector2 cell in matched)
         {
@@ -283,7 +289,7 @@ public class RemoveControlle : MonoBehaviour
                 int c = (int)cell.y + (d == 2 ? -1 : d == 3 ? 1 : 0);
                 HitSide(r, c, d + 1);
                 if (CheckCandyNull(r, c, true) && !IsColor(CandySpawner.spawn.CandyObjArray[r, c]) && CandySpawner.spawn.CandyObjArray[r, c].candy.skillType == SkillType.NONE
-                    && !remove.Contains(CandySpawner.spawn.CandyObjArray[r, c]) && !IsBlocked(r, c) && !hitCandys.Contains(CandySpawner.spawn.CandyObjArray[r, c]))
+                    && !IsBlocked(r, c) && !hitCandys.Contains(CandySpawner.spawn.CandyObjArray[r, c]))
                 {
                     hitCandys.Add(CandySpawner.spawn.CandyObjArray[r, c]);
                 }
@@ -293,10 +299,8 @@ public class RemoveControlle : MonoBehaviour
         {
             if (!matched.Contains(cell)) HitCell((int)cell.x, (int)cell.y, true);
         }
-        remove.AddRange(hitCandys);
-        foreach (CandyObj co in remove)
+        foreach (CandyObj co in hitCandys)
         {
-            if (blocked.Contains(co)) continue;
             GameLogic.action.removeObj(ObjType.CANDY, co.gameObject, 0f, co.candy.Key);
             co.Remove(0.05f);
         }

@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// 礼包 (China): the sale DataManager.iSaleKey names (4 lives, 6 starter, 8 value pack), one SalePay_Icon row
-/// per item of the PayGoldChina row "sale" + iSaleKey; paying goes to the billing side.
+/// 礼包 (China): the sale DataManager.iSaleKey names (4 lives, 6 starter, 8 value pack), shown from its
+/// PayGoldChina row; paying goes to the billing side with that row's key.
 /// </summary>
 public class SaleChinaUI : BaseUI
 {
@@ -15,12 +15,13 @@ public class SaleChinaUI : BaseUI
 
     public override EnumUIType GetUIType()
     {
-        return EnumUIType.None;
+        return EnumUIType.SaleChinaUI;
     }
 
     private string Key()
     {
-        return "sale" + Singleton<DataManager>.Instance.iSaleKey;
+        int sale = Singleton<DataManager>.Instance.iSaleKey;
+        return sale == 4 ? "3" : sale == 6 ? "1" : "2";
     }
 
     public override void OnStart()
@@ -34,7 +35,7 @@ public class SaleChinaUI : BaseUI
         icon.SetActive(true);
         SalePay_Icon sale = icon.GetComponent<SalePay_Icon>();
         sale.SetBg(0);
-        sale.SetIcon(0);
+        sale.SetIcon(int.Parse(row["iconid"]));
         sale.SetName(row["remark"]);
         sale.SetNumber("x" + row["iCount"]);
     }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// One slot of the objective bar: the target key, its box and bubble, and how many are left.
@@ -8,6 +9,7 @@ public class Sprite_cow : MonoBehaviour
     public int iIndexLocal;
     public Box box;
     public Bubble bubble;
+    public Text NumberText;
     public string key;
     public ObjType objType;
     public int iNumberSum;
@@ -25,6 +27,7 @@ public class Sprite_cow : MonoBehaviour
         box.SetNumberSum(iNumber);
         bubble.SetBubbleStyle(key, objType);
         bubble.SetBubbleNumber(iNumber);
+        NumberText.text = key + " " + iNumber;
     }
 
     public void SetNumber(int iNumber)
@@ -32,5 +35,6 @@ public class Sprite_cow : MonoBehaviour
         this.iNumber = iNumber;
         box.CheckBoxStyle(iNumber, iNumberSum);
         bubble.SetBubbleNumber(iNumber);
+        NumberText.text = key + " " + iNumber;
     }
 }

@@ -36,6 +36,7 @@ public class TopSpawner : MonoBehaviour
     public void NewTop(int row, int col, string key)
     {
         GameObject go = Instantiate(TopPrefab) as GameObject;
+        go.name = "Top_" + key;
         go.transform.SetParent(transform, false);
         TopObj top = go.GetComponent<TopObj>();
         // only a flea has its animation object
@@ -56,7 +57,7 @@ public class TopSpawner : MonoBehaviour
         {
             int r = row + (int)dirs[i].x;
             int c = col + (int)dirs[i].y;
-            if (RemoveControlle.Controlle.CheckCandyNull(r, c, false) && TopObjArray[r, c] == null
+            if (RemoveControlle.Controlle.CheckCandyNull(r, c, true) && TopObjArray[r, c] == null
                 && CandySpawner.spawn.CandyObjArray[r, c].candy.CandyType <= 6 && CandySpawner.spawn.CandyObjArray[r, c].candy.skillType == 0)
             {
                 cells.Add(new Vector2(r, c));

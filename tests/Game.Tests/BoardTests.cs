@@ -1,41 +1,27 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
-using Xunit.Abstractions;
 
-/// The board: a level opened from the game's start, its build, the swap, the match rules and the turn.
+/// Issue 6: a level opened from the start builds its board, its objective bar and its moves.
 public class BoardTests
 {
-    readonly ITestOutputHelper output;
-    public BoardTests(ITestOutputHelper output) { this.output = output; }
-
-    /// Boots, loads level n and opens the game scene as Play does; waits out the ready-go banner.
-    public static void OpenLevel(int n, float wait = 4f)
+    /// Boots, loads level n and opens the game scene as Play does.
+    public static void OpenLevel(int n, float wait = 4f, bool guide = false)
     {
         Boot.Start();
         LevelManager.Instance.iLevelIndex = n;
         DataManager.iSelectNowLv = n;
         LevelManager.isNetLoadOver = false;
         LevelManager.Instance.LoadLevelData(false, string.Empty);
+        LevelManager.Instance.isOpenGuide &= guide;
         SceneManager.Instance.ChangeScene(EnumSceneType.GameScene);
         Driver.Run(wait);
     }
 
-    public static string Board()
-    {
-        var s = new System.Text.StringBuilder();
-        CandyObj[,] a = CandySpawner.spawn.CandyObjArray;
-        for (int r = a.GetLength(0) - 1; r >= 0; r--)
-        {
-            for (int c = 0; c < a.GetLength(1); c++)
-                s.Append(GribSpawner.spawn.CellObjArray[r, c] == null ? " " : a[r, c] ? a[r, c].candy.Key + (a[r, c].candy.skillType != SkillType.NONE ? "*" : "") : ".");
-            s.Append('\n');
-        }
-        return s.ToString();
-    }
-
     public static Vector3 Cell(int row, int col) =>
         CandySpawner.spawn.transform.TransformPoint(Ulti.GetPositionByRowCol(row, col));
+
+    public static CandyObj Candy(int row, int col) => CandySpawner.spawn.CandyObjArray[row, col];
 
     /// Drags the piece at (r1, c1) onto (r2, c2) with the pointer and lets the board settle.
     public static void Drag(int r1, int c1, int r2, int c2, float wait = 3f)
@@ -49,59 +35,137 @@ public class BoardTests
         Driver.Run(wait);
     }
 
-    /// A swap that makes a line (or sets off specials), or null.
-    public static int[] FindMove()
+    /// Opens level n and, before anything can match, gives every plain candy a colour of a pattern
+    /// with no line ("ABCDE" by row + 2 col) and one spare move in the top right corner; tests then
+    /// place "F" pieces, a colour the levels never spawn.
+    public static void OpenPattern(int n)
     {
-        RemoveControlle rc = RemoveControlle.Controlle;
+        OpenLevel(n, 0.02f);
         int h = LevelManager.Instance.GribVisibleSize.height, w = LevelManager.Instance.GribVisibleSize.width;
-        for (int i = 0; i < h; i++)
-            for (int j = 0; j < w; j++)
-                for (int k = 0; k < 2; k++)
-                {
-                    int r = i + k, c = j + 1 - k;
-                    if (r >= h || c >= w || !rc.CanSwap(i, j) || !rc.CanSwap(r, c) || rc.IsWall(i, j, r, c)) continue;
-                    rc.SwapArray(i, j, r, c);
-                    bool line = rc.IsLineAt(i, j) || rc.IsLineAt(r, c);
-                    rc.SwapArray(i, j, r, c);
-                    if (line || rc.IsSkillSwap(CandySpawner.spawn.CandyObjArray[i, j], CandySpawner.spawn.CandyObjArray[r, c])) return new[] { i, j, r, c };
-                }
-        return null;
+        for (int r = 0; r < h; r++)
+            for (int c = 0; c < w; c++)
+                if (Candy(r, c) && Candy(r, c).candy.CandyType <= 6)
+                    Set(r, c, "ABCDE"[(r + 2 * c) % 5] + "");
+        Set(h - 1, w - 1, "A"); Set(h - 1, w - 2, "A"); Set(h - 2, w - 3, "A");
+        Driver.Run(3.5f);
     }
 
-    [Theory]
-    [InlineData(1)]
-    [InlineData(2)]
-    [InlineData(3)]
-    [InlineData(4)]
-    [InlineData(5)]
-    [InlineData(6)]
-    public void Fuzz(int lv)
+    public static void Set(int row, int col, string key) => Candy(row, col).InitCandy(row, col, key);
+
+    static int Count<T>() where T : Component => Driver.AllObjects().Count(g => g.activeInHierarchy && g.GetComponent<T>());
+
+    [Fact]
+    public void EveryLevelBuildsItsLayersWithNoLineMade()
     {
-        OpenLevel(lv);
-        PassLevel.isLevelStart = true;
-        output.WriteLine(Board());
-        for (int n = 0; n < 12 && !PassLevel.isWinFlag; n++)
+        for (int n = 1; n <= 6; n++)
         {
-            int[] m = FindMove();
-            if (m == null) { output.WriteLine("no move"); Driver.Run(2f); continue; }
-            Drag(m[0], m[1], m[2], m[3], 4f);
-            output.WriteLine("move " + string.Join(",", m) + " moves " + LevelManager.iNowMove + " score " + LevelManager.Instance.iScore + " targets " + string.Join(" ", PassLevel.action.dTarget.Select(kv => kv.Key + "=" + kv.Value)));
+            OpenLevel(n, 0.02f);
+            LevelManager level = LevelManager.Instance;
+            Assert.Equal(0, RemoveControlle.Controlle.FindLines().Count);
+            int cells = 0;
+            for (int r = 0; r < level.GribVisibleSize.height; r++)
+                for (int c = 0; c < level.GribVisibleSize.width; c++)
+                {
+                    bool isCell = DataManager.Instance.dDataGameSub[LevelManager.GetSubKeyByID(level.sub[r, c])]["isgrid"] == "Y";
+                    Assert.Equal(isCell, GribSpawner.spawn.CellObjArray[r, c] != null);
+                    if (isCell) cells++;
+                    string obj = level.obj[r, c].Split('#')[0];
+                    if (!isCell) Assert.Null(Candy(r, c));
+                    if (obj != "@" && obj != "N") Assert.Equal(obj, Candy(r, c).candy.Key);
+                    string top = level.top[r, c].Split('#')[0];
+                    Assert.Equal(top == "@" ? null : top, TopSpawner.spawn.TopObjArray[r, c] ? TopSpawner.spawn.TopObjArray[r, c].top.Key : null);
+                    Assert.Equal(level.barrier[r, c].StartsWith("N#"), !GribSpawner.spawn.BarrierArray[r, c]);
+                }
+            Assert.Equal(cells, Count<CellObj>());
+            Assert.True(Count<CandyObj>() >= cells - level.obj.Cast<string>().Count(o => o.StartsWith("N#")));
         }
-        output.WriteLine(Board());
     }
 
     [Fact]
-    public void Scratch()
+    public void OutlineHasOutsideCornersAtTheBoardCornersAndInsideCornersAroundAVoidCell()
     {
-        OpenLevel(1);
-        PassLevel.isLevelStart = true;
-        output.WriteLine(Board());
-        output.WriteLine("moves " + LevelManager.iNowMove + " start " + PassLevel.isLevelStart + " A " + PassLevel.action.dTarget["A"]);
-        Drag(4, 3, 3, 3);
-        output.WriteLine(Board());
-        output.WriteLine("moves " + LevelManager.iNowMove + " A " + PassLevel.action.dTarget["A"] + " score " + LevelManager.Instance.iScore);
-        Drag(0, 0, 0, 1);
-        output.WriteLine(Board());
-        output.WriteLine("moves " + LevelManager.iNowMove + " A " + PassLevel.action.dTarget["A"] + " score " + LevelManager.Instance.iScore);
+        OpenLevel(3, 0.04f);
+        var corners = Driver.AllObjects().Select(g => g.GetComponent<CornerObj>()).Where(c => c).ToList();
+        float size = DataManager.CandySzie;
+        // the void cell (3, 1) is ringed by four inside corners and four straight edges of two halves
+        Vector3 voidCell = Ulti.GetPositionByRowCol(3, 1);
+        int near = corners.Count(c => Vector3.Distance(c.transform.localPosition, voidCell) < size * 0.8f);
+        Assert.Equal(4 + 8, near);
+        // a board of w x h cells has 2(w + h) edges of two halves, and 4 outside corners
+        Assert.Equal(4 * 7 * 2 + 4 + near, corners.Count);
+    }
+
+    [Fact]
+    public void SpecialLayersAreBuiltBeltsIceCreamsAndPortals()
+    {
+        OpenLevel(3, 0.04f);
+        for (int c = 0; c < 7; c++) Assert.NotNull(GribSpawner.spawn.BeltArray[0, c]);
+        Assert.Equal("I", TopSpawner.spawn.TopObjArray[4, 1].top.Key);
+        OpenLevel(5, 0.04f);
+        Assert.Same(GribSpawner.spawn.IceArray[3, 4], GribSpawner.spawn.IceArray[2, 5]);
+        Assert.Equal("ICE1", GribSpawner.spawn.IceArray[2, 1].ice.Key);
+        Assert.NotNull(TopSpawner.spawn.TopObjArray[4, 3].tiaosao);
+        Assert.Null(TopSpawner.spawn.TopObjArray[2, 1]);
+    }
+
+    [Fact]
+    public void NewPiecesFallIntoEmptyCellsMovingThenIdle()
+    {
+        // the barrier cells of the bottom row start empty: the column falls into them at once
+        OpenLevel(2, 0.02f);
+        Assert.Equal(CandyState.MOVE, Candy(0, 0).candy.State);
+        Assert.NotEqual(Ulti.GetPositionByRowCol(0, 0), Candy(0, 0).transform.localPosition);
+        Driver.Run(3f);
+        Assert.Equal(CandyState.IDLE, Candy(0, 0).candy.State);
+        Assert.Equal(Ulti.GetPositionByRowCol(0, 0), Candy(0, 0).transform.localPosition);
+    }
+
+    [Fact]
+    public void GamePanelShowsMovesAndOneSlotPerTarget()
+    {
+        OpenLevel(2);
+        Assert.Equal("25", GamePanelUI.action.MovesText.text);
+        Assert.Equal(new[] { "B1", "X1", "bgdj1" }, GamePanelUI.action.lCow.Select(c => c.key));
+        Assert.Equal(new[] { 1, 2, 3 }, GamePanelUI.action.lCow.Select(c => c.iIndexLocal));
+        Sprite_cow cow = GamePanelUI.action.GetCow("X1");
+        Assert.Equal(ObjType.TOP, cow.objType);
+        Assert.True(cow.box.gameObject.activeSelf);
+        Assert.True(cow.bubble.Number3.activeSelf);
+    }
+
+    [Fact]
+    public void ReadyGoShowsTheAimThenStartsTheLevel()
+    {
+        OpenLevel(1, 0.1f);
+        ReadyGoUI ready = Boot.Find<ReadyGoUI>();
+        Assert.NotNull(ready);
+        Assert.Contains("20", ready.TextRemark.text);
+        Assert.False(PassLevel.isLevelStart);
+        Driver.Run(3.2f);
+        Assert.False(Boot.Find<ReadyGoUI>());
+        Assert.True(PassLevel.isLevelStart);
+    }
+
+    [Fact]
+    public void ToastShowsThenHides()
+    {
+        OpenLevel(1, 0.1f);
+        GameController.Instance.ShowToast("Not enough gold");
+        Assert.True(GameController.Instance.Toast.activeSelf);
+        Assert.Equal("Not enough gold", GameController.Instance.ToastText.text);
+        Driver.Run(2.5f);
+        Assert.False(GameController.Instance.Toast.activeSelf);
+    }
+
+    [Fact]
+    public void FingerControllerLogsTheFingerOnTheBoard()
+    {
+        OpenLevel(1, 0.1f);
+        var log = new System.IO.StringWriter();
+        var old = System.Console.Out;
+        System.Console.SetOut(log);
+        try { Driver.MouseDown(1.5f, 2.5f); Driver.MouseUp(1.5f, 2.5f); }
+        finally { System.Console.SetOut(old); }
+        Assert.Contains("(1.5, 2.5)", log.ToString());
     }
 }

@@ -24,6 +24,7 @@ public class DataTableTests
         Text text = go.AddComponent<Text>();
         Shadow shadow = go.AddComponent<Shadow>();
         DataManager data = DataManager.Instance;
+        DataManager.Language = "English";
         data.SetLanguageFont(text, data.LanguageColor[0], data.LanguageColor[3], 0.2f, "Game_Interface_Pause");
         Assert.Equal("Pause", text.text);
         Assert.Equal(data.LanguageColor[0], text.color);

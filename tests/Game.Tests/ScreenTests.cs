@@ -129,4 +129,45 @@ public class ScreenTests
         Driver.Run(0.1f);
         Assert.Null(Boot.Find<GoodRepuationUI>());
     }
+
+    [Fact]
+    public void AfterAWinTheMapPopsTheLevelsStars()
+    {
+        Boot.Start(before: () => { PlayerPrefs.SetInt("DB_iNowPassLevelID", 1); PlayerPrefs.SetInt("DB_LevelStar_1", 2); });
+        DataManager.iSelectNowLv = 1;
+        PassLevel.isWinFlag = true;
+        Singleton<SceneManager>.Instance.ChangeScene(EnumSceneType.LevelScene);
+        Driver.Run(0.05f);
+        SelcetLevel one = Boot.Find<SelcetLevel>("1");
+        Assert.False(one.starLv[1].enabled);
+
+        Driver.Run(1f);
+        Assert.True(one.starLv[1].enabled && one.starLv[2].enabled && one.starLv[3].enabled);
+        Assert.False(one.starLv[0].enabled);
+        Assert.Equal(1f, one.starLv[1].transform.localScale.x);
+        Assert.NotNull(Boot.Find<ParticleSystem>("LeveStarAni(Clone)"));
+        Assert.False(PassLevel.isWinFlag);
+    }
+
+    [Fact]
+    public void TheSoundAndMusicSwitchesAreKeptAcrossRuns()
+    {
+        Boot.Start();
+        Boot.Find<SelcetLevel>("1").SelectMap();
+        Driver.Run(0.2f);
+        Boot.Find<PlayUI>().PlayGame();
+        Driver.Run(4f);
+        Singleton<UIManager>.Instance.OpenUI(EnumUIType.PauseUI);
+        Driver.Run(0.1f);
+        Boot.Find<PauseUI>().setMusicBtn();
+        Boot.Find<PauseUI>().setSoundBtn();
+        Assert.False(Singleton<DataManager>.Instance.MusicSwitch);
+        Assert.False(Singleton<DataManager>.Instance.SoundSwitch);
+
+        string folder = Application.persistentDataPath;
+        TestWorld.Fresh();
+        Driver.Reset(folder);
+        Assert.False(Singleton<DataManager>.Instance.MusicSwitch);
+        Assert.False(Singleton<DataManager>.Instance.SoundSwitch);
+    }
 }

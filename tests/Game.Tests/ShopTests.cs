@@ -1,0 +1,205 @@
+using UnityEngine;
+using Xunit;
+
+/// Issue 10 (jobs 18, 19, 20): lives, boosters, gold and packs through the map's screens.
+public class ShopTests
+{
+    static void Lives(int n) => PlayerPrefs.SetInt("DB_Power", n);
+
+    static void Tired(int lives, int max = 5)
+    {
+        Lives(lives);
+        PlayerPrefs.SetInt("DB_FullLoveTime", Util.GetNowTime() + (max - lives) * UserManager.LoveTime);
+    }
+
+    [Fact]
+    public void ARefillIsBoughtWithGoldTheFirstOfTheDayCheaper()
+    {
+        Boot.Start(before: () => { Tired(2); PlayerPrefs.SetInt("DB_Gold", 100); });
+        Boot.Find<LevelSceneUI>().OpenUI(EnumUIType.BuyLivesUI);
+        Driver.Run(0.1f);
+
+        Boot.Find<BuyLivesChinaUI>().buyPower();
+        Driver.Run(0.5f);
+
+        Assert.Equal(5, Singleton<UserManager>.Instance.getPower());
+        Assert.Equal(70, Singleton<UserManager>.Instance.getGold());
+        Assert.Equal("5", Boot.Find<LevelSceneUI>().LivesText.text);
+        Assert.Null(Boot.Find<BuyLivesChinaUI>());
+    }
+
+    [Fact]
+    public void WithTooLittleGoldTheGoldShopOpensAndReturnsToTheRefill()
+    {
+        Boot.Start(before: () => { Tired(2); PlayerPrefs.SetInt("DB_Gold", 10); });
+        Boot.Find<LevelSceneUI>().OpenUI(EnumUIType.BuyLivesUI);
+        Driver.Run(0.1f);
+
+        Boot.Find<BuyLivesChinaUI>().buyPower();
+        Driver.Run(0.5f);
+        Assert.Equal(2, Singleton<UserManager>.Instance.getPower());
+        Assert.Equal(10, Singleton<UserManager>.Instance.getGold());
+        Assert.Null(Boot.Find<BuyLivesChinaUI>());
+        BuyGoldUI shop = Boot.Find<BuyGoldUI>();
+        Assert.Equal("100", Boot.Find<LSaleGold>("SaleGold1").GoldNumberObj.text);
+
+        shop.CloseGoldUI();
+        Driver.Run(0.5f);
+        Assert.Null(Boot.Find<BuyGoldUI>());
+        Assert.NotNull(Boot.Find<BuyLivesChinaUI>());
+    }
+
+    [Fact]
+    public void ThreeSpoonsAreBoughtForTheirPriceOrTheGoldShopOpens()
+    {
+        Boot.Start(before: () => PlayerPrefs.SetInt("DB_Gold", 100));
+        Singleton<DataManager>.Instance.OpenBuySkillSwitchIconType = Put_SkillType.skill_spoon;
+        Boot.Find<LevelSceneUI>().OpenUI(EnumUIType.BuySkillUI);
+        Driver.Run(0.1f);
+
+        Boot.Find<BuySkillUI>().buySkill();
+        Driver.Run(0.5f);
+        Assert.Equal(40, Singleton<UserManager>.Instance.getGold());
+        Assert.Equal(3, Singleton<UserManager>.Instance.getSkill_spoon());
+
+        Driver.Run(3f);
+        Boot.Find<LevelSceneUI>().OpenUI(EnumUIType.BuySkillUI);
+        Driver.Run(0.1f);
+        Boot.Find<BuySkillUI>().buySkill();
+        Driver.Run(0.5f);
+        Assert.Equal(40, Singleton<UserManager>.Instance.getGold());
+        Assert.Equal(3, Singleton<UserManager>.Instance.getSkill_spoon());
+        Assert.NotNull(Boot.Find<BuyGoldUI>());
+    }
+
+    [Fact]
+    public void OnChinaPlayBoostersAreBoughtWithCnGb()
+    {
+        Boot.Start(china: true, before: () => { PlayerPrefs.SetInt("DB_cnGb", 60000); PlayerPrefs.SetInt("DB_Gold", 10); });
+        Singleton<DataManager>.Instance.OpenBuySkillSwitchIconType = Put_SkillType.play1;
+        Boot.Find<LevelSceneUI>().OpenUI(EnumUIType.BuySkillUI);
+        Driver.Run(0.1f);
+
+        Boot.Find<BuySkillUI>().buySkill();
+        Driver.Run(0.5f);
+        Assert.Equal(10000, Singleton<UserManager>.Instance.GetcnGb());
+        Assert.Equal(10, Singleton<UserManager>.Instance.getGold());
+        Assert.Equal(3, Singleton<UserManager>.Instance.getSkill(Put_SkillType.play1));
+    }
+
+    [Fact]
+    public void AGoldPackIsNotGrantedUnpaidAndIsWhenBillingPays()
+    {
+        Boot.Start();
+        Boot.Find<LevelSceneUI>().OpenUI(EnumUIType.BuyGoldUI);
+        Driver.Run(0.1f);
+
+        Boot.Find<LSaleGold>("SaleGold1").Pay();
+        Driver.Run(0.5f);
+        Assert.Equal(0, Singleton<UserManager>.Instance.getGold());
+        Assert.Equal(0, Singleton<DataManager>.Instance.GetDBKey("db_PayLog", 0));
+
+        AndroidBridge.PayAnswer = true;
+        Boot.Find<LSaleGold>("SaleGold2").Pay();
+        Driver.Run(0.5f);
+        Assert.Equal(550, Singleton<UserManager>.Instance.getGold());
+        Assert.Equal(1, Singleton<UserManager>.Instance.getSkill_dropper());
+        Assert.True(Singleton<UserManager>.Instance.getLoveInfinite() > 3500);
+        Assert.Equal(1, Singleton<DataManager>.Instance.GetDBKey("PayKeyLogcandy_gold_2", 0));
+        Assert.Equal(1, Singleton<DataManager>.Instance.GetDBKey("db_PayLog", 0));
+        Assert.Equal("550", Boot.Find<LevelSceneUI>().GoldText.text);
+    }
+
+    [Fact]
+    public void AVideoGivesALife()
+    {
+        Boot.Start(before: () => Tired(3));
+        Boot.Find<LevelSceneUI>().OpenPanel(UIPanelType.Lives);
+        Driver.Run(0.1f);
+
+        Boot.Find<GoogleVideoPanel>().OnRetryt_Button();
+        Driver.Run(0.2f);
+
+        Assert.Equal(4, Singleton<UserManager>.Instance.getPower());
+        Assert.Null(Boot.Find<GoogleVideoPanel>());
+        Assert.Equal(1, Singleton<DataManager>.Instance.GetDBKey("GGVideoCallBack" + Util.getInterNetTime(), 0));
+    }
+
+    [Fact]
+    public void ALifeFromTheBackpackIsUsed()
+    {
+        Boot.Start(before: () => { Tired(3); PlayerPrefs.SetInt("DB_Love1", 2); PlayerPrefs.SetInt("DB_Skill_skill_spoon", 4); });
+        Boot.Find<LevelSceneUI>().OpenPanel(UIPanelType.BeiBao);
+        Driver.Run(0.1f);
+        Assert.Equal("x4", Boot.Find<beibaoScript>("Item1").Count.text);
+
+        Boot.Find<beibaoScript>("Item6").ClickRemark();
+        BeiBaoPanel bag = Boot.Find<BeiBaoPanel>();
+        Assert.Equal("One life", bag.detail.Name_Text.text);
+        bag.OnUseBtn();
+
+        Assert.Equal(4, Singleton<UserManager>.Instance.getPower());
+        Assert.Equal(1, Singleton<DataManager>.Instance.GetDBKey("DB_Love1", 0));
+        Assert.Equal("4", Boot.Find<LevelSceneUI>().LivesText.text);
+    }
+
+    [Fact]
+    public void TheBackpackStaysUnderAPanelOpenedOverIt()
+    {
+        Boot.Start();
+        LevelSceneUI map = Boot.Find<LevelSceneUI>();
+        map.OpenPanel(UIPanelType.BeiBao);
+        Driver.Run(0.1f);
+        map.OpenPanel(UIPanelType.Exit);
+        Driver.Run(0.1f);
+        Assert.NotNull(Boot.Find<ExitPanel>());
+
+        Boot.Find<ExitPanel>().OnContinue_Button();
+        Driver.Run(0.1f);
+        Assert.Null(Boot.Find<ExitPanel>());
+        Assert.NotNull(Boot.Find<BeiBaoPanel>());
+
+        Boot.Find<BtnAnimationBase>("S_CloseButton").OnClick();
+        Driver.Run(0.5f);
+        Assert.Null(Boot.Find<BeiBaoPanel>());
+    }
+
+    [Fact]
+    public void TheChinaShopSellsABoosterForGoldAfterTheConfirm()
+    {
+        Boot.Start(china: true, before: () => PlayerPrefs.SetInt("DB_Gold", 100));
+        Boot.Find<LevelSceneUI>().OpenPanel(UIPanelType.BuyChina);
+        Driver.Run(0.1f);
+        BuyChinaDaoju[] rows = Object.FindObjectsOfType<BuyChinaDaoju>();
+        Assert.Equal(9, rows.Length);
+
+        rows[0].ClickBuyDaoju();
+        Driver.Run(0.1f);
+        ReadBuy confirm = Boot.Find<ReadBuy>();
+        Assert.Equal("x3", confirm.SkillCount.text);
+        confirm.Buy();
+        Driver.Run(0.1f);
+
+        Assert.Equal(70, Singleton<UserManager>.Instance.getGold());
+        Assert.Equal(3, Singleton<UserManager>.Instance.getSkill_spoon());
+        Assert.Equal("70", Boot.Find<LevelSceneUI>().GoldText.text);
+        Assert.Null(Boot.Find<ReadBuy>());
+    }
+
+    [Fact]
+    public void OnChinaALevelTappedWithTooFewLivesOffersTheLivesSale()
+    {
+        Boot.Start(china: true, before: () => Tired(2, 30));
+        Boot.Find<SelcetLevel>("1").SelectMap();
+        Driver.Run(0.1f);
+        Assert.Null(Boot.Find<PlayUI>());
+        SaleChinaUI sale = Boot.Find<SaleChinaUI>();
+        Assert.Equal("Lives pack", sale.SaleTitle.text);
+
+        AndroidBridge.PayAnswer = true;
+        sale.Pay();
+        Driver.Run(0.2f);
+        Assert.Null(Boot.Find<SaleChinaUI>());
+        Assert.Equal(7, Singleton<UserManager>.Instance.getPower());
+    }
+}

@@ -1,0 +1,167 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// Issues 11 and 12 (jobs 21, 22, 23): Facebook, the CD-key screen, the daily challenges.
+public class SocialTests
+{
+    static void Graph() => Graph(DataManager.FacebookSendLiftString);
+
+    /// Me with two friends; Ann's request carries `annMessage`, Bob asks for a life.
+    static void Graph(string annMessage)
+    {
+        string ask = DataManager.FacebookAskString, send = annMessage;
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, "facebook.json"), @"{
+  ""user"": {""id"": ""100"", ""name"": ""Me""},
+  ""friends"": [{""id"": ""201"", ""name"": ""Ann""}, {""id"": ""202"", ""name"": ""Bob""}],
+  ""apprequests"": [
+    {""id"": ""9001_100"", ""from"": {""id"": ""201"", ""name"": ""Ann""}, ""to"": ""100"", ""message"": """ + send + @""", ""data"": """", ""created_time"": ""2024-01-01T00:00:00+0000""},
+    {""id"": ""9002_100"", ""from"": {""id"": ""202"", ""name"": ""Bob""}, ""to"": ""100"", ""message"": """ + ask + @""", ""data"": """", ""created_time"": ""2024-01-01T00:00:00+0000""}
+  ]}");
+    }
+
+    static string GraphText() => File.ReadAllText(Path.Combine(Application.persistentDataPath, "facebook.json"));
+
+    static void SignIn()
+    {
+        Boot.Find<LevelSceneUI>().OpenPanel(UIPanelType.Friends);
+        Driver.Run(0.1f);
+        Boot.Find<FriendsPanel>().OnConnect_Button();
+        Driver.Run(0.2f);
+    }
+
+    [Fact]
+    public void SignInLoadsTheFriendsAndInvitesGoToBoth()
+    {
+        Boot.Start(before: Graph);
+        SignIn();
+        Assert.True(FaceBookApi.Action.bLoginState());
+        Assert.Equal(new[] { "201", "202" }, FaceBookApi.Action.LFacebookFriend);
+        Assert.Equal("Ann", FaceBookApi.Action.dFacebookName["201"]);
+        Assert.NotNull(FaceBookApi.Action.MyFacebookImage);
+
+        Boot.Find<LevelSceneUI>().OpenPanel(UIPanelType.Invite);
+        Driver.Run(1.5f);
+        LLives[] rows = Object.FindObjectsOfType<LLives>();
+        Assert.Equal(2, rows.Length);
+        Assert.Equal("Bob", rows.First(r => r.getFriendID() == "202").Name.text);
+        Boot.Find<InvitePanel>().OnContinue_Button();
+        Driver.Run(0.5f);
+        Assert.Contains(@"""to"": ""201""", GraphText());
+        Assert.Contains(@"""to"": ""202""", GraphText());
+    }
+
+    [Fact]
+    public void WithNoAccountSignInFails()
+    {
+        Boot.Start();
+        SignIn();
+        Assert.False(FaceBookApi.Action.bLoginState());
+        Assert.Empty(FaceBookApi.Action.LFacebookFriend);
+    }
+
+    [Fact]
+    public void ALifeIsSentToFriendsAskingOnceADay()
+    {
+        Boot.Start(before: () => Graph(DataManager.FacebookAskString));
+        SignIn();
+        Boot.Find<LevelSceneUI>().OpenPanel(UIPanelType.LivesFriends);
+        Driver.Run(0.5f);
+        Assert.Equal(2, Object.FindObjectsOfType<LLives>().Length);
+
+        Boot.Find<LivesPanel>().OnLive_Button();
+        Driver.Run(0.5f);
+        Assert.Null(Boot.Find<LivesPanel>());
+        string graph = GraphText();
+        Assert.DoesNotContain("9001_100", graph);
+        Assert.DoesNotContain("9002_100", graph);
+        Assert.Contains(@"""to"": ""201""", graph);
+        Assert.Equal(System.DateTime.Now.ToString("yyyy-MM-dd"), Singleton<DataManager>.Instance.GetDBKey("SEND_201", string.Empty));
+
+        // Ann asks again the same day: her row shows, but no second life goes out.
+        string again = @"{""id"": ""9003_100"", ""from"": {""id"": ""201"", ""name"": ""Ann""}, ""to"": ""100"", ""message"": """
+            + DataManager.FacebookAskString + @""", ""data"": """", ""created_time"": ""2024-01-02T00:00:00+0000""},";
+        File.WriteAllText(Path.Combine(Application.persistentDataPath, "facebook.json"), graph.Replace(@"""apprequests"": [", @"""apprequests"": [" + again));
+        Boot.Find<LevelSceneUI>().OpenPanel(UIPanelType.LivesFriends);
+        Driver.Run(0.5f);
+        Assert.Equal("201", Boot.Find<LLives>().getFriendID());
+        Boot.Find<LivesPanel>().OnLive_Button();
+        Driver.Run(0.5f);
+        Assert.Single(GraphText().Split(@"""to"": ""201""").Skip(1));
+        Assert.NotNull(Boot.Find<LivesPanel>());
+    }
+
+    [Fact]
+    public void AcceptingAReceivedLifeAddsOneAndRemovesTheRequest()
+    {
+        Boot.Start(before: () => { Graph(); PlayerPrefs.SetInt("DB_Power", 3); PlayerPrefs.SetInt("DB_FullLoveTime", Util.GetNowTime() + 3600); });
+        SignIn();
+        Boot.Find<LevelSceneUI>().OpenUI(EnumUIType.MessageUI);
+        Driver.Run(0.3f);
+
+        Boot.Find<LMsg>().ReceiveBtn();
+        Driver.Run(0.5f);
+        Assert.Equal(4, Singleton<UserManager>.Instance.getPower());
+        Assert.DoesNotContain("9001_100", GraphText());
+        Assert.Null(Boot.Find<LMsg>());
+    }
+
+    [Fact]
+    public void TheCdKeyScreenRunsItsCommandsOnceEach()
+    {
+        Boot.Start();
+        Boot.Find<LevelSceneUI>().OpenUI(EnumUIType.CdKeyUI);
+        Driver.Run(0.1f);
+        CdKeyUI cd = Boot.Find<CdKeyUI>();
+
+        cd.CdKeyText.text = "pay 100";
+        cd.ClickCdKeyBtn();
+        cd.ClickCdKeyBtn();
+        Assert.Equal(100, Singleton<UserManager>.Instance.getGold());
+        Assert.Equal("100", Boot.Find<LevelSceneUI>().GoldText.text);
+
+        cd.CdKeyText.text = "open 3";
+        cd.ClickCdKeyBtn();
+        Driver.Run(0.2f);
+        Assert.Equal(3, Singleton<UserManager>.Instance.iNowPassLevelID);
+        Assert.True(Boot.Find<SelcetLevel>("3").starLv[0].enabled);
+        Assert.Null(Boot.Find<CdKeyUI>());
+    }
+
+    [Fact]
+    public void TheGmSwitchScreenRunsNothing()
+    {
+        Boot.Start();
+        Boot.Find<LevelSceneUI>().OpenPanel(UIPanelType.CdKey);
+        Driver.Run(0.1f);
+        CdKey2Panel cd = Boot.Find<CdKey2Panel>();
+        cd.CdKeyText.text = "pay 100";
+        cd.OnS_CdKeyButton();
+        Driver.Run(2f);
+        Assert.Equal(0, Singleton<UserManager>.Instance.getGold());
+    }
+
+    [Fact]
+    public void TheChallengesCountFleasAndTheSecondRowIsLockedForADay()
+    {
+        Boot.Start();
+        Singleton<DataManager>.Instance.SetChallenge("killtz", 5);
+        Boot.Find<LevelSceneUI>().OpenPanel(UIPanelType.Challenge);
+        Driver.Run(0.1f);
+
+        ChallengeObj first = Boot.Find<ChallengeObj>("Challenge1");
+        ChallengeObj second = Boot.Find<ChallengeObj>("Challenge2");
+        Assert.Equal("5/5", first.Count.text);
+        Assert.Equal("5/15", second.Count.text);
+        Assert.True(second.jiesuo.activeSelf);
+        string before = second.H24Text.text;
+        Driver.Run(2f);
+        Assert.StartsWith("23:59:", second.H24Text.text);
+        Assert.NotEqual(before, second.H24Text.text);
+
+        first.GetReward();
+        Assert.Equal(20, Singleton<UserManager>.Instance.getGold());
+        Assert.False(first.btn.activeSelf);
+    }
+}
