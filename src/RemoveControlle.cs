@@ -255,7 +255,7 @@ public class RemoveControlle : MonoBehaviour
         while (queue.Count > 0)
         {
             CandyObj co = queue.Dequeue();
-            if (co.candy.skillType == SkillType.NONE || !co.candy.isUseSkill)
+            if (co.candy.skillType == SkillType.NONE || !co.candy.isUseSkill || IsBlocked((int)co.candy.Position.x, (int)co.candy.Position.y))
                 continue;
             foreach (Vector2 cell in GetSkillCells(co, colorKey))
             {
@@ -446,7 +446,6 @@ public class RemoveControlle : MonoBehaviour
 
     public void RemoveSkillSwap(CandyObj a, CandyObj b)
     {
-        StartWave();
         string colorKey = null;
         if (a.candy.skillType == SkillType.C_5_SKILL && IsColor(b)) colorKey = b.candy.Key;
         if (b.candy.skillType == SkillType.C_5_SKILL && IsColor(a)) colorKey = a.candy.Key;
@@ -455,6 +454,7 @@ public class RemoveControlle : MonoBehaviour
 
     public void RemoveSkills(List<CandyObj> list, string colorKey)
     {
+        StartWave();
         List<Vector2> matched = new List<Vector2>();
         foreach (CandyObj co in list)
             matched.Add(co.candy.Position);

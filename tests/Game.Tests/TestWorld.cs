@@ -22,7 +22,17 @@ public static class TestWorld
         foreach (Type type in types)
             foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
-        foreach (Type type in types) type.TypeInitializer?.Invoke(null, null);
+        foreach (Type type in types.Where(t => t.TypeInitializer != null)) Rerun(type.TypeInitializer);
         return folder;
+    }
+
+    // TypeInitializer.Invoke does not run an initializer a second time; a call from a DynamicMethod does.
+    static void Rerun(ConstructorInfo initializer)
+    {
+        var method = new System.Reflection.Emit.DynamicMethod("rerun", null, Type.EmptyTypes, initializer.Module, true);
+        var il = method.GetILGenerator();
+        il.Emit(System.Reflection.Emit.OpCodes.Call, initializer);
+        il.Emit(System.Reflection.Emit.OpCodes.Ret);
+        ((Action)method.CreateDelegate(typeof(Action)))();
     }
 }
