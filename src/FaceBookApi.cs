@@ -40,6 +40,7 @@ public class FaceBookApi : MonoBehaviour
             FB.API("/me/friends", HttpMethod.GET, friends =>
             {
                 JsonData data = JsonMapper.ToObject(friends.RawResult)["data"];
+                bool first = LFacebookFriend.Count == 0;
                 for (int i = 0; i < data.Count; i++)
                 {
                     string id = data[i]["id"].ToString();
@@ -49,6 +50,10 @@ public class FaceBookApi : MonoBehaviour
                     {
                         LFacebookFriend.Add(id);
                     }
+                }
+                if (first && LevelSceneUI.action)
+                {
+                    LevelSceneUI.action.ShowFriends();
                 }
             });
         });

@@ -1,3 +1,5 @@
+using Facebook.Unity;
+using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -9,6 +11,7 @@ public class LevelSceneUI : BaseUI
     public GameObject LevelParent;
     public GameObject LevelBtn;
     public GameObject people;
+    public GameObject FriendIcon;
     public GameObject FreeDropsChinaBtn;
 
     public override EnumUIType GetUIType()
@@ -56,6 +59,7 @@ public class LevelSceneUI : BaseUI
         }
         PassLevel.isWinFlag = false;
         ChallengeObj.TakeChallenges();
+        ShowFriends();
         RefreshUI();
         ResBtnChina();
         // 重玩: the lose and exit screens come back here to open the level again
@@ -83,6 +87,35 @@ public class LevelSceneUI : BaseUI
             return;
         SoundController.Sound.playNow("button");
         Singleton<UIManager>.Instance.OpenUI(type);
+    }
+
+    //好友头像: signed in, each friend's face sits at the level the friend has reached
+    public void ShowFriends()
+    {
+        if (!FB.IsLoggedIn)
+            return;
+        FB.API("/me/friends", HttpMethod.GET, result =>
+        {
+            JsonData data = JsonMapper.ToObject(result.RawResult)["data"];
+            for (int i = 0; i < data.Count; i++)
+            {
+                Transform btn = data[i].ContainsKey("level") ? LevelParent.transform.Find(data[i]["level"].ToString()) : null;
+                if (btn == null)
+                    continue;
+                GameObject icon = Instantiate(FriendIcon);
+                icon.transform.SetParent(btn, false);
+                icon.SetActive(true);
+                FaceBookLevelIcon face = icon.GetComponent<FaceBookLevelIcon>();
+                face.SetHaedIcon(data[i]["id"].ToString());
+                face.SetName(data[i]["name"].ToString());
+            }
+        });
+    }
+
+    //生命随时间恢复, lives from friends: the counts follow the profile
+    private void Update()
+    {
+        RefreshUI();
     }
 
     public void RefreshUI()

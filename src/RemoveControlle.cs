@@ -321,6 +321,7 @@ public class RemoveControlle : MonoBehaviour
             {
                 if (isBlast) top.RemvoeSZ();
                 else for (int s = 1; s <= 4; s++) top.RemvoeSZ2(s);
+                TopSpawner.SetName(top);
             }
             else
             {
@@ -351,6 +352,7 @@ public class RemoveControlle : MonoBehaviour
         if (top.top.Key.Contains("SZ"))
         {
             top.RemvoeSZ2(d == 1 ? 2 : d == 2 ? 1 : d == 3 ? 4 : 3);
+            TopSpawner.SetName(top);
         }
         else
         {
@@ -368,6 +370,7 @@ public class RemoveControlle : MonoBehaviour
         {
             lHitBarrier.Add(barrier);
             barrier.CheckRemove();
+            barrier.name = "Barrier_" + barrier.barrier.Key;
         }
     }
 

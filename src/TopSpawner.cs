@@ -36,7 +36,6 @@ public class TopSpawner : MonoBehaviour
     public void NewTop(int row, int col, string key)
     {
         GameObject go = Instantiate(TopPrefab) as GameObject;
-        go.name = "Top_" + key;
         go.transform.SetParent(transform, false);
         TopObj top = go.GetComponent<TopObj>();
         // only a flea has its animation object
@@ -44,6 +43,15 @@ public class TopSpawner : MonoBehaviour
         TopObjArray[row, col] = top;
         top.InitTopObj(row, col, key);
         top.initSZ();
+        SetName(top);
+    }
+
+    /// <summary>
+    /// "Top_key"; an SZ top lists its walls on the top, bottom, left and right edge ("-" none).
+    /// </summary>
+    public static void SetName(TopObj t)
+    {
+        t.name = "Top_" + (t.top.Key.Contains("SZ") ? (t.top1 ? t.topKey1 : "-") + "," + (t.top2 ? t.topKey2 : "-") + "," + (t.top3 ? t.topKey3 : "-") + "," + (t.top4 ? t.topKey4 : "-") : t.top.Key);
     }
 
     /// <summary>

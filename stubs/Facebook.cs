@@ -1,6 +1,6 @@
 // Stand-in for the Facebook SDK for Unity (namespace Facebook.Unity), working against a local social graph kept in
 // <Application.persistentDataPath>/facebook.json:
-//   {"user":{"id","name"}, "friends":[{"id","name"}],
+//   {"user":{"id","name"}, "friends":[{"id","name","level"}],
 //    "apprequests":[{"id","from":{"id","name"},"to","message","data","created_time"}]}
 // With no file (or no user in it) nobody can sign in. FB.API answers the graph paths the game asks for and
 // deletes requests; FB.AppRequest adds requests. Results arrive on the next frame, as the SDK's do.

@@ -20,6 +20,7 @@ namespace UnityEngine
         public WWW(string url)
         {
             this.url = url;
+            Debug.Log("WWW GET " + url);
             Task.Run(async () =>
             {
                 try

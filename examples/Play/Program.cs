@@ -73,7 +73,9 @@ static class Program
                     int depth = 0;
                     for (Transform t = go.transform.parent; t != null; t = t.parent) depth++;
                     Text text = go.GetComponent<Text>();
-                    Console.WriteLine(new string(' ', 2 * depth) + go.name + " " + go.transform.position + (text ? " \"" + text.text.Replace("\n", "\\n") + "\"" : ""));
+                    Image image = go.GetComponent<Image>();
+                    Console.WriteLine(new string(' ', 2 * depth) + go.name + " " + go.transform.position + (text ? " \"" + text.text.Replace("\n", "\\n") + "\"" : "")
+                        + (image && image.sprite ? " [" + image.sprite.name + "]" : "") + ((text && !text.enabled) || (image && !image.enabled) ? " (off)" : ""));
                 }
                 break;
             default: throw new Exception("unknown command");

@@ -14,7 +14,7 @@ public class SocialTests
         string ask = DataManager.FacebookAskString, send = annMessage;
         File.WriteAllText(Path.Combine(Application.persistentDataPath, "facebook.json"), @"{
   ""user"": {""id"": ""100"", ""name"": ""Me""},
-  ""friends"": [{""id"": ""201"", ""name"": ""Ann""}, {""id"": ""202"", ""name"": ""Bob""}],
+  ""friends"": [{""id"": ""201"", ""name"": ""Ann"", ""level"": 3}, {""id"": ""202"", ""name"": ""Bob""}],
   ""apprequests"": [
     {""id"": ""9001_100"", ""from"": {""id"": ""201"", ""name"": ""Ann""}, ""to"": ""100"", ""message"": """ + send + @""", ""data"": """", ""created_time"": ""2024-01-01T00:00:00+0000""},
     {""id"": ""9002_100"", ""from"": {""id"": ""202"", ""name"": ""Bob""}, ""to"": ""100"", ""message"": """ + ask + @""", ""data"": """", ""created_time"": ""2024-01-01T00:00:00+0000""}
@@ -39,7 +39,9 @@ public class SocialTests
         Assert.True(FaceBookApi.Action.bLoginState());
         Assert.Equal(new[] { "201", "202" }, FaceBookApi.Action.LFacebookFriend);
         Assert.Equal("Ann", FaceBookApi.Action.dFacebookName["201"]);
-        Assert.NotNull(FaceBookApi.Action.MyFacebookImage);
+        Assert.Same(FaceBookApi.Action.MyFacebookImage, Boot.Find<peopleScript>().GetComponent<UnityEngine.UI.Image>().sprite);
+        // Ann's face sits at level 3 on the map
+        Assert.Equal("Ann", Boot.Find<SelcetLevel>("3").GetComponentInChildren<FaceBookLevelIcon>().FaceBookName.text);
 
         Boot.Find<LevelSceneUI>().OpenPanel(UIPanelType.Invite);
         Driver.Run(1.5f);
@@ -59,6 +61,9 @@ public class SocialTests
         SignIn();
         Assert.False(FaceBookApi.Action.bLoginState());
         Assert.Empty(FaceBookApi.Action.LFacebookFriend);
+        Boot.Find<LevelSceneUI>().OpenUI(EnumUIType.MessageUI);
+        Driver.Run(0.1f);
+        Assert.True(Boot.Find<MessageUI>().NoFaceBookLogin.activeSelf);
     }
 
     [Fact]
@@ -143,22 +148,25 @@ public class SocialTests
     }
 
     [Fact]
-    public void TheChallengesCountFleasAndTheSecondRowIsLockedForADay()
+    public void AFleaKilledOnTheBoardCountsAndTheSecondRowIsLockedForADay()
     {
-        Boot.Start();
-        Singleton<DataManager>.Instance.SetChallenge("killtz", 5);
+        // a line of F beside the flea at (5,1): the board kills it
+        BoardTests.OpenPattern(5);
+        BoardTests.Set(6, 0, "F"); BoardTests.Set(6, 2, "F"); BoardTests.Set(6, 3, "F");
+        BoardTests.Drag(6, 0, 6, 1);
+        Assert.Equal(1, Singleton<DataManager>.Instance.GetDBKey("DB_Challenge_killtz", 0));
+
+        SceneManager.Instance.ChangeScene(EnumSceneType.MainScene);
+        Singleton<DataManager>.Instance.SetChallenge("killtz", 4);
         Boot.Find<LevelSceneUI>().OpenPanel(UIPanelType.Challenge);
         Driver.Run(0.1f);
-
         ChallengeObj first = Boot.Find<ChallengeObj>("Challenge1");
         ChallengeObj second = Boot.Find<ChallengeObj>("Challenge2");
         Assert.Equal("5/5", first.Count.text);
         Assert.Equal("5/15", second.Count.text);
         Assert.True(second.jiesuo.activeSelf);
-        string before = second.H24Text.text;
         Driver.Run(2f);
-        Assert.StartsWith("23:59:", second.H24Text.text);
-        Assert.NotEqual(before, second.H24Text.text);
+        Assert.StartsWith("23:59:5", second.H24Text.text);
 
         first.GetReward();
         Assert.Equal(20, Singleton<UserManager>.Instance.getGold());
