@@ -107,6 +107,6 @@ public class GribSpawner : MonoBehaviour
 
     void NewCorner(int row, int col, CornerType type, CornerDirectionType direction, CornerABType ab)
     {
-        Create(CornerPrefab, "Corner").GetComponent<CornerObj>().InitCorner(row, col, type, direction, ab);
+        Create(CornerPrefab, "Corner_" + type + "_" + direction + ab).GetComponent<CornerObj>().InitCorner(row, col, type, direction, ab);
     }
 }

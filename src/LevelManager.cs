@@ -23,10 +23,8 @@ public class LevelManager : Singleton<LevelManager>
 
     public LevelsType levelTpye;
     public int iMove;
-    public int wolfHp;
     public int wolfbout;
     public Dictionary<string, int> target;
-    public Dictionary<string, int> wolftarget;
     public Dictionary<string, int> wolfskill;
     public Dictionary<string, int> RemainMoveChangeSkill;
     public Dictionary<string, string> targetPeople;
@@ -57,10 +55,8 @@ public class LevelManager : Singleton<LevelManager>
         levelTpye = (LevelsType)(int)objective["levelTpye"];
         iMove = (int)objective["imove"];
         iNowMove = iMove;
-        wolfHp = (int)objective["wolfHp"];
         wolfbout = (int)objective["wolfbout"];
         target = ReadInts(objective, "target");
-        wolftarget = ReadInts(objective, "wolftarget");
         wolfskill = ReadInts(objective, "wolfskill");
         RemainMoveChangeSkill = ReadInts(objective, "RemainMoveChangeSkill");
         targetPeople = new Dictionary<string, string>();

@@ -30,6 +30,12 @@ public class PassLevel : MonoBehaviour
         isWinFlag = false;
         isLoseFlag = false;
         isLevelStart = false;
+        // 每局: moves, score and the buy count start again (LoseUI retries levels 1-2 without Play)
+        LevelManager level = Singleton<LevelManager>.Instance;
+        LevelManager.iNowMove = level.iMove;
+        level.iScore = 0;
+        level.bLose = false;
+        level.bBuySetupOne = 0;
         foreach (KeyValuePair<string, int> kv in Singleton<LevelManager>.Instance.target)
         {
             dTarget[kv.Key] = kv.Value;
@@ -168,6 +174,13 @@ public class PassLevel : MonoBehaviour
         olddibancount = dTarget[lTargetKey[index]];
         Singleton<LevelManager>.Instance.bLose = true;
         GamePanelUI.action.isOpenLoseBuyStep = true;
+        // 中国版: the panel with the China price and ads keeps its own buy count
+        if (InitGame.isChina)
+        {
+            UI.Instance.OpenPanel(UIPanelType.LoseBuyStep, null);
+            return;
+        }
+        Singleton<LevelManager>.Instance.bBuySetupOne++;
         Singleton<UIManager>.Instance.OpenUI(EnumUIType.LoseBuyStepUI);
     }
 

@@ -17,4 +17,5 @@ public enum UIPanelType
     Friends,
     Invite,
     LivesFriends,
+    LoseBuyStep,
 }

@@ -102,23 +102,27 @@ namespace UnityEngine
             for (int i = 0; i < frames && !QuitRequested; i++) Frame();
         }
 
-        public static void MouseDown(float x, float y)
+        /// A finger above 0 is another touch: it only counts in Input.touchCount and sends its finger events.
+        public static void MouseDown(float x, float y, int finger = 0)
         {
+            if (finger > 0) { Input.Finger(true); Raise(() => Pointer?.Invoke(0, new Vector2(x, y), finger)); return; }
             Input.Press(new Vector3(x, y, 0));
             mouseTargets = PickMouseTargets(x, y);
             foreach (MonoBehaviour mb in mouseTargets) Send(mb, "OnMouseDown", null);
             Raise(() => Pointer?.Invoke(0, new Vector2(x, y), 0));
         }
 
-        public static void MouseMove(float x, float y)
+        public static void MouseMove(float x, float y, int finger = 0)
         {
+            if (finger > 0) { Raise(() => Pointer?.Invoke(1, new Vector2(x, y), finger)); return; }
             Input.Move(new Vector3(x, y, 0));
             foreach (MonoBehaviour mb in mouseTargets) if (mb) Send(mb, "OnMouseDrag", null);
             Raise(() => Pointer?.Invoke(1, new Vector2(x, y), 0));
         }
 
-        public static void MouseUp(float x, float y)
+        public static void MouseUp(float x, float y, int finger = 0)
         {
+            if (finger > 0) { Raise(() => Pointer?.Invoke(2, new Vector2(x, y), finger)); Input.Finger(false); return; }
             Input.Release(new Vector3(x, y, 0));
             foreach (MonoBehaviour mb in mouseTargets) if (mb) Send(mb, "OnMouseUp", null);
             mouseTargets = new MonoBehaviour[0];

@@ -57,18 +57,21 @@ namespace UnityEngine
     {
         static bool held, down, up;
         static Vector3 position;
+        /// Fingers other than the pointer held down (Driver's finger index above 0).
+        static int others;
 
         public static Vector3 mousePosition => position;
         public static bool GetMouseButton(int button) => button == 0 && held;
         public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
-        public static int touchCount => held ? 1 : 0;
+        public static int touchCount => (held ? 1 : 0) + others;
 
         internal static void Press(Vector3 p) { position = p; held = true; down = true; }
         internal static void Move(Vector3 p) => position = p;
         internal static void Release(Vector3 p) { position = p; held = false; up = true; }
         internal static void EndFrame() { down = false; up = false; }
-        internal static void Clear() { held = down = up = false; position = Vector3.zero; }
+        internal static void Finger(bool isDown) => others += isDown ? 1 : -1;
+        internal static void Clear() { held = down = up = false; others = 0; position = Vector3.zero; }
     }
 
     /// Kept in persistentDataPath/PlayerPrefs.json, written on every change.

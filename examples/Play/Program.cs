@@ -43,10 +43,11 @@ static class Program
             case "wait": Driver.Run(float.Parse(w[1])); break;
             case "mouse":
                 float x = float.Parse(w[2]), y = float.Parse(w[3]);
-                if (w[1] == "down") Driver.MouseDown(x, y);
-                else if (w[1] == "up") Driver.MouseUp(x, y);
-                else if (w[1] == "move") Driver.MouseMove(x, y);
-                else throw new Exception("mouse down|up|move X Y");
+                int finger = w.Length > 4 ? int.Parse(w[4]) : 0;
+                if (w[1] == "down") Driver.MouseDown(x, y, finger);
+                else if (w[1] == "up") Driver.MouseUp(x, y, finger);
+                else if (w[1] == "move") Driver.MouseMove(x, y, finger);
+                else throw new Exception("mouse down|up|move X Y [finger]");
                 break;
             case "tap":
             {

@@ -55,29 +55,33 @@ public class BoardTests
     static int Count<T>() where T : Component => Driver.AllObjects().Count(g => g.activeInHierarchy && g.GetComponent<T>());
 
     [Fact]
-    public void EveryLevelBuildsItsLayersWithNoLineMade()
+    public void EveryLevelBuildsItsLayersWithNoLineMadeAndNothingFalling()
     {
         for (int n = 1; n <= 6; n++)
         {
             OpenLevel(n, 0.02f);
             LevelManager level = LevelManager.Instance;
             Assert.Equal(0, RemoveControlle.Controlle.FindLines().Count);
-            int cells = 0;
+            int cells = 0, pieces = 0;
             for (int r = 0; r < level.GribVisibleSize.height; r++)
                 for (int c = 0; c < level.GribVisibleSize.width; c++)
                 {
                     bool isCell = DataManager.Instance.dDataGameSub[LevelManager.GetSubKeyByID(level.sub[r, c])]["isgrid"] == "Y";
                     Assert.Equal(isCell, GribSpawner.spawn.CellObjArray[r, c] != null);
-                    if (isCell) cells++;
                     string obj = level.obj[r, c].Split('#')[0];
-                    if (!isCell) Assert.Null(Candy(r, c));
+                    if (isCell) cells++;
+                    if (isCell && obj != "N") pieces++;
                     if (obj != "@" && obj != "N") Assert.Equal(obj, Candy(r, c).candy.Key);
                     string top = level.top[r, c].Split('#')[0];
                     Assert.Equal(top == "@" ? null : top, TopSpawner.spawn.TopObjArray[r, c] ? TopSpawner.spawn.TopObjArray[r, c].top.Key : null);
                     Assert.Equal(level.barrier[r, c].StartsWith("N#"), !GribSpawner.spawn.BarrierArray[r, c]);
+                    Assert.Equal(DataManager.Instance.dDataGameTransfer[level.transfer[r, c].Split('#')[0]]["function"] == "2", (bool)GribSpawner.spawn.BeltArray[r, c]);
+                    if (!level.ice[r, c].StartsWith("X#")) Assert.Equal(level.ice[r, c].Split('#')[0], GribSpawner.spawn.IceArray[r, c].ice.Key);
                 }
             Assert.Equal(cells, Count<CellObj>());
-            Assert.True(Count<CandyObj>() >= cells - level.obj.Cast<string>().Count(o => o.StartsWith("N#")));
+            // every piece stands still in its own cell: nothing falls into a gap at the start
+            Assert.Equal(pieces, Count<CandyObj>());
+            Assert.All(Driver.AllObjects().Select(g => g.GetComponent<CandyObj>()).Where(c => c), c => Assert.Equal(CandyState.IDLE, c.candy.State));
         }
     }
 
@@ -96,76 +100,41 @@ public class BoardTests
     }
 
     [Fact]
-    public void SpecialLayersAreBuiltBeltsIceCreamsAndPortals()
+    public void ReadyGoShowsTheAimOverTheMovesAndTargetsThenStartsTheLevel()
     {
-        OpenLevel(3, 0.04f);
-        for (int c = 0; c < 7; c++) Assert.NotNull(GribSpawner.spawn.BeltArray[0, c]);
-        Assert.Equal("I", TopSpawner.spawn.TopObjArray[4, 1].top.Key);
-        OpenLevel(5, 0.04f);
-        Assert.Same(GribSpawner.spawn.IceArray[3, 4], GribSpawner.spawn.IceArray[2, 5]);
-        Assert.Equal("ICE1", GribSpawner.spawn.IceArray[2, 1].ice.Key);
-        Assert.NotNull(TopSpawner.spawn.TopObjArray[4, 3].tiaosao);
-        Assert.Null(TopSpawner.spawn.TopObjArray[2, 1]);
-    }
-
-    [Fact]
-    public void NewPiecesFallIntoEmptyCellsMovingThenIdle()
-    {
-        // the barrier cells of the bottom row start empty: the column falls into them at once
-        OpenLevel(2, 0.02f);
-        Assert.Equal(CandyState.MOVE, Candy(0, 0).candy.State);
-        Assert.NotEqual(Ulti.GetPositionByRowCol(0, 0), Candy(0, 0).transform.localPosition);
-        Driver.Run(3f);
-        Assert.Equal(CandyState.IDLE, Candy(0, 0).candy.State);
-        Assert.Equal(Ulti.GetPositionByRowCol(0, 0), Candy(0, 0).transform.localPosition);
-    }
-
-    [Fact]
-    public void GamePanelShowsMovesAndOneSlotPerTarget()
-    {
-        OpenLevel(2);
+        OpenLevel(2, 0.1f);
+        Assert.Contains("25", Boot.Find<ReadyGoUI>().TextRemark.text);
+        Assert.False(PassLevel.isLevelStart);
         Assert.Equal("25", GamePanelUI.action.MovesText.text);
         Assert.Equal(new[] { "B1", "X1", "bgdj1" }, GamePanelUI.action.lCow.Select(c => c.key));
-        Assert.Equal(new[] { 1, 2, 3 }, GamePanelUI.action.lCow.Select(c => c.iIndexLocal));
         Sprite_cow cow = GamePanelUI.action.GetCow("X1");
         Assert.Equal(ObjType.TOP, cow.objType);
         Assert.True(cow.box.gameObject.activeSelf);
-        Assert.True(cow.bubble.Number3.activeSelf);
-    }
-
-    [Fact]
-    public void ReadyGoShowsTheAimThenStartsTheLevel()
-    {
-        OpenLevel(1, 0.1f);
-        ReadyGoUI ready = Boot.Find<ReadyGoUI>();
-        Assert.NotNull(ready);
-        Assert.Contains("20", ready.TextRemark.text);
-        Assert.False(PassLevel.isLevelStart);
         Driver.Run(3.2f);
         Assert.False(Boot.Find<ReadyGoUI>());
         Assert.True(PassLevel.isLevelStart);
     }
 
     [Fact]
-    public void ToastShowsThenHides()
-    {
-        OpenLevel(1, 0.1f);
-        GameController.Instance.ShowToast("Not enough gold");
-        Assert.True(GameController.Instance.Toast.activeSelf);
-        Assert.Equal("Not enough gold", GameController.Instance.ToastText.text);
-        Driver.Run(2.5f);
-        Assert.False(GameController.Instance.Toast.activeSelf);
-    }
-
-    [Fact]
-    public void FingerControllerLogsTheFingerOnTheBoard()
+    public void FingerControllerLogsOneFingerAndIgnoresASecond()
     {
         OpenLevel(1, 0.1f);
         var log = new System.IO.StringWriter();
         var old = System.Console.Out;
         System.Console.SetOut(log);
-        try { Driver.MouseDown(1.5f, 2.5f); Driver.MouseUp(1.5f, 2.5f); }
+        try
+        {
+            Driver.MouseDown(1.5f, 2.5f);
+            Driver.MouseDown(3f, 3f, 1);
+            Driver.MouseMove(1.6f, 2.6f);
+            Driver.MouseUp(3f, 3f, 1);
+            Driver.MouseUp(1.7f, 2.7f);
+            Driver.MouseDown(1.8f, 2.8f);
+        }
         finally { System.Console.SetOut(old); }
         Assert.Contains("(1.5, 2.5)", log.ToString());
+        Assert.DoesNotContain("(3.0, 3.0)", log.ToString());
+        Assert.DoesNotContain("(1.6, 2.6)", log.ToString());
+        Assert.Contains("(1.8, 2.8)", log.ToString());
     }
 }

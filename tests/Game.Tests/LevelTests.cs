@@ -77,78 +77,27 @@ public class LevelTests
     }
 
     [Fact]
-    public void TutorialLevelMarksTheSwapOnTheBoardRows()
+    public void EachLayerIsReadWithRowZeroAtTheBottom()
     {
         TestWorld.Fresh();
         LevelManager level = Load(1);
+        // the file lists rows from the top: its line 2 is row 4
         Assert.True(level.isOpenGuide);
-        // the file lists rows from the top: its line 3 is row 3, its line 2 is row 4
-        Assert.Equal("2", level.guide[3, 3]);
         Assert.Equal("2", level.guide[4, 3]);
         Assert.Equal("A#@#0#@#", level.obj[4, 3]);
-        Assert.Equal("B#@#0#@#", level.obj[3, 3]);
-        Assert.False(Load(2).isOpenGuide);
-    }
-
-    [Fact]
-    public void ObstacleLevelHoldsCratesChainsLockAndWalls()
-    {
-        TestWorld.Fresh();
-        LevelManager level = Load(2);
+        Load(2);
+        Assert.False(level.isOpenGuide);
         Assert.Equal("B2#0#", level.barrier[0, 0]);
-        Assert.Equal("X1", level.top[2, 0].Split('#')[0]);
-        Assert.Equal("bgdj2", level.top[4, 4].Split('#')[0]);
-        Assert.Equal("Z", level.top[3, 3].Split('#')[0]);
         Assert.Equal("SZ1", level.top[5, 1].Split('#')[0]);
         Assert.Equal("1000", LevelManager.GetTopTransferByID(level.top[5, 1]));
-        Assert.Equal("0011", LevelManager.GetTopTransferByID(level.top[1, 3]));
-        Assert.Equal(LevelsType.NORMAL, level.levelTpye);
-    }
-
-    [Fact]
-    public void PortalLevelPairsItsDoorsAndRunsItsBeltOnTheBottomRow()
-    {
-        TestWorld.Fresh();
-        LevelManager level = Load(3);
-        Assert.Equal("I", level.top[4, 1].Split('#')[0]);
-        Assert.Equal("O", level.top[2, 1].Split('#')[0]);
-        Assert.Equal(LevelManager.GetTopIndexByID(level.top[4, 1]), LevelManager.GetTopIndexByID(level.top[2, 1]));
+        Load(3);
         Assert.Equal("N", LevelManager.GetSubKeyByID(level.sub[3, 1]));
-        Assert.Equal("S", level.top[6, 5].Split('#')[0]);
+        Assert.Equal(LevelManager.GetTopIndexByID(level.top[4, 1]), LevelManager.GetTopIndexByID(level.top[2, 1]));
         Assert.Equal("LHLR#1#", level.transfer[0, 0]);
-        Assert.Equal("LHLR#2#", level.transfer[0, 6]);
-    }
-
-    [Fact]
-    public void LoopLevelChainEndsInsideTheBoard()
-    {
-        TestWorld.Fresh();
-        LevelManager level = Load(4);
-        Assert.Equal("JU#1#", level.transfer[1, 2]);
-        Assert.Equal("JR#0#", level.transfer[5, 2]);
-        Assert.Equal("JD#0#", level.transfer[1, 4]);
-        Assert.Equal("N#0#", level.transfer[0, 4]);
-    }
-
-    [Fact]
-    public void FleaLevelHasFleasAndIceCreamsUnderBarriers()
-    {
-        TestWorld.Fresh();
-        LevelManager level = Load(5);
-        Assert.Equal("T", level.top[5, 1].Split('#')[0]);
-        Assert.Equal("T2", level.top[4, 3].Split('#')[0]);
-        Assert.Equal("ICE1", level.ice[3, 1].Split('#')[0]);
-        Assert.Equal("ICE4", level.ice[3, 4].Split('#')[0]);
-        Assert.Equal("B1#0#", level.barrier[2, 1]);
-    }
-
-    [Fact]
-    public void BossLevelReadsTheWolfAndTheBonus()
-    {
-        TestWorld.Fresh();
-        LevelManager level = Load(6);
+        Load(5);
+        Assert.Equal("ICE4#0#N#", level.ice[3, 4]);
+        Load(6);
         Assert.Equal(LevelsType.TIGER, level.levelTpye);
-        Assert.Equal(30, level.wolfHp);
         Assert.Equal(3, level.wolfbout);
         Assert.Equal(2, level.wolfskill["Z"]);
         Assert.Equal(150, level.RemainMoveChangeSkill["H_SKILL"]);

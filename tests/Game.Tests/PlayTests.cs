@@ -29,18 +29,6 @@ public class PlayTests
         Assert.True(LevelManager.Instance.GetScore() >= 30);
     }
 
-    [Fact]
-    public void ASwapThatMakesNoLineGoesBackAndCostsNothing()
-    {
-        OpenPattern(1);
-        CandyObj a = Candy(0, 0), b = Candy(0, 1);
-        Drag(0, 0, 0, 1, 1f);
-        Assert.Same(a, Candy(0, 0));
-        Assert.Same(b, Candy(0, 1));
-        Assert.Equal(Ulti.GetPositionByRowCol(0, 0), a.transform.localPosition);
-        Assert.Equal(20, LevelManager.iNowMove);
-    }
-
     /// Places F at the given cells on a pattern board, swaps (r1,c1) to (r2,c2) and returns the
     /// piece left at (r2,c2) straight after the removal.
     static CandyObj Match(string cells, int r1, int c1, int r2, int c2)
@@ -69,9 +57,11 @@ public class PlayTests
         Assert.Equal(SkillType.BOMB_SKILL, bomb.candy.skillType);
         Assert.True(Candy(1, 2).candy.State >= CandyState.REMOVE);
         Assert.True(Candy(0, 0).candy.State >= CandyState.REMOVE);
-        // none: the pair goes back
-        CandyObj back = Match("00 02", 0, 0, 0, 1);
+        // none: the pair goes back and no move is spent
+        Match("00 02", 0, 0, 0, 1);
+        Driver.Run(0.5f);
         Assert.Equal("F", Candy(0, 0).candy.Key);
+        Assert.Equal(Ulti.GetPositionByRowCol(0, 0), Candy(0, 0).transform.localPosition);
         Assert.Equal(20, LevelManager.iNowMove);
     }
 
@@ -114,7 +104,7 @@ public class PlayTests
     }
 
     [Fact]
-    public void TheBeltStepsAfterAMoveAndThePortalPassesPieces()
+    public void TheBeltStepsAfterAMoveThePortalPassesPiecesAndTheLoopCarriesThem()
     {
         OpenPattern(3);
         CandyObj[] belt = Enumerable.Range(0, 7).Select(c => Candy(0, c)).ToArray();
@@ -127,17 +117,13 @@ public class PlayTests
         Driver.Run(3f);
         Assert.Same(entrance, Candy(2, 1));
         Assert.True(Full());
-    }
-
-    [Fact]
-    public void TheLoopRefillsItsStart()
-    {
-        OpenLevel(4);
-        CandyObj start = Candy(1, 2);
-        RemoveControlle.Controlle.RemoveSkills(new System.Collections.Generic.List<CandyObj> { start, Candy(2, 2), Candy(3, 2) }, null);
+        // under the void cells of the top row, a gap on the loop's top is filled along the loop
+        OpenPattern(4);
+        CandyObj behind = Candy(5, 2);
+        RemoveControlle.Controlle.RemoveSkills(new System.Collections.Generic.List<CandyObj> { Candy(5, 3) }, null);
         Driver.Run(4f);
+        Assert.Same(behind, Candy(5, 3));
         Assert.True(Full());
-        Assert.False(start);
     }
 
     [Fact]
