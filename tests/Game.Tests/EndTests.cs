@@ -71,24 +71,49 @@ public class EndTests
 
     static int PassLevelStar(int score) => score >= 3000 ? 3 : score >= 2000 ? 2 : 1;
 
-    [Fact]
-    public void OutOfMovesOpensBuyMovesAndBuyingGivesFiveMore()
+    static void LastMove()
     {
-        OpenPattern(1);
-        UserManager.Instance.addGold(100);
         LevelManager.iNowMove = 1;
         Set(0, 0, "F"); Set(0, 1, "F"); Set(1, 2, "F");
         Drag(1, 2, 0, 2);
+    }
+
+    [Fact]
+    public void OutOfMovesSellsFiveMovesAtARisingPriceOrOpensTheGoldShop()
+    {
+        OpenPattern(1);
+        UserManager.Instance.addGold(40);
+        LastMove();
         LoseBuyStepUI buy = Boot.Find<LoseBuyStepUI>();
-        Assert.NotNull(buy);
-        Assert.True(LevelManager.Instance.bLose);
-        Assert.True(DataManager.Instance.iLoseTipCount1 > 0 || !DataManager.Instance.bLoseTip);
+        Assert.Equal("30", buy.tIgold.text);
         buy.BuyMoves();
         Driver.Run(1f);
         Assert.Equal(5, LevelManager.iNowMove);
-        Assert.Equal(70, UserManager.Instance.getGold());
+        Assert.Equal(10, UserManager.Instance.getGold());
         Assert.False(Boot.Find<LoseBuyStepUI>());
-        Assert.True(RemoveControlle.Controlle.HasMove());
+        LastMove();
+        buy = Boot.Find<LoseBuyStepUI>();
+        Assert.Equal("35", buy.tIgold.text);
+        buy.BuyMoves();
+        Driver.Run(1f);
+        Assert.NotNull(Boot.Find<BuyGoldUI>());
+        Assert.Equal(0, LevelManager.iNowMove);
+    }
+
+    [Fact]
+    public void OnChinaOutOfMovesOpensTheBuyMovesPanelAtTheChinaPrice()
+    {
+        OpenPattern(1);
+        InitGame.isChina = true;
+        UserManager.Instance.addGold(12);
+        LastMove();
+        LoseBuyStepPanel panel = Boot.Find<LoseBuyStepPanel>();
+        Assert.Equal("12", panel.tIgold.text);
+        panel.OnBuy_Button();
+        Driver.Run(0.5f);
+        Assert.Equal(5, LevelManager.iNowMove);
+        Assert.Equal(0, UserManager.Instance.getGold());
+        Assert.False(Boot.Find<LoseBuyStepPanel>());
     }
 
     [Fact]
@@ -109,14 +134,16 @@ public class EndTests
     public void DecliningMoreMovesLosesTheLevel()
     {
         OpenPattern(1);
-        LevelManager.iNowMove = 1;
-        Set(0, 0, "F"); Set(0, 1, "F"); Set(1, 2, "F");
-        Drag(1, 2, 0, 2);
+        LastMove();
         Boot.Find<LoseBuyStepUI>().Quit();
         Driver.Run(1f);
         Assert.NotNull(Boot.Find<LoseUI>());
         Assert.True(PassLevel.isLoseFlag);
-        Assert.Equal(0, LevelManager.iNowMove);
+        // levels 1 and 2 are retried at once, with their moves back
+        Boot.Find<LoseUI>().RePlay();
+        Driver.Run(1f);
+        Assert.Equal(20, LevelManager.iNowMove);
+        Assert.False(PassLevel.isLoseFlag);
     }
 
     [Fact]
