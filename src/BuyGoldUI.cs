@@ -2,12 +2,14 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// 金币商店: one LSaleGold row per dDataBuyGold row.
+/// 金币商店: one LSaleGold row per dDataBuyGold row, and (Google) one ByGoogleDaoJu booster row per dDataBuyDaojuGoogle row.
 /// </summary>
 public class BuyGoldUI : BaseUI
 {
     public GameObject GoldParent;
     public GameObject SaleGold;
+    public GameObject DaojuParent;
+    public GameObject Daoju;
     public GameObject Close_Btn;
 
     public override EnumUIType GetUIType()
@@ -26,6 +28,15 @@ public class BuyGoldUI : BaseUI
             row.transform.localPosition = new Vector3(0, -120 * i, 0);
             row.SetActive(true);
             row.GetComponent<LSaleGold>().InitGoldUI(i);
+        }
+        Daoju.SetActive(false);
+        foreach (string key in Singleton<DataManager>.Instance.dDataBuyDaojuGoogle.Keys)
+        {
+            GameObject row = Instantiate(Daoju);
+            row.name = "Daoju" + key;
+            row.transform.SetParent(DaojuParent.transform, false);
+            row.SetActive(true);
+            row.GetComponent<ByGoogleDaoJu>().SetType(key);
         }
     }
 

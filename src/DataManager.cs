@@ -29,7 +29,7 @@ public class DataManager : Singleton<DataManager>
     public List<Color> LanguageColor;
 
     public EnumSceneType ChangeSceneType = EnumSceneType.None;
-    public bool b_isGoolge = true;
+    public bool b_isGoolge = !InitGame.isChina;
     public bool b_isIOS = false;
     public bool b_openGoolgeVideo;
     public bool MusicSwitch = true;

@@ -131,9 +131,29 @@ public class LevelSceneUI : BaseUI
         }
     }
 
+    //免费礼物 (Google): DataManager.FreeDropsID x FreeDropsCount in the China gift's windows, shown by FreeDropsPanel
+    public void OpenFreeDrops()
+    {
+        string key = FreeDropsKey("FreeDropsUI", System.DateTime.Now.TimeOfDay);
+        if (key == null)
+            return;
+        Singleton<DataManager>.Instance.SaveDBKey(key, 1);
+        PayManager.pay.buyForIDSendRewardNoShow(Singleton<DataManager>.Instance.FreeDropsID, Singleton<DataManager>.Instance.FreeDropsCount);
+        OpenPanel(UIPanelType.FreeDrops);
+    }
+
+    //the gift windows 12:00-12:30 (AM) and 20:00-20:30 (PM), once each a day: the key of the gift still to take at that time, or null
+    public static string FreeDropsKey(string name, System.TimeSpan ts)
+    {
+        string half = ts > new System.TimeSpan(12, 0, 0) && ts < new System.TimeSpan(12, 30, 0) ? "AM"
+            : ts > new System.TimeSpan(20, 0, 0) && ts < new System.TimeSpan(20, 30, 0) ? "PM" : null;
+        string key = name + half + Util.getInterNetTime();
+        return half != null && Singleton<DataManager>.Instance.GetDBKey(key, 0) == 0 ? key : null;
+    }
+
     public void ResBtnChina()
     {
-        FreeDropsChinaBtn.SetActive(InitGame.isChina);
+        FreeDropsChinaBtn.SetActive(InitGame.isChina && FreeDropsKey("FreeDropsChinaUI", System.DateTime.Now.TimeOfDay) != null);
     }
 
     protected override void OnRelease()

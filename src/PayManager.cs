@@ -60,6 +60,10 @@ public class PayManager : MonoBehaviour
         {
             Singleton<DataManager>.Instance.SaveDBKey("db_ADFree", 1);
             buyForID(key == "CandyGoogleLB1" ? 9 : 11, 3);
+            if (BuyDaojuLbUI1.action)
+                BuyDaojuLbUI1.action.IECloseUI();
+            if (BuyDaojuLbUI2.action)
+                BuyDaojuLbUI2.action.IECloseUI();
         }
         if (LevelSceneUI.action)
         {
@@ -145,7 +149,7 @@ public class PayManager : MonoBehaviour
         Activity().Call("showVideo", "0");
     }
 
-    //看完视频的奖励: "1" the Play panel's reward, "2" and a shown lose panel +5 moves, otherwise a life
+    //看完视频的奖励: "1" the Play panel's reward, "2" and a shown lose panel +5 moves, otherwise one play's lives (+1, China +5)
     public void VideoCallBack(string type = "0")
     {
         string day = Util.getInterNetTime();
@@ -164,7 +168,7 @@ public class PayManager : MonoBehaviour
         }
         else
         {
-            Singleton<UserManager>.Instance.addPower(1, false);
+            Singleton<UserManager>.Instance.addPower(Singleton<UserManager>.Instance.iCutLove, false);
             SoundController.Sound.playNow("reward");
             if (GoogleVideoPanel.panel)
             {

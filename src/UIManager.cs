@@ -62,6 +62,11 @@ public class UIManager : Singleton<UIManager>
         {
             return "BuyLivesChinaUI";
         }
+        //国内版的商店
+        if (type == EnumUIType.BuyGoldUI && InitGame.isChina)
+        {
+            return "BuyChinaUI";
+        }
         return type.ToString();
     }
 

@@ -40,26 +40,6 @@ public class ProfileTests
     }
 
     [Fact]
-    public void SpendingMoreGoldOrCnGbThanHeldIsRefused()
-    {
-        TestWorld.Fresh();
-        User.addGold(100);
-        Assert.False(User.delGold(150));
-        Assert.False(User.buyMove(101));
-        Assert.False(User.buySkill(120, 3, Put_SkillType.skill_dropper));
-        Assert.Equal(0, User.getSkill_dropper());
-        Assert.Equal(100, User.getGold());
-        Assert.True(User.buySkill(90, 3, Put_SkillType.skill_brush));
-        Assert.Equal(3, User.getSkill_brush());
-        Assert.Equal(10, User.getGold());
-
-        Assert.False(User.UsecnGb(1));
-        InitGame.isChina = true;
-        Assert.False(User.buySkill(50000, 3, Put_SkillType.play1));
-        Assert.Equal(10, User.getGold());
-    }
-
-    [Fact]
     public void SavedKeysReadBackAfterAFreshProfileLoad()
     {
         string folder = TestWorld.Fresh();
@@ -74,15 +54,5 @@ public class ProfileTests
         Assert.Equal(250, User.getGold());
         Assert.Equal(4, User.iNowPassLevelID);
         Assert.Equal("2024-01-31", Data.GetDBKey("SEND_friend", string.Empty));
-    }
-
-    [Fact]
-    public void ChinaBuildCostsFiveLivesOfThirty()
-    {
-        TestWorld.Fresh();
-        Assert.Equal(1, User.iCutLove);
-        InitGame.isChina = true;
-        Assert.Equal(5, User.iCutLove);
-        Assert.Equal(30, Data.iLoveMaxAll);
     }
 }

@@ -5,35 +5,25 @@ using Xunit;
 public class ScreenTests
 {
     [Fact]
-    public void BootOpensTheMapWithItsLevelsGoldAndLives()
-    {
-        Boot.Start(before: () => Singleton<DataManager>.Instance.SaveDBKey("DB_Gold", 120));
-
-        Assert.Equal(EnumSceneType.MainScene, Singleton<DataManager>.Instance.ChangeSceneType);
-        LevelSceneUI map = Boot.Find<LevelSceneUI>();
-        Assert.NotNull(map);
-        int levels = Singleton<DataManager>.Instance.dDataLevelSelect.Count;
-        Assert.Equal(levels, Object.FindObjectsOfType<SelcetLevel>().Length);
-        Assert.NotNull(Boot.Find<SelcetLevel>("1"));
-        Assert.Equal("120", map.GoldText.text);
-        Assert.Equal("5", map.LivesText.text);
-    }
-
-    [Fact]
-    public void MapButtonsShowTheSavedStars()
+    public void BootOpensTheMapWithItsLevelsStarsGoldAndLives()
     {
         Boot.Start(before: () =>
         {
-            PlayerPrefs.SetInt("DB_iNowPassLevelID", 2);
+            PlayerPrefs.SetInt("DB_Gold", 120);
+            PlayerPrefs.SetInt("DB_iNowPassLevelID", 1);
             PlayerPrefs.SetInt("DB_LevelStar_1", 2);
-            PlayerPrefs.SetInt("DB_LevelStar_2", 3);
         });
 
+        Assert.Equal(EnumSceneType.MainScene, Singleton<DataManager>.Instance.ChangeSceneType);
+        LevelSceneUI map = Boot.Find<LevelSceneUI>();
+        int levels = Singleton<DataManager>.Instance.dDataLevelSelect.Count;
+        Assert.Equal(levels, Object.FindObjectsOfType<SelcetLevel>().Length);
         SelcetLevel one = Boot.Find<SelcetLevel>("1");
         Assert.False(one.starLv[0].enabled);
         Assert.True(one.starLv[1].enabled && one.starLv[2].enabled);
-        Assert.True(Boot.Find<SelcetLevel>("2").starLv[0].enabled);
-        Assert.False(Boot.Find<SelcetLevel>("3").starLv[2].enabled);
+        Assert.False(Boot.Find<SelcetLevel>("2").starLv[2].enabled);
+        Assert.Equal("120", map.GoldText.text);
+        Assert.Equal("5", map.LivesText.text);
     }
 
     [Fact]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// Issue 10 (jobs 18, 19, 20): lives, boosters, gold and packs through the map's screens.
+/// Issue 10 (jobs 18, 19, 20, 24): lives, boosters, gold and packs, free gifts through the map's screens.
 public class ShopTests
 {
     static void Lives(int n) => PlayerPrefs.SetInt("DB_Power", n);
@@ -26,6 +26,13 @@ public class ShopTests
         Assert.Equal(70, Singleton<UserManager>.Instance.getGold());
         Assert.Equal("5", Boot.Find<LevelSceneUI>().LivesText.text);
         Assert.Null(Boot.Find<BuyLivesChinaUI>());
+
+        Tired(4);
+        Boot.Find<LevelSceneUI>().OpenUI(EnumUIType.BuyLivesUI);
+        Driver.Run(0.1f);
+        Boot.Find<BuyLivesChinaUI>().buyPower();
+        Driver.Run(0.5f);
+        Assert.Equal(10, Singleton<UserManager>.Instance.getGold());
     }
 
     [Fact]
@@ -85,6 +92,57 @@ public class ShopTests
         Assert.Equal(10000, Singleton<UserManager>.Instance.GetcnGb());
         Assert.Equal(10, Singleton<UserManager>.Instance.getGold());
         Assert.Equal(3, Singleton<UserManager>.Instance.getSkill(Put_SkillType.play1));
+
+        Driver.Run(3f);
+        Boot.Find<LevelSceneUI>().OpenUI(EnumUIType.BuySkillUI);
+        Driver.Run(0.1f);
+        Boot.Find<BuySkillUI>().buySkill();
+        Driver.Run(0.5f);
+        Assert.Equal(10000, Singleton<UserManager>.Instance.GetcnGb());
+        Assert.NotNull(Boot.Find<BuyChinaUI>());
+    }
+
+    [Fact]
+    public void TheGoogleShopSellsABoosterAfterTheConfirmOrShowsAToast()
+    {
+        Boot.Start(before: () => PlayerPrefs.SetInt("DB_Gold", 100));
+        LevelSceneUI map = Boot.Find<LevelSceneUI>();
+        map.OpenPanel(UIPanelType.BuyGold);
+        Driver.Run(0.1f);
+        Assert.Equal("60", Boot.Find<ByGoogleDaoJu>("Daoju1").GbText.text);
+        Boot.Find<ByGoogleDaoJu>("Daoju1").ClickBuyDaoju();
+        Driver.Run(0.1f);
+        Boot.Find<ReadBuy>().Buy();
+        Driver.Run(0.1f);
+        Assert.Equal(40, Singleton<UserManager>.Instance.getGold());
+        Assert.Equal(3, Singleton<UserManager>.Instance.getSkill_spoon());
+        Assert.Null(Boot.Find<BuyGoldUI>());
+
+        map.OpenPanel(UIPanelType.BuyGold);
+        Driver.Run(0.1f);
+        Boot.Find<ByGoogleDaoJu>("Daoju1").ClickBuyDaoju();
+        Driver.Run(0.1f);
+        Boot.Find<ReadBuy>().Buy();
+        Driver.Run(0.1f);
+        Assert.Equal(40, Singleton<UserManager>.Instance.getGold());
+        Assert.Equal("Not enough gold", GameController.Instance.ToastText.text);
+    }
+
+    [Fact]
+    public void AFreeGiftIsGivenOnceInEachWindowOfTheDay()
+    {
+        System.TimeSpan noon = new System.TimeSpan(12, 10, 0), evening = new System.TimeSpan(20, 10, 0);
+        Boot.Start();
+        Assert.Null(LevelSceneUI.FreeDropsKey("FreeDropsUI", new System.TimeSpan(15, 0, 0)));
+        Singleton<DataManager>.Instance.SaveDBKey(LevelSceneUI.FreeDropsKey("FreeDropsUI", noon), 1);
+        Assert.Null(LevelSceneUI.FreeDropsKey("FreeDropsUI", noon));
+        Singleton<DataManager>.Instance.SaveDBKey(LevelSceneUI.FreeDropsKey("FreeDropsUI", evening), 1);
+
+        // both of today's gifts taken: the map's gift button gives nothing at any hour
+        Boot.Find<LevelSceneUI>().OpenFreeDrops();
+        Driver.Run(0.1f);
+        Assert.Null(Boot.Find<FreeDropsPanel>());
+        Assert.Equal(0, Singleton<UserManager>.Instance.getSkill_spoon());
     }
 
     [Fact]
