@@ -72,9 +72,5 @@ public class BeiBaoPanel : BeiBaoPanelBase
             return;
         }
         selected.Res(selected.IconID == 7 ? 5 : 1);
-        if (LevelSceneUI.action)
-        {
-            LevelSceneUI.action.RefreshUI();
-        }
     }
 }

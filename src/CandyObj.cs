@@ -67,8 +67,7 @@ public class CandyObj : MonoBehaviour
 
     public void DropTo3(int row, int col)
     {
-        candy.Position = new Vector2(row, col);
-        CandySpawner.spawn.CandyObjArray[row, col] = this;
+        SetCell(row, col);
         candy.State = CandyState.MOVE;
         transform.DOKill();
         transform.localPosition = Ulti.GetPositionByRowCol(row, col);

@@ -11,7 +11,6 @@ public class CandySpawner : MonoBehaviour
     public CandyObj[,] CandyObjArray;
     public GameObject GuideParent;
     public GameObject CandyPrefab;
-    public List<CandyObj> CandyDropObjList = new List<CandyObj>();
 
     void Awake()
     {
@@ -43,7 +42,7 @@ public class CandySpawner : MonoBehaviour
                         int n = 0;
                         do
                         {
-                            key = GetRandomKey();
+                            key = RandomKey(Singleton<LevelManager>.Instance.gemSpawnChance);
                         } while (n++ < 50 && (Run(i, j, 0, 1, key) >= 3 || Run(i, j, 1, 0, key) >= 3));
                     }
                     CreateCandy(i, j, key, Ulti.GetPositionByRowCol(i, j));
@@ -67,9 +66,11 @@ public class CandySpawner : MonoBehaviour
         return n;
     }
 
-    public string GetRandomKey()
+    /// <summary>
+    /// A key of chance picked with its weight.
+    /// </summary>
+    public static string RandomKey(Dictionary<string, int> chance)
     {
-        Dictionary<string, int> chance = Singleton<LevelManager>.Instance.gemSpawnChance;
         int sum = 0;
         foreach (int v in chance.Values)
             sum += v;
@@ -80,7 +81,7 @@ public class CandySpawner : MonoBehaviour
                 return kv.Key;
             r -= kv.Value;
         }
-        return "A";
+        return null;
     }
 
     public CandyObj CreateCandy(int row, int col, string key, Vector3 pos)
@@ -94,9 +95,11 @@ public class CandySpawner : MonoBehaviour
         return co;
     }
 
+    /// <summary>
+    /// Nothing is kept per drop pass.
+    /// </summary>
     public void ClearCandyDropObjArray()
     {
-        CandyDropObjList.Clear();
     }
 
     /// <summary>
@@ -105,15 +108,13 @@ public class CandySpawner : MonoBehaviour
     public void createAndDropObjByPoint(int pos, int row, int col, int type)
     {
         int height = Singleton<LevelManager>.Instance.GribVisibleSize.height;
-        CandyObj co = CreateCandy(row, col, GetRandomKey(), Ulti.GetPositionByRowCol(height - 1 + pos, col));
-        CandyDropObjList.Add(co);
+        CandyObj co = CreateCandy(row, col, RandomKey(Singleton<LevelManager>.Instance.gemSpawnChance), Ulti.GetPositionByRowCol(height - 1 + pos, col));
         co.DropTo(row, col, type, 1);
     }
 
     public IEnumerator createAndDropObjByPoint(Vector3 pos, int row, int col)
     {
-        CandyObj co = CreateCandy(row, col, GetRandomKey(), pos);
-        CandyDropObjList.Add(co);
-        yield return null;
+        CreateCandy(row, col, RandomKey(Singleton<LevelManager>.Instance.gemSpawnChance), pos);
+        yield break;
     }
 }

@@ -2,8 +2,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// 每日挑战一行: challenge id 1..3 counts the progress DataManager.SetChallenge keeps under its key
-/// (fleas removed, "killtz"); when the target is reached the reward can be taken once.
+/// 每日挑战一行: challenge id 1..3 counts the fleas removed (DataManager.SetChallenge("killtz"));
+/// the button shows when the target is reached.
 /// </summary>
 public class ChallengeObj : MonoBehaviour
 {
@@ -14,9 +14,8 @@ public class ChallengeObj : MonoBehaviour
     public Text H24Text;
     private int challengeId;
 
-    private static readonly string[] keys = { "", "killtz", "killtz", "killtz" };
+    private const string Key = "DB_Challenge_killtz";
     private static readonly int[] targets = { 0, 5, 15, 30 };
-    private static readonly int[] rewards = { 0, 20, 50, 100 };
 
     //接受今天的挑战: once a day the three challenges are taken afresh
     public static void TakeChallenges()
@@ -28,11 +27,10 @@ public class ChallengeObj : MonoBehaviour
         }
         Singleton<DataManager>.Instance.SaveDBKey("DB_ChallengeDay", today);
         Singleton<DataManager>.Instance.SaveDBKey("DB_ChallengeOpen", 1);
+        Singleton<DataManager>.Instance.SaveDBKey(Key, 0);
         for (int id = 1; id <= 3; id++)
         {
             Singleton<DataManager>.Instance.SaveDBKey("DB_ChallengeID" + id, id);
-            Singleton<DataManager>.Instance.SaveDBKey("DB_ChallengeGet" + id, 0);
-            Singleton<DataManager>.Instance.SaveDBKey("DB_Challenge_" + keys[id], 0);
         }
     }
 
@@ -49,28 +47,12 @@ public class ChallengeObj : MonoBehaviour
 
     private int Progress()
     {
-        return Mathf.Min(Singleton<DataManager>.Instance.GetDBKey("DB_Challenge_" + keys[challengeId], 0), targets[challengeId]);
+        return Mathf.Min(Singleton<DataManager>.Instance.GetDBKey(Key, 0), targets[challengeId]);
     }
 
     public void Resbtn2()
     {
         Count.text = Progress() + "/" + targets[challengeId];
-        btn.SetActive(Progress() >= targets[challengeId]
-            && Singleton<DataManager>.Instance.GetDBKey("DB_ChallengeGet" + challengeId, 0) == 0);
-    }
-
-    //领取奖励
-    public void GetReward()
-    {
-        if (DataManager.bClick == false || !btn.activeSelf || jiesuo.activeSelf)
-            return;
-        Singleton<DataManager>.Instance.SaveDBKey("DB_ChallengeGet" + challengeId, 1);
-        Singleton<UserManager>.Instance.addGold(rewards[challengeId]);
-        SoundController.Sound.playNow("reward");
-        Resbtn2();
-        if (LevelSceneUI.action)
-        {
-            LevelSceneUI.action.RefreshUI();
-        }
+        btn.SetActive(Progress() >= targets[challengeId]);
     }
 }

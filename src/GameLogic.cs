@@ -16,7 +16,7 @@ public class GameLogic : MonoBehaviour
     /// <summary>
     /// A player's move is resolving; cleared when the board rests again.
     /// </summary>
-    public bool isMoveRun;
+    bool isMoveRun;
     /// <summary>
     /// A booster acted; the level end is checked when the board rests again.
     /// </summary>
@@ -73,11 +73,9 @@ public class GameLogic : MonoBehaviour
             iSettleFrame = 0;
             return;
         }
-        if (RemoveControlle.Controlle.FindLines().Count > 0)
-        {
-            RemoveControlle.Controlle._checkAction();
+        // lines are looked for once each time the board comes to rest
+        if (iSettleFrame == 0 && RemoveControlle.Controlle._checkAction())
             return;
-        }
         iSettleFrame++;
         if (iSettleFrame < 3)
             return;
@@ -126,7 +124,7 @@ public class GameLogic : MonoBehaviour
             for (int j = 0; j < Singleton<LevelManager>.Instance.GribVisibleSize.width; j++)
             {
                 TopObj top = TopSpawner.spawn.TopObjArray[i, j];
-                if (top && (top.top.Key == "T" || top.top.Key == "T2"))
+                if (top)
                     fleas.Add(top);
             }
         }
@@ -140,7 +138,7 @@ public class GameLogic : MonoBehaviour
     /// <summary>
     /// Board cell under the pointer, or (-1, -1).
     /// </summary>
-    public Vector2 GetCell(Vector3 screenPos)
+    Vector2 GetCell(Vector3 screenPos)
     {
         Vector3 world = mainCameraS.GetComponent<Camera>().ScreenToWorldPoint(screenPos);
         Vector3 local = CandySpawner.spawn.transform.InverseTransformPoint(world);
@@ -207,18 +205,10 @@ public class GameLogic : MonoBehaviour
     /// </summary>
     public IEnumerator IESwap(CandyObj a, CandyObj b)
     {
-        int r1 = (int)a.candy.Position.x, c1 = (int)a.candy.Position.y;
-        int r2 = (int)b.candy.Position.x, c2 = (int)b.candy.Position.y;
-        a.candy.State = CandyState.MOVING;
-        b.candy.State = CandyState.MOVING;
-        RemoveControlle.Controlle.SwapArray(r1, c1, r2, c2);
-        a.MoveTo(r2, c2, 0.2f, null);
-        b.MoveTo(r1, c1, 0.2f, null);
-        yield return new WaitForSeconds(0.2f);
-        a.candy.State = CandyState.IDLE;
-        b.candy.State = CandyState.IDLE;
+        yield return StartCoroutine(Swap(a, b));
         bool isSkill = RemoveControlle.Controlle.IsSkillSwap(a, b);
-        if (isSkill || RemoveControlle.Controlle.IsLineAt(r1, c1) || RemoveControlle.Controlle.IsLineAt(r2, c2))
+        if (isSkill || RemoveControlle.Controlle.IsLineAt((int)a.candy.Position.x, (int)a.candy.Position.y)
+            || RemoveControlle.Controlle.IsLineAt((int)b.candy.Position.x, (int)b.candy.Position.y))
         {
             LevelManager.iNowMove--;
             GamePanelUI.action.SetMovesView(LevelManager.iNowMove, 0.68f);
@@ -233,11 +223,20 @@ public class GameLogic : MonoBehaviour
             Guide.action.SwapDone();
             yield break;
         }
+        yield return StartCoroutine(Swap(a, b));
+    }
+
+    /// <summary>
+    /// a and b trade cells: the grid at once, the pieces in 0.2 s.
+    /// </summary>
+    IEnumerator Swap(CandyObj a, CandyObj b)
+    {
+        Vector2 pa = a.candy.Position, pb = b.candy.Position;
         a.candy.State = CandyState.MOVING;
         b.candy.State = CandyState.MOVING;
-        RemoveControlle.Controlle.SwapArray(r1, c1, r2, c2);
-        a.MoveTo(r1, c1, 0.2f, null);
-        b.MoveTo(r2, c2, 0.2f, null);
+        RemoveControlle.Controlle.SwapArray((int)pa.x, (int)pa.y, (int)pb.x, (int)pb.y);
+        a.MoveTo((int)pb.x, (int)pb.y, 0.2f, null);
+        b.MoveTo((int)pa.x, (int)pa.y, 0.2f, null);
         yield return new WaitForSeconds(0.2f);
         a.candy.State = CandyState.IDLE;
         b.candy.State = CandyState.IDLE;
@@ -248,13 +247,9 @@ public class GameLogic : MonoBehaviour
     /// </summary>
     public void removeObj(ObjType objType, GameObject obj, float time, string key = "")
     {
+        // barriers and ice creams do not say their key
         if (key == string.Empty)
-        {
-            if (objType == ObjType.BARRIER) key = obj.GetComponent<BarrierObj>().barrier.Key;
-            else if (objType == ObjType.ICE) key = obj.GetComponent<IceCreamObj>().ice.Key;
-            else if (objType == ObjType.TOP) key = obj.GetComponent<TopObj>().top.Key;
-            else key = obj.GetComponent<CandyObj>().candy.Key;
-        }
+            key = objType == ObjType.BARRIER ? obj.GetComponent<BarrierObj>().barrier.Key : obj.GetComponent<IceCreamObj>().ice.Key;
         PassLevel.action.RemoveTarget(objType, obj, key);
         if (objType == ObjType.ICE)
         {

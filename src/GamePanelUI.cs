@@ -56,18 +56,13 @@ public class GamePanelUI : BaseUI
     }
 
     /// <summary>
-    /// Back from the pause screen: touch again, and its quit or restart asks through ExitPanel.
+    /// Back from the pause screen the board takes touches again.
     /// </summary>
     void Update()
     {
         if (!GameLogic.action.isTouch && !PauseUI.action)
         {
             GameLogic.action.isTouch = true;
-        }
-        if (Singleton<DataManager>.Instance.bOpenExitUI)
-        {
-            Singleton<DataManager>.Instance.bOpenExitUI = false;
-            UI.Instance.OpenPanel(UIPanelType.Exit, null);
         }
     }
 

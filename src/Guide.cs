@@ -12,7 +12,6 @@ public class Guide : MonoBehaviour
     public string[,] GuideObj;
     public bool isGuide;
     public int iStep;
-    bool isPandaSkill;
 
     void Awake()
     {
@@ -72,13 +71,15 @@ public class Guide : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// The tutorials here have no panda step.
+    /// </summary>
     public bool GET_PANDASKILL()
     {
-        return isPandaSkill;
+        return false;
     }
 
     public void SET_PANDASKILL()
     {
-        isPandaSkill = false;
     }
 }

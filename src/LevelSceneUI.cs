@@ -155,9 +155,4 @@ public class LevelSceneUI : BaseUI
     {
         FreeDropsChinaBtn.SetActive(InitGame.isChina && FreeDropsKey("FreeDropsChinaUI", System.DateTime.Now.TimeOfDay) != null);
     }
-
-    protected override void OnRelease()
-    {
-        base.OnRelease();
-    }
 }

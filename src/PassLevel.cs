@@ -56,23 +56,12 @@ public class PassLevel : MonoBehaviour
     /// </summary>
     public bool isCanUseSkill(bool isCheckMove)
     {
-        if (isRestChange)
-            return false;
-        for (int i = 0; i < Singleton<LevelManager>.Instance.GribVisibleSize.height; i++)
-        {
-            for (int j = 0; j < Singleton<LevelManager>.Instance.GribVisibleSize.width; j++)
-            {
-                CandyObj co = CandySpawner.spawn.CandyObjArray[i, j];
-                if (co && (co.candy.State != CandyState.IDLE || (isCheckMove && co.candyObjAnim.IsHighShaking)))
-                    return false;
-            }
-        }
-        return true;
+        return !isRestChange && DropController.Controlle.isCanMove(isCheckMove);
     }
 
     /// <summary>
     /// Counts a removed board object: score, and one less of its target with the icon flying to
-    /// the target's slot.
+    /// the target's slot, which shows the count when the icon lands.
     /// </summary>
     public void RemoveTarget(ObjType objType, GameObject obj, string key)
     {
@@ -81,22 +70,26 @@ public class PassLevel : MonoBehaviour
             return;
         dTarget[key]--;
         Sprite_cow cow = GamePanelUI.action.GetCow(key);
-        cow.SetNumber(dTarget[key]);
+        cow.iNumber = dTarget[key];
 
-        GameObject go = Instantiate(CandyIcoPrefab) as GameObject;
-        go.transform.SetParent(CandySpawner.spawn.transform, false);
-        go.transform.localPosition = obj.transform.localPosition;
-        if (objType == ObjType.ICE)
-        {
-            go.transform.localPosition = obj.GetComponent<IceCreamObj>().GetPos();
-        }
-        CandyIco ico = go.GetComponent<CandyIco>();
+        CandyIco ico = NewIco(objType == ObjType.ICE ? obj.GetComponent<IceCreamObj>().GetPos() : obj.transform.localPosition);
         ico.SetSprite(cow.bubble.BubbleSprite.GetComponent<SpriteRenderer>().sprite);
         Vector3 vPos = CandySpawner.spawn.transform.InverseTransformPoint(cow.transform.position);
         ico.StartCoroutine(ico.ClearRemoveDotween(false, vPos, cow, false, objType == ObjType.CANDY, key));
     }
 
-    public bool IsAllTargetDone()
+    /// <summary>
+    /// A flying icon on the board at pos.
+    /// </summary>
+    CandyIco NewIco(Vector3 pos)
+    {
+        GameObject go = Instantiate(CandyIcoPrefab) as GameObject;
+        go.transform.SetParent(CandySpawner.spawn.transform, false);
+        go.transform.localPosition = pos;
+        return go.GetComponent<CandyIco>();
+    }
+
+    bool IsAllTargetDone()
     {
         foreach (int v in dTarget.Values)
         {
@@ -145,13 +138,10 @@ public class PassLevel : MonoBehaviour
                 CandyObj co = list[Random.Range(0, list.Count)];
                 list.Remove(co);
                 isWolfSkill = true;
-                GameObject go = Instantiate(CandyIcoPrefab) as GameObject;
-                go.transform.SetParent(CandySpawner.spawn.transform, false);
-                go.transform.localPosition = Ulti.GetPositionByRowCol(Singleton<LevelManager>.Instance.GribVisibleSize.height + 1, Singleton<LevelManager>.Instance.GribVisibleSize.width / 2);
-                go.SetActive(false);
-                CandyIco ico = go.GetComponent<CandyIco>();
+                CandyIco ico = NewIco(Ulti.GetPositionByRowCol(Singleton<LevelManager>.Instance.GribVisibleSize.height + 1, Singleton<LevelManager>.Instance.GribVisibleSize.width / 2));
+                ico.gameObject.SetActive(false);
                 ico.SetSprite(GameController.Instance.TopSprite[int.Parse(Singleton<DataManager>.Instance.dDataGameTop[kv.Key]["type"]) - 1]);
-                StartCoroutine(ico.DotweenSkill(go, co.candy.Position, kv.Key));
+                StartCoroutine(ico.DotweenSkill(ico.gameObject, co.candy.Position, kv.Key));
             }
         }
     }
@@ -231,12 +221,9 @@ public class PassLevel : MonoBehaviour
             LevelManager.iNowMove--;
             GamePanelUI.action.SetMovesView(LevelManager.iNowMove, 0.68f);
             Singleton<LevelManager>.Instance.iScore += 50;
-            GameObject go = Instantiate(CandyIcoPrefab) as GameObject;
-            go.transform.SetParent(CandySpawner.spawn.transform, false);
-            go.transform.localPosition = Ulti.GetPositionByRowCol(Singleton<LevelManager>.Instance.GribVisibleSize.height + 1, 0);
-            CandyIco ico = go.GetComponent<CandyIco>();
-            SkillType type = (SkillType)System.Enum.Parse(typeof(SkillType), RandomKey(chance));
-            StartCoroutine(ico.DotweenMoveSkill(true, go, co.transform.localPosition, co.candy.Position, co.candy.Key, type));
+            CandyIco ico = NewIco(Ulti.GetPositionByRowCol(Singleton<LevelManager>.Instance.GribVisibleSize.height + 1, 0));
+            SkillType type = (SkillType)System.Enum.Parse(typeof(SkillType), CandySpawner.RandomKey(chance));
+            StartCoroutine(ico.DotweenMoveSkill(true, ico.gameObject, co.transform.localPosition, co.candy.Position, co.candy.Key, type));
             StartCoroutine(IEIdle(co, 1.5f));
             yield return new WaitForSeconds(0.2f);
         }
@@ -264,21 +251,6 @@ public class PassLevel : MonoBehaviour
         yield return new WaitForSeconds(time);
         if (co)
             co.candy.State = CandyState.IDLE;
-    }
-
-    string RandomKey(Dictionary<string, int> chance)
-    {
-        int sum = 0;
-        foreach (int v in chance.Values)
-            sum += v;
-        int r = Random.Range(0, sum);
-        foreach (KeyValuePair<string, int> kv in chance)
-        {
-            if (r < kv.Value)
-                return kv.Key;
-            r -= kv.Value;
-        }
-        return "H_SKILL";
     }
 
     void SaveWin()

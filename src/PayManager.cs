@@ -65,10 +65,6 @@ public class PayManager : MonoBehaviour
             if (BuyDaojuLbUI2.action)
                 BuyDaojuLbUI2.action.IECloseUI();
         }
-        if (LevelSceneUI.action)
-        {
-            LevelSceneUI.action.RefreshUI();
-        }
     }
 
     public void PayFailCallBack(string key)
@@ -102,7 +98,7 @@ public class PayManager : MonoBehaviour
     }
 
     //道具id: 1 spoon, 2 xipai, 3 brush, 4 dropper, 5 cream, 6/7 one/five lives in the bag, 9-11 play1-3,
-    //13 lives at once; 100+ timed boosters (hours)
+    //13 lives at once
     public void buyForIDSendRewardNoShow(int id, int count)
     {
         if (id == 6 || id == 7)
@@ -113,10 +109,6 @@ public class PayManager : MonoBehaviour
         else if (id == 13)
         {
             Singleton<UserManager>.Instance.addPower(count, true);
-        }
-        else if (id >= 100)
-        {
-            Singleton<UserManager>.Instance.AddSkillTime(SkillOfId(id - 100), count);
         }
         else
         {
@@ -173,10 +165,6 @@ public class PayManager : MonoBehaviour
             if (GoogleVideoPanel.panel)
             {
                 UI.Instance.ClosePanel(true);
-            }
-            if (LevelSceneUI.action)
-            {
-                LevelSceneUI.action.RefreshUI();
             }
         }
     }

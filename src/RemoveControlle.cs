@@ -92,12 +92,16 @@ public class RemoveControlle : MonoBehaviour
         return lines;
     }
 
-    public void _checkAction()
+    /// <summary>
+    /// Removes every line on the board; false when there is none.
+    /// </summary>
+    public bool _checkAction()
     {
         List<List<CandyObj>> lines = FindLines();
         if (lines.Count == 0)
-            return;
+            return false;
         RemoveLines(lines);
+        return true;
     }
 
     /// <summary>
@@ -325,9 +329,8 @@ public class RemoveControlle : MonoBehaviour
             }
             else
             {
-                string key = top.top.Key;
                 if (top.CheckByGroundRemove())
-                    GameLogic.action.removeObj(ObjType.TOP, top.gameObject, 0f, key);
+                    GameLogic.action.removeObj(ObjType.TOP, top.gameObject, 0f, top.top.Key);
                 else if (isBlast)
                     HitTop(top);
             }
@@ -379,23 +382,18 @@ public class RemoveControlle : MonoBehaviour
     /// </summary>
     void HitTop(TopObj top)
     {
-        string key = top.top.Key;
         if (!top.CheckRemove())
             return;
-        GameLogic.action.removeObj(ObjType.TOP, top.gameObject, 0f, key);
-        if (key != "Z")
+        GameLogic.action.removeObj(ObjType.TOP, top.gameObject, 0f, top.top.Key);
+        if (top.top.Key != "Z")
             return;
         for (int i = 0; i < Height; i++)
         {
             for (int j = 0; j < Width; j++)
             {
                 TopObj t = TopSpawner.spawn.TopObjArray[i, j];
-                if (t && t.top.Key.StartsWith("bgdj"))
-                {
-                    string chain = t.top.Key;
-                    if (t.RemoveTopBySuo())
-                        GameLogic.action.removeObj(ObjType.TOP, t.gameObject, 0f, chain);
-                }
+                if (t && t.top.Key.StartsWith("bgdj") && t.RemoveTopBySuo())
+                    GameLogic.action.removeObj(ObjType.TOP, t.gameObject, 0f, t.top.Key);
             }
         }
     }

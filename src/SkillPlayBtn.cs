@@ -14,12 +14,7 @@ public class SkillPlayBtn : MonoBehaviour
     {
         skillId = id;
         SelectImg.SetActive(false);
-        Count.text = Singleton<UserManager>.Instance.getSkill(SkillType()) + string.Empty;
-    }
-
-    private Put_SkillType SkillType()
-    {
-        return Put_SkillType.play1 + (skillId - 9);
+        Count.text = Singleton<UserManager>.Instance.getSkill(PayManager.SkillOfId(skillId)) + string.Empty;
     }
 
     public void ClickSkill()
@@ -28,9 +23,9 @@ public class SkillPlayBtn : MonoBehaviour
             return;
         SoundController.Sound.playNow("button");
         // 没有道具就去买
-        if (Singleton<UserManager>.Instance.getSkill(SkillType()) <= 0)
+        if (Singleton<UserManager>.Instance.getSkill(PayManager.SkillOfId(skillId)) <= 0)
         {
-            Singleton<DataManager>.Instance.OpenBuySkillSwitchIconType = SkillType();
+            Singleton<DataManager>.Instance.OpenBuySkillSwitchIconType = PayManager.SkillOfId(skillId);
             Singleton<DataManager>.Instance.bBuyPlaySkill = true;
             Singleton<UIManager>.Instance.OpenUI(EnumUIType.BuySkillUI);
             return;

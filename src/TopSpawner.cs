@@ -25,7 +25,7 @@ public class TopSpawner : MonoBehaviour
             for (int j = 0; j < width; j++)
             {
                 string key = Singleton<LevelManager>.Instance.top[i, j].Split('#')[0];
-                if (key != "@" && key != string.Empty)
+                if (key != "@")
                 {
                     NewTop(i, j, key);
                 }

@@ -35,11 +35,6 @@ public class UserManager : Singleton<UserManager>
         return DataManager.Instance.GetDBKey("DB_cnGb", 0);
     }
 
-    public void AddcnGb(int n)
-    {
-        DataManager.Instance.SaveDBKey("DB_cnGb", GetcnGb() + n);
-    }
-
     public bool UsecnGb(int n)
     {
         if (n > GetcnGb()) { return false; }
@@ -152,12 +147,6 @@ public class UserManager : Singleton<UserManager>
     public int getSkillTime(Put_SkillType t)
     {
         return Mathf.Max(0, DataManager.Instance.GetDBKey("DB_SkillTime_" + t, 0) - Util.GetNowTime());
-    }
-
-    public void AddSkillTime(Put_SkillType t, float hours)
-    {
-        int start = Util.GetNowTime() + getSkillTime(t);
-        DataManager.Instance.SaveDBKey("DB_SkillTime_" + t, start + (int)(hours * 3600));
     }
 
     public bool buySkill(int price, int count, Put_SkillType t)

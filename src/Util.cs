@@ -22,7 +22,7 @@ public class Util
 
     public static string getInterNetTime()
     {
-        return DateTime.Now.ToString("yyyyMMdd");
+        return GetNowTime_Day();
     }
 
     public static Sprite GetResourcesSprite(string path, int width, int height)

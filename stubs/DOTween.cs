@@ -1,6 +1,6 @@
 // Stand-in for the DOTween plug-in (namespace DG.Tweening): tweens, sequences and the shortcut extensions the
-// scripts use, run on the driver's simulated time (Driver.Tick, Time.deltaTime). A tween dies silently when its
-// target is destroyed; all tweens are dropped on Driver.OnReset.
+// scripts use, run on the driver's simulated time (Driver.Tick, Time.deltaTime). A tween, or a sequence holding
+// one, dies silently when its target is destroyed; all tweens are dropped on Driver.OnReset.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -9,23 +9,21 @@ using UnityEngine.UI;
 namespace DG.Tweening
 {
     public delegate void TweenCallback();
-    public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, OutBack }
-    public enum LoopType { Restart, Yoyo }
+    /// OutQuad is DOTween's default ease.
+    public enum Ease { OutQuad, Linear, InSine, OutSine }
     public enum PathType { Linear, CatmullRom }
-    public enum PathMode { Ignore, Full3D, TopDown2D, Sidescroller2D }
+    public enum PathMode { Ignore, Full3D }
 
     public abstract class Tween
     {
         internal object target;
         internal float duration, delay, elapsed;
         internal int loops = 1, loop;
-        internal LoopType loopType;
-        internal Ease ease = Ease.OutQuad;
         internal TweenCallback onComplete;
         internal bool killed;
 
         internal float FullDuration => duration * (loops < 0 ? 1 : loops);
-        internal bool TargetDead => target is UnityEngine.Object o && o == null;
+        internal virtual bool TargetDead => target is UnityEngine.Object o && o == null;
 
         /// Show the state at time t of its whole run (loops included); true once the run is over.
         internal bool Goto(float t)
@@ -34,10 +32,8 @@ namespace DG.Tweening
             bool over = loops >= 0 && t >= FullDuration;
             if (duration <= 0) { Render(1f); return over; }
             int now = over ? Math.Max(loops, 1) - 1 : (int)(t / duration);
-            float local = over ? duration : t - now * duration;
             if (now != loop) { loop = now; Restart(); }
-            if (loopType == LoopType.Yoyo && loop % 2 == 1) local = duration - local;
-            Render(local / duration);
+            Render(over ? 1f : t / duration - now);
             return over;
         }
 
@@ -57,19 +53,13 @@ namespace DG.Tweening
             elapsed += dt;
             if (Goto(elapsed)) { killed = true; if (!TargetDead) Safe(onComplete); }
         }
-
-        public void Kill(bool complete = false)
-        {
-            if (killed) return;
-            killed = true;
-            if (complete && !TargetDead) { Goto(FullDuration); Safe(onComplete); }
-        }
     }
 
     public class Tweener : Tween
     {
         readonly Func<Action<float>> begin;
         Action<float> apply;
+        internal Ease ease;
 
         internal Tweener(object target, float duration, Func<Action<float>> begin)
         {
@@ -89,10 +79,6 @@ namespace DG.Tweening
                 case Ease.Linear: return x;
                 case Ease.InSine: return 1 - (float)Math.Cos(x * Math.PI / 2);
                 case Ease.OutSine: return (float)Math.Sin(x * Math.PI / 2);
-                case Ease.InOutSine: return (float)(1 - Math.Cos(x * Math.PI)) / 2;
-                case Ease.InQuad: return x * x;
-                case Ease.InOutQuad: return x < 0.5f ? 2 * x * x : 1 - 2 * (1 - x) * (1 - x);
-                case Ease.OutBack: { float s = 1.70158f, y = x - 1; return y * y * ((s + 1) * y + s) + 1; }
                 default: return 1 - (1 - x) * (1 - x);
             }
         }
@@ -101,23 +87,16 @@ namespace DG.Tweening
     public class Sequence : Tween
     {
         readonly List<(float at, Tween tween)> items = new List<(float, Tween)>();
-        readonly List<(float at, TweenCallback cb)> callbacks = new List<(float, TweenCallback)>();
-        readonly HashSet<int> done = new HashSet<int>();
-        float lastStart;
+        readonly HashSet<Tween> done = new HashSet<Tween>();
 
-        internal Sequence() { ease = Ease.Linear; }
+        internal Sequence() { }
+        internal override bool TargetDead => items.Exists(i => i.tween.TargetDead);
 
-        public Sequence Append(Tween t) { return Insert(duration, t); }
-        public Sequence Join(Tween t) { return Insert(lastStart, t); }
-        public Sequence AppendInterval(float interval) { duration += interval; return this; }
-        public Sequence AppendCallback(TweenCallback callback) { callbacks.Add((duration, callback)); return this; }
-
-        public Sequence Insert(float atPosition, Tween t)
+        public Sequence Append(Tween t)
         {
             DOTween.active.Remove(t);
-            items.Add((atPosition, t));
-            lastStart = atPosition;
-            duration = Math.Max(duration, atPosition + t.FullDuration);
+            items.Add((duration, t));
+            duration += t.FullDuration;
             return this;
         }
 
@@ -126,17 +105,12 @@ namespace DG.Tweening
         internal override void Render(float fraction)
         {
             float now = fraction * duration;
-            for (int i = 0; i < items.Count; i++)
-            {
-                var (at, t) = items[i];
-                if (now >= at && !done.Contains(i) && t.Goto(now - at))
+            foreach (var (at, t) in items)
+                if (now >= at && !done.Contains(t) && t.Goto(now - at))
                 {
-                    done.Add(i);
-                    if (!t.TargetDead) Safe(t.onComplete);
+                    done.Add(t);
+                    Safe(t.onComplete);
                 }
-            }
-            for (int i = 0; i < callbacks.Count; i++)
-                if (now >= callbacks[i].at && done.Add(~i)) Safe(callbacks[i].cb);
         }
     }
 
@@ -154,10 +128,7 @@ namespace DG.Tweening
         static void Update()
         {
             foreach (Tween t in active.ToArray())
-            {
-                if (!t.killed && t.TargetDead) t.killed = true;
                 if (!t.killed) t.Step(Time.deltaTime);
-            }
             active.RemoveAll(t => t.killed);
         }
 
@@ -168,12 +139,10 @@ namespace DG.Tweening
             return s;
         }
 
-        public static int Kill(object target, bool complete = false)
+        internal static void Kill(object target)
         {
-            int n = 0;
-            foreach (Tween t in active.ToArray())
-                if (!t.killed && Equals(t.target, target)) { t.Kill(complete); n++; }
-            return n;
+            foreach (Tween t in active)
+                if (Equals(t.target, target)) t.killed = true;
         }
 
         internal static Tweener To(object target, float duration, Func<Action<float>> begin)
@@ -186,102 +155,52 @@ namespace DG.Tweening
 
     public static class TweenSettingsExtensions
     {
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease == Ease.Unset ? Ease.OutQuad : ease; return t; }
+        public static Tweener SetEase(this Tweener t, Ease ease) { t.ease = ease; return t; }
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
-        public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween
-        {
-            t.loops = loops == 0 ? 1 : loops; t.loopType = loopType; return t;
-        }
+        /// -1 loops forever.
+        public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
     }
 
     public static class ShortcutExtensions
     {
-        static Vector3 Lerp(Vector3 a, Vector3 b, float f)
-        {
-            return new Vector3(a.x + (b.x - a.x) * f, a.y + (b.y - a.y) * f, a.z + (b.z - a.z) * f);
-        }
+        static Vector3 Lerp(Vector3 a, Vector3 b, float f) => a + (b - a) * f;
 
-        static Color Lerp(Color a, Color b, float f)
-        {
-            return new Color(a.r + (b.r - a.r) * f, a.g + (b.g - a.g) * f, a.b + (b.b - a.b) * f, a.a + (b.a - a.a) * f);
-        }
+        internal static Tweener Vector(object target, float duration, Func<Vector3> get, Action<Vector3> set, Vector3 end) =>
+            DOTween.To(target, duration, () => { Vector3 s = get(); return f => set(Lerp(s, end, f)); });
 
-        static Tweener Vector(object target, float duration, Func<Vector3> get, Action<Vector3> set, Vector3 end)
-        {
-            return DOTween.To(target, duration, () => { Vector3 s = get(); return f => set(Lerp(s, end, f)); });
-        }
+        public static Tweener DOLocalMove(this Transform t, Vector3 endValue, float duration, bool snapping = false) =>
+            Vector(t, duration, () => t.localPosition, v => t.localPosition = v, endValue);
 
-        static Tweener Colour(object target, float duration, Func<Color> get, Action<Color> set, Color? end, float alpha)
-        {
-            return DOTween.To(target, duration, () =>
+        public static Tweener DOScale(this Transform t, Vector3 endValue, float duration) =>
+            Vector(t, duration, () => t.localScale, v => t.localScale = v, endValue);
+
+        public static Tweener DOScale(this Transform t, float endValue, float duration) =>
+            t.DOScale(new Vector3(endValue, endValue, endValue), duration);
+
+        /// Straight segments through the waypoints at constant speed (a CatmullRom path is drawn straight too).
+        public static Tweener DOLocalPath(this Transform t, Vector3[] path, float duration, PathType pathType = PathType.Linear,
+            PathMode pathMode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null) =>
+            DOTween.To(t, duration, () =>
             {
-                Color s = get(), e = end ?? new Color(s.r, s.g, s.b, alpha);
-                return f => set(Lerp(s, e, f));
-            });
-        }
-
-        static Tweener Path(object target, float duration, Func<Vector3> get, Action<Vector3> set, Vector3[] path)
-        {
-            return DOTween.To(target, duration, () =>
-            {
-                var pts = new List<Vector3> { get() };
+                var pts = new List<Vector3> { t.localPosition };
                 pts.AddRange(path);
                 var len = new float[pts.Count];
                 for (int i = 1; i < pts.Count; i++) len[i] = len[i - 1] + Vector3.Distance(pts[i - 1], pts[i]);
                 return f =>
                 {
+                    if (pts.Count == 1) return;
                     float d = f * len[len.Length - 1];
                     int i = 1;
                     while (i < len.Length - 1 && len[i] < d) i++;
-                    if (len.Length == 1) { set(pts[0]); return; }
                     float seg = len[i] - len[i - 1];
-                    set(Lerp(pts[i - 1], pts[i], seg <= 0 ? 1 : (d - len[i - 1]) / seg));
+                    t.localPosition = Lerp(pts[i - 1], pts[i], seg <= 0 ? 1 : (d - len[i - 1]) / seg);
                 };
             });
-        }
 
-        public static Tweener DOMove(this Transform t, Vector3 endValue, float duration, bool snapping = false)
-        { return Vector(t, duration, () => t.position, v => t.position = v, endValue); }
+        public static Tweener DOFade(this Image g, float endValue, float duration) =>
+            DOTween.To(g, duration, () => { Color s = g.color; return f => g.color = new Color(s.r, s.g, s.b, s.a + (endValue - s.a) * f); });
 
-        public static Tweener DOLocalMove(this Transform t, Vector3 endValue, float duration, bool snapping = false)
-        { return Vector(t, duration, () => t.localPosition, v => t.localPosition = v, endValue); }
-
-        public static Tweener DOScale(this Transform t, Vector3 endValue, float duration)
-        { return Vector(t, duration, () => t.localScale, v => t.localScale = v, endValue); }
-
-        public static Tweener DOScale(this Transform t, float endValue, float duration)
-        { return t.DOScale(new Vector3(endValue, endValue, endValue), duration); }
-
-        public static Tweener DORotate(this Transform t, Vector3 endValue, float duration)
-        { return Vector(t, duration, () => t.eulerAngles, v => t.eulerAngles = v, endValue); }
-
-        public static Tweener DOPath(this Transform t, Vector3[] path, float duration, PathType pathType = PathType.Linear,
-            PathMode pathMode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null)
-        { return Path(t, duration, () => t.position, v => t.position = v, path); }
-
-        public static Tweener DOLocalPath(this Transform t, Vector3[] path, float duration, PathType pathType = PathType.Linear,
-            PathMode pathMode = PathMode.Full3D, int resolution = 10, Color? gizmoColor = null)
-        { return Path(t, duration, () => t.localPosition, v => t.localPosition = v, path); }
-
-        public static Tweener DOFade(this Image g, float endValue, float duration)
-        { return Colour(g, duration, () => g.color, c => g.color = c, null, endValue); }
-
-        public static Tweener DOFade(this Text g, float endValue, float duration)
-        { return Colour(g, duration, () => g.color, c => g.color = c, null, endValue); }
-
-        public static Tweener DOFade(this SpriteRenderer g, float endValue, float duration)
-        { return Colour(g, duration, () => g.color, c => g.color = c, null, endValue); }
-
-        public static Tweener DOColor(this Image g, Color endValue, float duration)
-        { return Colour(g, duration, () => g.color, c => g.color = c, endValue, 0); }
-
-        public static Tweener DOColor(this Text g, Color endValue, float duration)
-        { return Colour(g, duration, () => g.color, c => g.color = c, endValue, 0); }
-
-        public static Tweener DOColor(this SpriteRenderer g, Color endValue, float duration)
-        { return Colour(g, duration, () => g.color, c => g.color = c, endValue, 0); }
-
-        public static int DOKill(this Component target, bool complete = false) { return DOTween.Kill(target, complete); }
+        public static void DOKill(this Component target) => DOTween.Kill(target);
     }
 }

@@ -1,7 +1,6 @@
 // Stand-in for the Unity player loop (a stand-in-only API, not Unity's): fixed simulated frames running the lifecycle
 // messages, coroutines, plug-in ticks and deferred destroys; pointer input; reset between runs.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -15,8 +14,8 @@ namespace UnityEngine
 
         public static event Action Tick;
         public static event Action OnReset;
-        /// kind 0 down, 1 move, 2 up; position; finger index.
-        public static event Action<int, Vector2, int> Pointer;
+        /// kind 0 down, 1 move, 2 up; position.
+        public static event Action<int, Vector2> Pointer;
         public static bool QuitRequested;
 
         internal static readonly List<GameObject> sceneObjects = new List<GameObject>();
@@ -27,7 +26,7 @@ namespace UnityEngine
         internal static readonly List<(float due, Object obj)> timedDestroy = new List<(float, Object)>();
         static MonoBehaviour[] mouseTargets = new MonoBehaviour[0];
 
-        public static void Reset(string persistentDataPath, int seed = 1)
+        public static void Reset(string persistentDataPath)
         {
             foreach (GameObject go in sceneObjects)
             {
@@ -38,14 +37,12 @@ namespace UnityEngine
             pendingDestroy.Clear(); timedDestroy.Clear();
             mouseTargets = new MonoBehaviour[0];
             Resources.ClearCache();
-            Camera.mainCamera = null;
             Time.frameCount = 0;
-            Time.timeScale = 1f;
             Input.Clear();
             Directory.CreateDirectory(persistentDataPath);
             Application.persistentDataPath = Path.GetFullPath(persistentDataPath);
             PlayerPrefs.Load();
-            Random.Seed(seed);
+            Random.Reset();
             QuitRequested = false;
             OnReset?.Invoke();
         }
@@ -58,11 +55,10 @@ namespace UnityEngine
                 if (!mb.enabled || !mb.gameObject.activeInHierarchy) continue;
                 pendingStart.Remove(mb);
                 mb.started = true;
-                if (Call(mb, "Start") is IEnumerator routine) mb.StartCoroutine(routine);
+                Call(mb, "Start");
             }
-            foreach (string message in new[] { "Update", "LateUpdate" })
-                foreach (MonoBehaviour mb in behaviours.ToArray())
-                    if (mb.started && !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy) Call(mb, message);
+            foreach (MonoBehaviour mb in behaviours.ToArray())
+                if (mb.started && !mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy) Call(mb, "Update");
             foreach (Coroutine c in coroutines.ToArray())
             {
                 if (c.done) continue;
@@ -105,28 +101,32 @@ namespace UnityEngine
         /// A finger above 0 is another touch: it only counts in Input.touchCount and sends its finger events.
         public static void MouseDown(float x, float y, int finger = 0)
         {
-            if (finger > 0) { Input.Finger(true); Raise(() => Pointer?.Invoke(0, new Vector2(x, y), finger)); return; }
-            Input.Press(new Vector3(x, y, 0));
-            mouseTargets = PickMouseTargets(x, y);
-            foreach (MonoBehaviour mb in mouseTargets) Send(mb, "OnMouseDown", null);
-            Raise(() => Pointer?.Invoke(0, new Vector2(x, y), 0));
+            if (finger > 0) Input.Finger(true);
+            else
+            {
+                Input.Press(new Vector3(x, y, 0));
+                mouseTargets = PickMouseTargets(x, y);
+                foreach (MonoBehaviour mb in mouseTargets) Send(mb, "OnMouseDown", null);
+            }
+            Raise(() => Pointer?.Invoke(0, new Vector2(x, y)));
         }
 
         public static void MouseMove(float x, float y, int finger = 0)
         {
-            if (finger > 0) { Raise(() => Pointer?.Invoke(1, new Vector2(x, y), finger)); return; }
-            Input.Move(new Vector3(x, y, 0));
-            foreach (MonoBehaviour mb in mouseTargets) if (mb) Send(mb, "OnMouseDrag", null);
-            Raise(() => Pointer?.Invoke(1, new Vector2(x, y), 0));
+            if (finger == 0) Input.Move(new Vector3(x, y, 0));
+            Raise(() => Pointer?.Invoke(1, new Vector2(x, y)));
         }
 
         public static void MouseUp(float x, float y, int finger = 0)
         {
-            if (finger > 0) { Raise(() => Pointer?.Invoke(2, new Vector2(x, y), finger)); Input.Finger(false); return; }
-            Input.Release(new Vector3(x, y, 0));
-            foreach (MonoBehaviour mb in mouseTargets) if (mb) Send(mb, "OnMouseUp", null);
-            mouseTargets = new MonoBehaviour[0];
-            Raise(() => Pointer?.Invoke(2, new Vector2(x, y), 0));
+            if (finger == 0)
+            {
+                Input.Release(new Vector3(x, y, 0));
+                foreach (MonoBehaviour mb in mouseTargets) if (mb) Send(mb, "OnMouseUp", null);
+                mouseTargets = new MonoBehaviour[0];
+            }
+            Raise(() => Pointer?.Invoke(2, new Vector2(x, y)));
+            if (finger > 0) Input.Finger(false);
         }
 
         /// The object under the pointer: the nearest active object with an OnMouse* handler whose box
@@ -150,12 +150,11 @@ namespace UnityEngine
             Method(mb.GetType(), "OnMouseDown", 0) != null || Method(mb.GetType(), "OnMouseUp", 0) != null;
 
         /// Every live scene object, roots in creation order, each followed by its descendants.
-        public static IEnumerable<GameObject> AllObjects() =>
-            Roots().SelectMany(r => r.transform.Tree()).Select(t => t.gameObject).Where(g => !g.destroyed).ToList();
+        public static IEnumerable<GameObject> AllObjects() => Roots().SelectMany(r => r.transform.Tree()).Select(t => t.gameObject).ToList();
 
         internal static List<GameObject> Roots() => sceneObjects.Where(g => !g.destroyed && g.transform.parentField == null).ToList();
 
-        /// After an activity change under go: Awake on first activation, OnEnable/OnDisable on changes, coroutines stop on deactivation.
+        /// After an activity change under go: Awake on first activation; coroutines stop on deactivation.
         internal static void Refresh(GameObject go, MonoBehaviour only = null)
         {
             var list = only != null ? new List<MonoBehaviour> { only }
@@ -163,18 +162,13 @@ namespace UnityEngine
             foreach (MonoBehaviour mb in list)
             {
                 if (mb.destroyed) continue;
-                bool active = mb.gameObject.activeInHierarchy;
-                if (active && !mb.awoken)
+                if (!mb.gameObject.activeInHierarchy) mb.StopAllCoroutines();
+                else if (!mb.awoken)
                 {
                     mb.awoken = true;
                     pendingStart.Add(mb);
                     Call(mb, "Awake");
-                    if (mb.destroyed || !mb.gameObject.activeInHierarchy) continue;
                 }
-                bool on = mb.enabled && mb.gameObject.activeInHierarchy;
-                if (on && !mb.enabledCalled) { mb.enabledCalled = true; Call(mb, "OnEnable"); }
-                else if (!on && mb.enabledCalled) { mb.enabledCalled = false; Call(mb, "OnDisable"); }
-                if (!mb.gameObject.activeInHierarchy) mb.StopAllCoroutines();
             }
         }
 
@@ -183,11 +177,6 @@ namespace UnityEngine
             if (!obj) return;
             if (obj is GameObject go)
             {
-                var all = go.transform.Tree().SelectMany(t => t.gameObject.components.OfType<MonoBehaviour>()).ToList();
-                foreach (MonoBehaviour mb in all)
-                    if (mb.enabledCalled) { mb.enabledCalled = false; Call(mb, "OnDisable"); }
-                foreach (MonoBehaviour mb in all)
-                    if (mb.awoken && !mb.destroyed) { mb.StopAllCoroutines(); Call(mb, "OnDestroy"); }
                 go.transform.parentField?.children.Remove(go.transform);
                 foreach (Transform t in go.transform.Tree())
                 {
@@ -198,12 +187,6 @@ namespace UnityEngine
             else if (obj is Transform) Debug.LogError("Destroying the transform component is not permitted.");
             else if (obj is Component c)
             {
-                if (c is MonoBehaviour mb)
-                {
-                    mb.StopAllCoroutines();
-                    if (mb.enabledCalled) { mb.enabledCalled = false; Call(mb, "OnDisable"); }
-                    if (mb.awoken) Call(mb, "OnDestroy");
-                }
                 c.gameObject.components.Remove(c);
                 c.destroyed = true;
             }
@@ -224,17 +207,12 @@ namespace UnityEngine
         }
 
         /// A lifecycle message; an exception is logged, as Unity does, and the loop goes on.
-        internal static object Call(MonoBehaviour mb, string name)
-        {
-            MethodInfo m = Method(mb.GetType(), name, 0);
-            if (m == null) return null;
-            try { return m.Invoke(mb, null); }
-            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return null; }
-        }
+        internal static void Call(MonoBehaviour mb, string name) => Send(mb, name, null, 0);
 
-        internal static bool Send(MonoBehaviour mb, string name, object value)
+        /// A message with an optional argument; false when mb has no such method.
+        internal static bool Send(MonoBehaviour mb, string name, object value, int parameters = -1)
         {
-            MethodInfo m = Method(mb.GetType(), name, -1);
+            MethodInfo m = Method(mb.GetType(), name, parameters);
             if (m == null) return false;
             try { m.Invoke(mb, m.GetParameters().Length == 0 ? null : new[] { value }); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }

@@ -7,7 +7,6 @@ using UnityEngine;
 public class FingerEvent
 {
     public Vector2 Position;
-    public int FingerIndex;
 }
 
 public class FingerDownEvent : FingerEvent { }
@@ -19,15 +18,13 @@ static class FingerGesturesStandIn
     [System.Runtime.CompilerServices.ModuleInitializer]
     internal static void Hook() { Driver.Pointer += OnPointer; }
 
-    static void OnPointer(int kind, Vector2 pos, int finger)
+    static void OnPointer(int kind, Vector2 pos)
     {
         FingerEvent e = kind == 0 ? new FingerDownEvent() : kind == 1 ? new FingerMotionEvent() : new FingerUpEvent();
         e.Position = pos;
-        e.FingerIndex = finger;
         string method = kind == 0 ? "OnFingerDown" : kind == 1 ? "OnFingerMove" : "OnFingerUp";
-        foreach (GameObject go in Driver.AllObjects().ToList())
-            if (go && go.activeInHierarchy)
-                foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
-                    if (mb && mb.enabled) Driver.Send(mb, method, e);
+        foreach (GameObject go in Driver.AllObjects().Where(g => g.activeInHierarchy))
+            foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+                if (mb && mb.enabled) Driver.Send(mb, method, e);
     }
 }

@@ -10,7 +10,6 @@ namespace UnityEngine.SceneManagement
         {
             foreach (GameObject root in Driver.Roots().Where(g => !g.keep)) Driver.DestroyNow(root);
         }
-        public static void LoadScene(int sceneBuildIndex) => LoadScene(sceneBuildIndex.ToString());
     }
 }
 

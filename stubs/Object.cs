@@ -10,20 +10,14 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute { }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HideInInspector : Attribute { }
-
     public class Object
     {
-        static int nextId;
-        readonly int id = ++nextId;
         string objectName = "";
         internal bool destroyed;
 
         public virtual string name { get => objectName; set => objectName = value; }
-        public int GetInstanceID() => id;
         public override string ToString() => name + " (" + GetType().FullName + ")";
-        public override int GetHashCode() => id;
+        public override int GetHashCode() => base.GetHashCode();
         public override bool Equals(object other) => ReferenceEquals(this, other) || (other == null && destroyed);
 
         static bool IsNull(Object o) => ReferenceEquals(o, null) || o.destroyed;
@@ -36,17 +30,7 @@ namespace UnityEngine
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
 
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone.Make(original, null, false);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone.Make(original, parent, false);
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Clone.Make(original, parent, worldPositionStays);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            T c = (T)Clone.Make(original, null, false);
-            Transform t = (c as GameObject)?.transform ?? (c as Component)?.transform;
-            if (t != null) { t.position = position; t.rotation = rotation; }
-            return c;
-        }
-        public static Object Instantiate(Object original) => Clone.Make(original, null, false);
+        public static T Instantiate<T>(T original) where T : Object => (T)Clone.Make(original);
 
         public static void Destroy(Object obj) => Destroy(obj, 0f);
         public static void Destroy(Object obj, float t)
@@ -55,52 +39,35 @@ namespace UnityEngine
             if (t <= 0f) Driver.pendingDestroy.Add(obj);
             else Driver.timedDestroy.Add((Time.time + t, obj));
         }
-        public static void DestroyImmediate(Object obj) => Driver.DestroyNow(obj);
 
-        public static void DontDestroyOnLoad(Object target)
-        {
-            GameObject go = target as GameObject ?? (target as Component)?.gameObject;
-            if (go != null) go.transform.root.gameObject.keep = true;
-        }
+        /// The scripts keep root objects only.
+        public static void DontDestroyOnLoad(Object target) => ((GameObject)target).keep = true;
 
-        public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             var list = new List<T>();
             foreach (GameObject go in Driver.AllObjects())
             {
                 if (!go.activeInHierarchy) continue;
-                if (go is T g) list.Add(g);
                 foreach (Component c in go.components) if (c is T tc && !(c is Behaviour b && !b.enabled)) list.Add(tc);
             }
             return list.ToArray();
         }
-        public static Object FindObjectOfType(Type type) =>
-            Driver.AllObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).FirstOrDefault(c => type.IsInstanceOfType(c));
     }
 
     /// Instantiate: clones a hierarchy with its components, re-pointing references inside the clone.
     static class Clone
     {
-        internal static Object Make(Object original, Transform parent, bool worldPositionStays)
+        internal static Object Make(Object original)
         {
             if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject root = original as GameObject ?? (original as Component)?.gameObject;
-            if (root == null)
-            {
-                Object copy = (Object)Activator.CreateInstance(original.GetType(), true);
-                var m = new Dictionary<Object, Object>();
-                CopyFields(original, copy, m, 0);
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
             var map = new Dictionary<Object, Object>();
             GameObject rootCopy = CopyTree(root, map);
             rootCopy.name = root.name + "(Clone)";
-            foreach (var pair in map.ToList())
+            foreach (var pair in map)
                 if (pair.Key is Component) CopyFields(pair.Key, pair.Value, map, 0);
-            if (parent != null) rootCopy.transform.SetParentQuiet(parent, worldPositionStays);
-            else if (root.transform.parent != null && root.inScene) rootCopy.transform.position = root.transform.position;
+            if (root.transform.parent != null && root.inScene) rootCopy.transform.position = root.transform.position;
             foreach (Transform t in rootCopy.transform.Tree()) t.gameObject.EnterScene();
             Driver.Refresh(rootCopy);
             return map[original];
@@ -144,17 +111,17 @@ namespace UnityEngine
         {
             foreach (FieldInfo f in SerializedFields(src.GetType()))
             {
-                object v = Remap(f.GetValue(src), f.FieldType, map, depth);
+                object v = Remap(f.GetValue(src), map, depth);
                 if (v != Skip) f.SetValue(dst, v);
             }
         }
 
-        static object Remap(object v, Type type, Dictionary<Object, Object> map, int depth)
+        static object Remap(object v, Dictionary<Object, Object> map, int depth)
         {
             if (v == null) return null;
             if (v is Object o) return map.TryGetValue(o, out Object m) ? m : o;
             Type t = v.GetType();
-            if (t.IsPrimitive || t.IsEnum || v is string || t.IsValueType) return v;
+            if (t.IsValueType || v is string) return v;
             if (typeof(Delegate).IsAssignableFrom(t) || depth > 7) return Skip;
             if (v is Array a)
             {
@@ -162,7 +129,7 @@ namespace UnityEngine
                 Array na = Array.CreateInstance(t.GetElementType(), a.Length);
                 for (int i = 0; i < a.Length; i++)
                 {
-                    object e = Remap(a.GetValue(i), t.GetElementType(), map, depth + 1);
+                    object e = Remap(a.GetValue(i), map, depth + 1);
                     if (e != Skip) na.SetValue(e, i);
                 }
                 return na;
@@ -172,7 +139,7 @@ namespace UnityEngine
                 IList nl = (IList)Activator.CreateInstance(t);
                 foreach (object e in (IList)v)
                 {
-                    object r = Remap(e, t.GetGenericArguments()[0], map, depth + 1);
+                    object r = Remap(e, map, depth + 1);
                     nl.Add(r == Skip ? null : r);
                 }
                 return nl;

@@ -11,7 +11,7 @@ static class Program
 {
     static int Main(string[] args)
     {
-        string data = Environment.GetEnvironmentVariable("GAME_DATA") ?? "playdata", script = null;
+        string data = "playdata", script = null;
         bool china = Environment.GetEnvironmentVariable("GAME_CHINA") == "1";
         for (int i = 0; i < args.Length; i++)
         {

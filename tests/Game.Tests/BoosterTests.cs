@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static BoardTests;
 
-/// Issue 9: boosters in a level, the panda, the pre-level boosters and the tutorial.
+/// Jobs 16, 3 and 17: boosters in a level, the panda, the pre-level boosters and the tutorial.
 public class BoosterTests
 {
     static void Tap(int row, int col)
@@ -44,7 +44,6 @@ public class BoosterTests
         Assert.False(GamePanelUI.action.IsSkillOpen());
         Assert.Equal(1, UserManager.Instance.getSkill_xipai());
         // the shuffle booster deals the pieces again
-        CandyObj piece = Candy(0, 0);
         GamePanelUI.action.OnSkillXipai();
         Tap(2, 2);
         Driver.Run(1f);
@@ -100,7 +99,7 @@ public class BoosterTests
         OpenLevel(1, 4f, true);
         Assert.True(Guide.action.isGuide);
         Assert.Equal("Swap two candies to make a line of three", GuideUI.action.GuideText.text);
-        Assert.True(CandySpawner.spawn.GuideParent.transform.childCount == 1);
+        Assert.Equal(1, CandySpawner.spawn.GuideParent.transform.childCount);
         Assert.True(Candy(4, 3).tips.activeSelf && Candy(3, 3).tips.activeSelf);
         // another swap is refused while the hint shows
         CandyObj other = Candy(0, 0);

@@ -14,6 +14,10 @@ public static class Boot
         Driver.Run(0.2f);
     }
 
+    /// Taps the map's button for a screen or a panel and lets it open.
+    public static void Open(EnumUIType type, float wait = 0.1f) { Find<LevelSceneUI>().OpenUI(type); Driver.Run(wait); }
+    public static void Open(UIPanelType type, float wait = 0.1f) { Find<LevelSceneUI>().OpenPanel(type); Driver.Run(wait); }
+
     /// The active instance of a game component (on the object of that name when given).
     public static T Find<T>(string name = null) where T : Component =>
         Driver.AllObjects().Where(g => g.activeInHierarchy && (name == null || g.name == name))

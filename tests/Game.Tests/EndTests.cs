@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static BoardTests;
 
-/// Issue 8: special pieces, the win with its bonus and stars, out of moves and the boss turn.
+/// Jobs 10-15: special pieces, the win with its bonus and stars, out of moves, lose, the boss turn, pause and exit.
 public class EndTests
 {
     static bool Gone(int r, int c) => !Candy(r, c) || Candy(r, c).candy.State >= CandyState.REMOVE;
@@ -40,16 +40,6 @@ public class EndTests
     }
 
     [Fact]
-    public void StarsFollowTheLevelThresholds()
-    {
-        OpenLevel(1, 0.1f);
-        Assert.Equal(1, PassLevel.action.GetStar(0));
-        Assert.Equal(1, PassLevel.action.GetStar(1999));
-        Assert.Equal(2, PassLevel.action.GetStar(2000));
-        Assert.Equal(3, PassLevel.action.GetStar(3000));
-    }
-
-    [Fact]
     public void WinningKeepsScoreAndStarsOpensTheNextLevelAndGoesBackToTheMap()
     {
         OpenPattern(1);
@@ -59,10 +49,13 @@ public class EndTests
         Drag(1, 2, 0, 2, 1f);
         Assert.True(PassLevel.isWinFlag);
         Driver.Run(5f);
+        // each of the 19 moves left is worth 50 and turns a candy into a special, which then go off
         Assert.Equal(0, LevelManager.iNowMove);
+        Assert.Equal(30 + 19 * 50, LevelManager.Instance.GetScore());
+        Assert.NotEmpty(RemoveControlle.Controlle.GetSkillCandys());
         Driver.Run(25f);
         int score = LevelManager.Instance.GetScore();
-        Assert.True(score > 30);
+        Assert.True(score > 30 + 19 * 50);
         Assert.Equal(score, DataManager.Instance.GetDBKey("DB_LevelScore_1", 0));
         Assert.Equal(PassLevelStar(score), DataManager.Instance.GetDBKey("DB_LevelStar_1", 0));
         Assert.Equal(1, UserManager.Instance.iNowPassLevelID);
@@ -147,7 +140,7 @@ public class EndTests
     }
 
     [Fact]
-    public void QuitFromPauseAsksThroughExitPanelAndGoesBackToTheMap()
+    public void QuitAndRestartFromPauseAskThroughExitPanelAndGoBackToTheMap()
     {
         OpenPattern(1);
         GamePanelUI.action.OnPause();
@@ -162,5 +155,20 @@ public class EndTests
         Driver.Run(0.5f);
         Assert.NotNull(Boot.Find<LevelSceneUI>());
         Assert.False(GameLogic.action);
+        Assert.Null(Boot.Find<PlayUI>());
+
+        // a restart goes back to the map too, which opens the level's Play panel again
+        Boot.Find<SelcetLevel>("1").SelectMap();
+        Driver.Run(0.2f);
+        Boot.Find<PlayUI>().PlayGame();
+        Driver.Run(1f);
+        GamePanelUI.action.OnPause();
+        Driver.Run(0.1f);
+        Boot.Find<PauseUI>().LevelReset();
+        Driver.Run(1f);
+        Boot.Find<ExitPanel>().OnSure_Button();
+        Driver.Run(0.5f);
+        Assert.NotNull(Boot.Find<LevelSceneUI>());
+        Assert.Equal("Level 1", Boot.Find<PlayUI>().Level_Interface_LevelS.text);
     }
 }

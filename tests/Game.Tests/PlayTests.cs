@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static BoardTests;
 
-/// Issue 7: the swap, the match rules, the drop and refill, obstacles and targets.
+/// Jobs 6-9: the swap, the match rules, the drop and refill, obstacles and targets.
 public class PlayTests
 {
     static bool Full()

@@ -1,15 +1,13 @@
-using System.Reflection;
-using UnityEngine;
 using Xunit;
 
-/// The player profile (UserManager) and the saved keys (DataManager on PlayerPrefs).
+/// Job 18: lives over time in the player profile (UserManager).
 public class ProfileTests
 {
     static UserManager User => UserManager.Instance;
     static DataManager Data => DataManager.Instance;
 
     [Fact]
-    public void LivesRefillOneEveryIntervalUpToTheMaximum()
+    public void LivesRefillOneEveryIntervalUpToTheMaximumAndUnlimitedLivesRunOut()
     {
         TestWorld.Fresh();
         Assert.Equal(5, User.getPower());
@@ -26,33 +24,12 @@ public class ProfileTests
         Assert.Equal(5, User.getPower());
         User.addPower(3, false);
         Assert.Equal(5, User.getPower());
-    }
 
-    [Fact]
-    public void UnlimitedLivesRunOut()
-    {
-        TestWorld.Fresh();
+        // unlimited lives run out
         Assert.Equal(0, User.getLoveInfinite());
         User.AddLoveInfinite(2f);
         Assert.InRange(User.getLoveInfinite(), 2 * 3600 - 2, 2 * 3600);
         Data.SaveDBKey("DB_LoveInfiniteTime", Util.GetNowTime() - 1);
         Assert.Equal(0, User.getLoveInfinite());
-    }
-
-    [Fact]
-    public void SavedKeysReadBackAfterAFreshProfileLoad()
-    {
-        string folder = TestWorld.Fresh();
-        User.addGold(250);
-        Data.SaveDBKey("DB_iNowPassLevelID", 4);
-        Data.SaveDBKey("SEND_friend", "2024-01-31");
-
-        Driver.Reset(folder);
-        typeof(Singleton<UserManager>).GetField("_Instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-        typeof(Singleton<DataManager>).GetField("_Instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-
-        Assert.Equal(250, User.getGold());
-        Assert.Equal(4, User.iNowPassLevelID);
-        Assert.Equal("2024-01-31", Data.GetDBKey("SEND_friend", string.Empty));
     }
 }

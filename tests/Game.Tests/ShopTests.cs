@@ -1,14 +1,12 @@
 using UnityEngine;
 using Xunit;
 
-/// Issue 10 (jobs 18, 19, 20, 24): lives, boosters, gold and packs, free gifts through the map's screens.
+/// Jobs 18, 19, 20, 24 and 15: lives, boosters, gold and packs, free gifts, and the exit panel on the map.
 public class ShopTests
 {
-    static void Lives(int n) => PlayerPrefs.SetInt("DB_Power", n);
-
     static void Tired(int lives, int max = 5)
     {
-        Lives(lives);
+        PlayerPrefs.SetInt("DB_Power", lives);
         PlayerPrefs.SetInt("DB_FullLoveTime", Util.GetNowTime() + (max - lives) * UserManager.LoveTime);
     }
 
@@ -16,8 +14,7 @@ public class ShopTests
     public void ARefillIsBoughtWithGoldTheFirstOfTheDayCheaper()
     {
         Boot.Start(before: () => { Tired(2); PlayerPrefs.SetInt("DB_Gold", 100); });
-        Boot.Find<LevelSceneUI>().OpenUI(EnumUIType.BuyLivesUI);
-        Driver.Run(0.1f);
+        Boot.Open(EnumUIType.BuyLivesUI);
 
         Boot.Find<BuyLivesChinaUI>().buyPower();
         Driver.Run(0.5f);
@@ -28,8 +25,7 @@ public class ShopTests
         Assert.Null(Boot.Find<BuyLivesChinaUI>());
 
         Tired(4);
-        Boot.Find<LevelSceneUI>().OpenUI(EnumUIType.BuyLivesUI);
-        Driver.Run(0.1f);
+        Boot.Open(EnumUIType.BuyLivesUI);
         Boot.Find<BuyLivesChinaUI>().buyPower();
         Driver.Run(0.5f);
         Assert.Equal(10, Singleton<UserManager>.Instance.getGold());
@@ -39,8 +35,7 @@ public class ShopTests
     public void WithTooLittleGoldTheGoldShopOpensAndReturnsToTheRefill()
     {
         Boot.Start(before: () => { Tired(2); PlayerPrefs.SetInt("DB_Gold", 10); });
-        Boot.Find<LevelSceneUI>().OpenUI(EnumUIType.BuyLivesUI);
-        Driver.Run(0.1f);
+        Boot.Open(EnumUIType.BuyLivesUI);
 
         Boot.Find<BuyLivesChinaUI>().buyPower();
         Driver.Run(0.5f);
@@ -61,8 +56,7 @@ public class ShopTests
     {
         Boot.Start(before: () => PlayerPrefs.SetInt("DB_Gold", 100));
         Singleton<DataManager>.Instance.OpenBuySkillSwitchIconType = Put_SkillType.skill_spoon;
-        Boot.Find<LevelSceneUI>().OpenUI(EnumUIType.BuySkillUI);
-        Driver.Run(0.1f);
+        Boot.Open(EnumUIType.BuySkillUI);
 
         Boot.Find<BuySkillUI>().buySkill();
         Driver.Run(0.5f);
@@ -70,8 +64,7 @@ public class ShopTests
         Assert.Equal(3, Singleton<UserManager>.Instance.getSkill_spoon());
 
         Driver.Run(3f);
-        Boot.Find<LevelSceneUI>().OpenUI(EnumUIType.BuySkillUI);
-        Driver.Run(0.1f);
+        Boot.Open(EnumUIType.BuySkillUI);
         Boot.Find<BuySkillUI>().buySkill();
         Driver.Run(0.5f);
         Assert.Equal(40, Singleton<UserManager>.Instance.getGold());
@@ -84,8 +77,7 @@ public class ShopTests
     {
         Boot.Start(china: true, before: () => { PlayerPrefs.SetInt("DB_cnGb", 60000); PlayerPrefs.SetInt("DB_Gold", 10); });
         Singleton<DataManager>.Instance.OpenBuySkillSwitchIconType = Put_SkillType.play1;
-        Boot.Find<LevelSceneUI>().OpenUI(EnumUIType.BuySkillUI);
-        Driver.Run(0.1f);
+        Boot.Open(EnumUIType.BuySkillUI);
 
         Boot.Find<BuySkillUI>().buySkill();
         Driver.Run(0.5f);
@@ -94,8 +86,7 @@ public class ShopTests
         Assert.Equal(3, Singleton<UserManager>.Instance.getSkill(Put_SkillType.play1));
 
         Driver.Run(3f);
-        Boot.Find<LevelSceneUI>().OpenUI(EnumUIType.BuySkillUI);
-        Driver.Run(0.1f);
+        Boot.Open(EnumUIType.BuySkillUI);
         Boot.Find<BuySkillUI>().buySkill();
         Driver.Run(0.5f);
         Assert.Equal(10000, Singleton<UserManager>.Instance.GetcnGb());
@@ -106,9 +97,7 @@ public class ShopTests
     public void TheGoogleShopSellsABoosterAfterTheConfirmOrShowsAToast()
     {
         Boot.Start(before: () => PlayerPrefs.SetInt("DB_Gold", 100));
-        LevelSceneUI map = Boot.Find<LevelSceneUI>();
-        map.OpenPanel(UIPanelType.BuyGold);
-        Driver.Run(0.1f);
+        Boot.Open(UIPanelType.BuyGold);
         Assert.Equal("60", Boot.Find<ByGoogleDaoJu>("Daoju1").GbText.text);
         Boot.Find<ByGoogleDaoJu>("Daoju1").ClickBuyDaoju();
         Driver.Run(0.1f);
@@ -118,8 +107,7 @@ public class ShopTests
         Assert.Equal(3, Singleton<UserManager>.Instance.getSkill_spoon());
         Assert.Null(Boot.Find<BuyGoldUI>());
 
-        map.OpenPanel(UIPanelType.BuyGold);
-        Driver.Run(0.1f);
+        Boot.Open(UIPanelType.BuyGold);
         Boot.Find<ByGoogleDaoJu>("Daoju1").ClickBuyDaoju();
         Driver.Run(0.1f);
         Boot.Find<ReadBuy>().Buy();
@@ -149,8 +137,7 @@ public class ShopTests
     public void AGoldPackIsNotGrantedUnpaidAndIsWhenBillingPays()
     {
         Boot.Start();
-        Boot.Find<LevelSceneUI>().OpenUI(EnumUIType.BuyGoldUI);
-        Driver.Run(0.1f);
+        Boot.Open(EnumUIType.BuyGoldUI);
 
         Boot.Find<LSaleGold>("SaleGold1").Pay();
         Driver.Run(0.5f);
@@ -172,8 +159,7 @@ public class ShopTests
     public void AVideoGivesALife()
     {
         Boot.Start(before: () => Tired(3));
-        Boot.Find<LevelSceneUI>().OpenPanel(UIPanelType.Lives);
-        Driver.Run(0.1f);
+        Boot.Open(UIPanelType.Lives);
 
         Boot.Find<GoogleVideoPanel>().OnRetryt_Button();
         Driver.Run(0.2f);
@@ -187,14 +173,14 @@ public class ShopTests
     public void ALifeFromTheBackpackIsUsed()
     {
         Boot.Start(before: () => { Tired(3); PlayerPrefs.SetInt("DB_Love1", 2); PlayerPrefs.SetInt("DB_Skill_skill_spoon", 4); });
-        Boot.Find<LevelSceneUI>().OpenPanel(UIPanelType.BeiBao);
-        Driver.Run(0.1f);
+        Boot.Open(UIPanelType.BeiBao);
         Assert.Equal("x4", Boot.Find<beibaoScript>("Item1").Count.text);
 
         Boot.Find<beibaoScript>("Item6").ClickRemark();
         BeiBaoPanel bag = Boot.Find<BeiBaoPanel>();
         Assert.Equal("One life", bag.detail.Name_Text.text);
         bag.OnUseBtn();
+        Driver.Run(0.1f);
 
         Assert.Equal(4, Singleton<UserManager>.Instance.getPower());
         Assert.Equal(1, Singleton<DataManager>.Instance.GetDBKey("DB_Love1", 0));
@@ -202,14 +188,11 @@ public class ShopTests
     }
 
     [Fact]
-    public void TheBackpackStaysUnderAPanelOpenedOverIt()
+    public void ExitOnTheMapGoesBackToThePanelUnderItOrQuits()
     {
         Boot.Start();
-        LevelSceneUI map = Boot.Find<LevelSceneUI>();
-        map.OpenPanel(UIPanelType.BeiBao);
-        Driver.Run(0.1f);
-        map.OpenPanel(UIPanelType.Exit);
-        Driver.Run(0.1f);
+        Boot.Open(UIPanelType.BeiBao);
+        Boot.Open(UIPanelType.Exit);
         Assert.NotNull(Boot.Find<ExitPanel>());
 
         Boot.Find<ExitPanel>().OnContinue_Button();
@@ -220,14 +203,18 @@ public class ShopTests
         Boot.Find<BtnAnimationBase>("S_CloseButton").OnClick();
         Driver.Run(0.5f);
         Assert.Null(Boot.Find<BeiBaoPanel>());
+
+        Boot.Open(UIPanelType.Exit);
+        Assert.False(Driver.QuitRequested);
+        Boot.Find<ExitPanel>().OnSure_Button();
+        Assert.True(Driver.QuitRequested);
     }
 
     [Fact]
     public void TheChinaShopSellsABoosterForGoldAfterTheConfirm()
     {
         Boot.Start(china: true, before: () => PlayerPrefs.SetInt("DB_Gold", 100));
-        Boot.Find<LevelSceneUI>().OpenPanel(UIPanelType.BuyChina);
-        Driver.Run(0.1f);
+        Boot.Open(UIPanelType.BuyChina);
         BuyChinaDaoju[] rows = Object.FindObjectsOfType<BuyChinaDaoju>();
         Assert.Equal(9, rows.Length);
 

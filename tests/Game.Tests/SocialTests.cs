@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// Issues 11 and 12 (jobs 21, 22, 23): Facebook, the CD-key screen, the daily challenges.
+/// Jobs 21, 22, 23: Facebook, the CD-key screens, the daily challenges.
 public class SocialTests
 {
     static void Graph() => Graph(DataManager.FacebookSendLiftString);
@@ -11,12 +11,12 @@ public class SocialTests
     /// Me with two friends; Ann's request carries `annMessage`, Bob asks for a life.
     static void Graph(string annMessage)
     {
-        string ask = DataManager.FacebookAskString, send = annMessage;
+        string ask = DataManager.FacebookAskString;
         File.WriteAllText(Path.Combine(Application.persistentDataPath, "facebook.json"), @"{
   ""user"": {""id"": ""100"", ""name"": ""Me""},
   ""friends"": [{""id"": ""201"", ""name"": ""Ann"", ""level"": 3}, {""id"": ""202"", ""name"": ""Bob""}],
   ""apprequests"": [
-    {""id"": ""9001_100"", ""from"": {""id"": ""201"", ""name"": ""Ann""}, ""to"": ""100"", ""message"": """ + send + @""", ""data"": """", ""created_time"": ""2024-01-01T00:00:00+0000""},
+    {""id"": ""9001_100"", ""from"": {""id"": ""201"", ""name"": ""Ann""}, ""to"": ""100"", ""message"": """ + annMessage + @""", ""data"": """", ""created_time"": ""2024-01-01T00:00:00+0000""},
     {""id"": ""9002_100"", ""from"": {""id"": ""202"", ""name"": ""Bob""}, ""to"": ""100"", ""message"": """ + ask + @""", ""data"": """", ""created_time"": ""2024-01-01T00:00:00+0000""}
   ]}");
     }
@@ -25,8 +25,7 @@ public class SocialTests
 
     static void SignIn()
     {
-        Boot.Find<LevelSceneUI>().OpenPanel(UIPanelType.Friends);
-        Driver.Run(0.1f);
+        Boot.Open(UIPanelType.Friends);
         Boot.Find<FriendsPanel>().OnConnect_Button();
         Driver.Run(0.2f);
     }
@@ -43,8 +42,7 @@ public class SocialTests
         // Ann's face sits at level 3 on the map
         Assert.Equal("Ann", Boot.Find<SelcetLevel>("3").GetComponentInChildren<FaceBookLevelIcon>().FaceBookName.text);
 
-        Boot.Find<LevelSceneUI>().OpenPanel(UIPanelType.Invite);
-        Driver.Run(1.5f);
+        Boot.Open(UIPanelType.Invite, 1.5f);
         LLives[] rows = Object.FindObjectsOfType<LLives>();
         Assert.Equal(2, rows.Length);
         Assert.Equal("Bob", rows.First(r => r.getFriendID() == "202").Name.text);
@@ -61,8 +59,7 @@ public class SocialTests
         SignIn();
         Assert.False(FaceBookApi.Action.bLoginState());
         Assert.Empty(FaceBookApi.Action.LFacebookFriend);
-        Boot.Find<LevelSceneUI>().OpenUI(EnumUIType.MessageUI);
-        Driver.Run(0.1f);
+        Boot.Open(EnumUIType.MessageUI);
         Assert.True(Boot.Find<MessageUI>().NoFaceBookLogin.activeSelf);
     }
 
@@ -71,8 +68,7 @@ public class SocialTests
     {
         Boot.Start(before: () => Graph(DataManager.FacebookAskString));
         SignIn();
-        Boot.Find<LevelSceneUI>().OpenPanel(UIPanelType.LivesFriends);
-        Driver.Run(0.5f);
+        Boot.Open(UIPanelType.LivesFriends, 0.5f);
         Assert.Equal(2, Object.FindObjectsOfType<LLives>().Length);
 
         Boot.Find<LivesPanel>().OnLive_Button();
@@ -88,8 +84,7 @@ public class SocialTests
         string again = @"{""id"": ""9003_100"", ""from"": {""id"": ""201"", ""name"": ""Ann""}, ""to"": ""100"", ""message"": """
             + DataManager.FacebookAskString + @""", ""data"": """", ""created_time"": ""2024-01-02T00:00:00+0000""},";
         File.WriteAllText(Path.Combine(Application.persistentDataPath, "facebook.json"), graph.Replace(@"""apprequests"": [", @"""apprequests"": [" + again));
-        Boot.Find<LevelSceneUI>().OpenPanel(UIPanelType.LivesFriends);
-        Driver.Run(0.5f);
+        Boot.Open(UIPanelType.LivesFriends, 0.5f);
         Assert.Equal("201", Boot.Find<LLives>().getFriendID());
         Boot.Find<LivesPanel>().OnLive_Button();
         Driver.Run(0.5f);
@@ -102,8 +97,7 @@ public class SocialTests
     {
         Boot.Start(before: () => { Graph(); PlayerPrefs.SetInt("DB_Power", 3); PlayerPrefs.SetInt("DB_FullLoveTime", Util.GetNowTime() + 3600); });
         SignIn();
-        Boot.Find<LevelSceneUI>().OpenUI(EnumUIType.MessageUI);
-        Driver.Run(0.3f);
+        Boot.Open(EnumUIType.MessageUI, 0.3f);
 
         Boot.Find<LMsg>().ReceiveBtn();
         Driver.Run(0.5f);
@@ -116,8 +110,7 @@ public class SocialTests
     public void TheCdKeyScreenRunsItsCommandsOnceEach()
     {
         Boot.Start();
-        Boot.Find<LevelSceneUI>().OpenUI(EnumUIType.CdKeyUI);
-        Driver.Run(0.1f);
+        Boot.Open(EnumUIType.CdKeyUI);
         CdKeyUI cd = Boot.Find<CdKeyUI>();
 
         cd.CdKeyText.text = "pay 100";
@@ -138,8 +131,7 @@ public class SocialTests
     public void TheGmSwitchScreenRunsNothing()
     {
         Boot.Start();
-        Boot.Find<LevelSceneUI>().OpenPanel(UIPanelType.CdKey);
-        Driver.Run(0.1f);
+        Boot.Open(UIPanelType.CdKey);
         CdKey2Panel cd = Boot.Find<CdKey2Panel>();
         cd.CdKeyText.text = "pay 100";
         cd.OnS_CdKeyButton();
@@ -158,8 +150,7 @@ public class SocialTests
 
         SceneManager.Instance.ChangeScene(EnumSceneType.MainScene);
         Singleton<DataManager>.Instance.SetChallenge("killtz", 4);
-        Boot.Find<LevelSceneUI>().OpenPanel(UIPanelType.Challenge);
-        Driver.Run(0.1f);
+        Boot.Open(UIPanelType.Challenge);
         ChallengeObj first = Boot.Find<ChallengeObj>("Challenge1");
         ChallengeObj second = Boot.Find<ChallengeObj>("Challenge2");
         Assert.Equal("5/5", first.Count.text);
@@ -167,9 +158,5 @@ public class SocialTests
         Assert.True(second.jiesuo.activeSelf);
         Driver.Run(2f);
         Assert.StartsWith("23:59:5", second.H24Text.text);
-
-        first.GetReward();
-        Assert.Equal(20, Singleton<UserManager>.Instance.getGold());
-        Assert.False(first.btn.activeSelf);
     }
 }

@@ -12,10 +12,10 @@ public static class TestWorld
 {
     /// Resets the driver to a new temporary data folder and re-runs the static initializers of every game type
     /// (and of the closed generic bases such as Singleton&lt;DataManager&gt;); returns the data folder.
-    public static string Fresh(int seed = 1)
+    public static string Fresh()
     {
         string folder = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-        Driver.Reset(folder, seed);
+        Driver.Reset(folder);
         var types = new HashSet<Type>();
         foreach (Type type in typeof(InitGame).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
             for (Type t = type; t != null && t.Assembly == type.Assembly; t = t.BaseType) types.Add(t);
