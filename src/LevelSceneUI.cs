@@ -83,7 +83,8 @@ public class LevelSceneUI : BaseUI
 
     public void OpenUI(EnumUIType type)
     {
-        if (DataManager.bClick == false)
+        // the map has no button for the GM screen (CdKeyUI): it is reached only from behind the remote switch
+        if (DataManager.bClick == false || type == EnumUIType.CdKeyUI)
             return;
         SoundController.Sound.playNow("button");
         Singleton<UIManager>.Instance.OpenUI(type);

@@ -111,6 +111,10 @@ public class SocialTests
     {
         Boot.Start();
         Boot.Open(EnumUIType.CdKeyUI);
+        Assert.Null(Boot.Find<CdKeyUI>());
+        // behind the GM switch, which stays shut here: the test opens the screen itself
+        Singleton<UIManager>.Instance.OpenUI(EnumUIType.CdKeyUI);
+        Driver.Run(0.1f);
         CdKeyUI cd = Boot.Find<CdKeyUI>();
 
         cd.CdKeyText.text = "pay 100";
