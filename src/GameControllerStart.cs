@@ -16,9 +16,7 @@ public class GameControllerStart : MonoBehaviour
         GameObject hit = null;
         foreach (Image image in FindObjectsOfType<Image>())
         {
-            RectTransform rt = image.transform as RectTransform;
-            Rect rect = rt != null ? rt.rect : new Rect(-0.5f, -0.5f, 1f, 1f);
-            if (rect.Contains(image.transform.InverseTransformPoint(mousePosition)))
+            if (((RectTransform)image.transform).rect.Contains(image.transform.InverseTransformPoint(mousePosition)))
             {
                 hit = image.gameObject;
             }
