@@ -83,14 +83,22 @@ static class Program
         }
     }
 
-    /// "[Object:]Component.member": the active instance of that game type (on the object of that name).
+    static bool OnScreen(GameObject g)
+    {
+        Transform t = g.transform;
+        while (t.parent != null) t = t.parent;
+        return t.name == "UIRoot";
+    }
+
+    /// "[Object:]Component.member": the active instance of that game type (on the object of that name) on a screen,
+    /// where the buttons are; the boot object's services (PayManager's billing callbacks) are no button.
     static (Component, string) Target(string spec)
     {
         string obj = spec.Contains(':') ? spec.Substring(0, spec.IndexOf(':')) : null;
         string rest = obj == null ? spec : spec.Substring(obj.Length + 1);
         int dot = rest.LastIndexOf('.');
         Type type = typeof(InitGame).Assembly.GetType(rest.Substring(0, dot)) ?? throw new Exception("no game type " + rest.Substring(0, dot));
-        Component c = Driver.AllObjects().Where(g => g.activeInHierarchy && (obj == null || g.name == obj))
+        Component c = Driver.AllObjects().Where(g => g.activeInHierarchy && OnScreen(g) && (obj == null || g.name == obj))
             .Select(g => g.GetComponent(type)).FirstOrDefault(x => x) ?? throw new Exception("no active " + rest.Substring(0, dot) + (obj == null ? "" : " on " + obj));
         return (c, rest.Substring(dot + 1));
     }
