@@ -57,7 +57,9 @@ public class BoardTests
     [Fact]
     public void EveryLevelBuildsItsLayersWithNoLineMadeAndNothingFalling()
     {
-        for (int n = 1; n <= 6; n++)
+        Boot.Start();
+        int levels = DataManager.Instance.dDataLevelSelect.Count;
+        for (int n = 1; n <= levels; n++)
         {
             OpenLevel(n, 0.02f);
             LevelManager level = LevelManager.Instance;
