@@ -117,6 +117,12 @@ public class LevelSceneUI : BaseUI
     private void Update()
     {
         RefreshUI();
+        // The lives purchase screen follows a declined video offer.
+        if (Singleton<DataManager>.Instance.bBuyLivesUI)
+        {
+            Singleton<DataManager>.Instance.bBuyLivesUI = false;
+            Singleton<UIManager>.Instance.OpenUI(EnumUIType.BuyLivesUI);
+        }
     }
 
     public void RefreshUI()

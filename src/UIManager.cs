@@ -41,6 +41,17 @@ public class UIManager : Singleton<UIManager>
             Singleton<DataManager>.Instance.bOpenExitUI = false;
             UI.Instance.OpenPanel(UIPanelType.Exit, null);
         }
+        // The daily sale that PlayUI.bDayPlayGame chose follows the closed Play panel.
+        if (Singleton<DataManager>.Instance.OpenSaleChina)
+        {
+            Singleton<DataManager>.Instance.OpenSaleChina = false;
+            UI.Instance.OpenPanel(UIPanelType.SaleChina, null);
+        }
+        // The Play panel shows its booster counts again when the shop opened from it closes.
+        if (Singleton<DataManager>.Instance.bBuyPlaySkill && PlayUI.action)
+        {
+            PlayUI.action.gameObject.SendMessage("InitSkill", null);
+        }
         if (info != null)
         {
             OpenUI(info.next);

@@ -84,9 +84,40 @@ public class ScreenTests
     }
 
     [Fact]
-    public void BoostersOnThePlayPanelAreSelectedOnlyWhenOwned()
+    public void DecliningTheVideoOfferForLivesOpensTheLivesShop()
     {
-        Boot.Start(before: () => PlayerPrefs.SetInt("DB_Skill_play2", 2));
+        Boot.Start(before: () =>
+        {
+            PlayerPrefs.SetInt("DB_Power", 0);
+            PlayerPrefs.SetInt("DB_FullLoveTime", Util.GetNowTime() + 5 * UserManager.LoveTime);
+            PlayerPrefs.SetInt("DB_iNowPassLevelID", 27);
+        });
+        Boot.Find<SelcetLevel>("1").SelectMap();
+        Driver.Run(0.2f);
+        Boot.Find<PlayUI>().PlayGame();
+        Driver.Run(1f);
+        Assert.Null(Boot.Find<BuyLivesChinaUI>());
+
+        Boot.Find<GoogleVideoPanel>().OnS_CloseButton();
+        Driver.Run(0.1f);
+        Assert.Null(Boot.Find<GoogleVideoPanel>());
+        BuyLivesChinaUI lives = Boot.Find<BuyLivesChinaUI>();
+        Assert.NotNull(lives);
+        lives.CloseUI();
+        Driver.Run(0.1f);
+        Assert.Null(Boot.Find<BuyLivesChinaUI>());
+
+        // the map's video offer screen, closed, is followed by the lives shop too
+        Boot.Open(EnumUIType.GoogleVideoUI);
+        Boot.Find<GoogleVideoUI>()._Close();
+        Driver.Run(0.1f);
+        Assert.NotNull(Boot.Find<BuyLivesChinaUI>());
+    }
+
+    [Fact]
+    public void BoostersOnThePlayPanelAreSelectedOnlyWhenOwnedAndBoughtFromIt()
+    {
+        Boot.Start(before: () => { PlayerPrefs.SetInt("DB_Skill_play2", 2); PlayerPrefs.SetInt("DB_Gold", 50); });
         Boot.Find<SelcetLevel>("1").SelectMap();
         Driver.Run(0.2f);
 
@@ -100,6 +131,12 @@ public class ScreenTests
         Assert.False(Singleton<DataManager>.Instance.bSelectPlaySkill1);
         Assert.Equal(Put_SkillType.play1, Singleton<DataManager>.Instance.OpenBuySkillSwitchIconType);
         Assert.NotNull(Boot.Find<BuySkillUI>());
+
+        // after the buy the shop closes and the Play panel shows the three bought
+        Boot.Find<BuySkillUI>().buySkill();
+        Driver.Run(3f);
+        Assert.Null(Boot.Find<BuySkillUI>());
+        Assert.Equal("3", Boot.Find<SkillPlayBtn>("SkillPlayBtn1").Count.text);
     }
 
     [Fact]

@@ -232,9 +232,9 @@ public class ShopTests
     }
 
     [Fact]
-    public void OnChinaALevelTappedWithTooFewLivesOffersTheLivesSale()
+    public void OnChinaTooFewLivesOrTheDaysFirstPlayPastLevel20OffersASale()
     {
-        Boot.Start(china: true, before: () => Tired(2, 30));
+        Boot.Start(china: true, before: () => { Tired(2, 30); PlayerPrefs.SetInt("DB_iNowPassLevelID", 20); });
         Boot.Find<SelcetLevel>("1").SelectMap();
         Driver.Run(0.1f);
         Assert.Null(Boot.Find<PlayUI>());
@@ -246,5 +246,17 @@ public class ShopTests
         Driver.Run(0.2f);
         Assert.Null(Boot.Find<SaleChinaUI>());
         Assert.Equal(7, Singleton<UserManager>.Instance.getPower());
+
+        // with lives, the day's first Play closes the Play panel and the starter pack follows, once
+        Boot.Find<SelcetLevel>("1").SelectMap();
+        Driver.Run(0.2f);
+        Boot.Find<PlayUI>().PlayGame();
+        Driver.Run(1f);
+        Assert.Null(Boot.Find<PlayUI>());
+        Assert.Equal(EnumSceneType.MainScene, Singleton<DataManager>.Instance.ChangeSceneType);
+        Assert.Equal("Starter pack", Boot.Find<SaleChinaUI>().SaleTitle.text);
+        Boot.Find<SaleChinaUI>().Close();
+        Driver.Run(0.2f);
+        Assert.Null(Boot.Find<SaleChinaUI>());
     }
 }
