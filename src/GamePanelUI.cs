@@ -43,7 +43,8 @@ public class GamePanelUI : BaseUI
         SetMovesView(LevelManager.iNowMove, 0f);
         SkillMask.SetActive(false);
         GuideUI.action.Inithide();
-        CowParent.transform.localPosition = new Vector3(0, (Singleton<LevelManager>.Instance.GribVisibleSize.height + 1) * DataManager.CandySzie, 0);
+        // The slots sit at the height where CandyIco.ClearRemoveDotween ends a target's flight.
+        CowParent.transform.localPosition = new Vector3(0, Singleton<LevelManager>.Instance.GribVisibleSize.height * 0.38f + 4f, 0);
         for (int i = 0; i < PassLevel.action.lTargetKey.Count; i++)
         {
             string key = PassLevel.action.lTargetKey[i];

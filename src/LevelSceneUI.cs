@@ -13,6 +13,8 @@ public class LevelSceneUI : BaseUI
     public GameObject people;
     public GameObject FriendIcon;
     public GameObject FreeDropsChinaBtn;
+    /// The time of day the gift windows are read at (a test may set another).
+    public static System.Func<System.TimeSpan> TimeOfDay = () => System.DateTime.Now.TimeOfDay;
 
     public override EnumUIType GetUIType()
     {
@@ -75,7 +77,8 @@ public class LevelSceneUI : BaseUI
     //地图上的按钮
     public void OpenPanel(UIPanelType type)
     {
-        if (DataManager.bClick == false)
+        // the map has no button for the GM panel (CdKey2Panel): DebugKey opens it from behind the remote switch
+        if (DataManager.bClick == false || type == UIPanelType.CdKey)
             return;
         SoundController.Sound.playNow("button");
         UI.Instance.OpenPanel(type, null);
@@ -135,7 +138,7 @@ public class LevelSceneUI : BaseUI
     //免费礼物 (Google): DataManager.FreeDropsID x FreeDropsCount in the China gift's windows, shown by FreeDropsPanel
     public void OpenFreeDrops()
     {
-        string key = FreeDropsKey("FreeDropsUI", System.DateTime.Now.TimeOfDay);
+        string key = FreeDropsKey("FreeDropsUI", TimeOfDay());
         if (key == null)
             return;
         Singleton<DataManager>.Instance.SaveDBKey(key, 1);

@@ -74,7 +74,9 @@ public class PassLevel : MonoBehaviour
 
         CandyIco ico = NewIco(objType == ObjType.ICE ? obj.GetComponent<IceCreamObj>().GetPos() : obj.transform.localPosition);
         ico.SetSprite(cow.bubble.BubbleSprite.GetComponent<SpriteRenderer>().sprite);
+        // ClearRemoveDotween sets the end height and moves x by the slot (1: +0.5, 2: +0.2) and the board width: hand it the slot less those.
         Vector3 vPos = CandySpawner.spawn.transform.InverseTransformPoint(cow.transform.position);
+        vPos.x += (9 - Singleton<LevelManager>.Instance.GribVisibleSize.width) * 0.38f - (cow.iIndexLocal == 1 ? 0.5f : cow.iIndexLocal == 2 ? 0.2f : 0f);
         ico.StartCoroutine(ico.ClearRemoveDotween(false, vPos, cow, false, objType == ObjType.CANDY, key));
     }
 

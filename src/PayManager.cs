@@ -171,7 +171,7 @@ public class PayManager : MonoBehaviour
 
     public string HasChinaAwardAd(string place)
     {
-        return "15";
+        return Activity().Call<string>("hasChinaAwardAd", place);
     }
 
     public void ShowChinaAwardAd(string place)

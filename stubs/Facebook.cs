@@ -1,9 +1,10 @@
 // Stand-in for the Facebook SDK for Unity (namespace Facebook.Unity), working against a local social graph kept in
 // <Application.persistentDataPath>/facebook.json:
 //   {"user":{"id","name"}, "friends":[{"id","name","level"}],
-//    "apprequests":[{"id","from":{"id","name"},"to","message","data"}]}
+//    "apprequests":[{"id","from":{"id","name"},"to","message","data","created_time"}]}
 // With no file (or no user in it) nobody can sign in. FB.API answers the graph paths the game asks for and
-// deletes requests; FB.AppRequest adds requests. Results arrive on the next frame, as the SDK's do.
+// deletes requests; FB.AppRequest adds requests, stamped with created_time as the Graph API gives it ("2024-01-01T00:00:00+0000").
+// Results arrive on the next frame, as the SDK's do.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -123,6 +124,7 @@ namespace Facebook.Unity
                 {
                     ["id"] = request + "_" + friend, ["from"] = new JsonObject { ["id"] = (string)me["id"], ["name"] = (string)me["name"] },
                     ["to"] = friend, ["message"] = message, ["data"] = data,
+                    ["created_time"] = DateTime.UtcNow.ToString("yyyy-MM-dd'T'HH:mm:ss'+0000'", System.Globalization.CultureInfo.InvariantCulture),
                 });
             Save(g);
             var raw = new JsonObject { ["request"] = request, ["to"] = new JsonArray(ids.Select(i => (JsonNode)i).ToArray()) };

@@ -33,7 +33,8 @@ namespace UnityEngine
     {
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static string persistentDataPath { get; internal set; }
-        public static string dataPath => persistentDataPath;
+        /// The folder that holds the Resources/ that Resources.Load reads, as the editor's Assets folder does.
+        public static string dataPath => Path.TrimEndingDirectorySeparator(AppContext.BaseDirectory);
 
         /// Sets Driver.QuitRequested (the start then ends) and calls OnApplicationQuit on the awoken scripts.
         public static void Quit()
@@ -65,7 +66,7 @@ namespace UnityEngine
         internal static void Clear() { held = down = up = false; others = 0; position = Vector3.zero; }
     }
 
-    /// Kept in persistentDataPath/PlayerPrefs.json, written by Save (the game saves after each change).
+    /// Kept in persistentDataPath/PlayerPrefs.json, written by Save (the game saves after each change) and DeleteAll.
     public static class PlayerPrefs
     {
         static Dictionary<string, string> values = new Dictionary<string, string>();
@@ -83,6 +84,6 @@ namespace UnityEngine
         public static void SetString(string key, string value) => values[key] = "s" + value;
         public static int GetInt(string key, int defaultValue = 0) => Get(key, 'i') is string v ? int.Parse(v) : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Get(key, 's') ?? defaultValue;
-        public static void DeleteAll() => values.Clear();
+        public static void DeleteAll() { values.Clear(); Save(); }
     }
 }

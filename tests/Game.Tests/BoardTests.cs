@@ -5,10 +5,10 @@ using Xunit;
 /// Jobs 4, 5 and 28: a level opened from the start builds its board, its objective bar and its moves; the touch log.
 public class BoardTests
 {
-    /// Boots, loads level n and opens the game scene as Play does.
-    public static void OpenLevel(int n, float wait = 4f, bool guide = false)
+    /// Boots (the China build when asked), loads level n and opens the game scene as Play does.
+    public static void OpenLevel(int n, float wait = 4f, bool guide = false, bool china = false)
     {
-        Boot.Start();
+        Boot.Start(china);
         LevelManager.Instance.iLevelIndex = n;
         DataManager.iSelectNowLv = n;
         LevelManager.isNetLoadOver = false;
@@ -38,9 +38,9 @@ public class BoardTests
     /// Opens level n and, before anything can match, gives every plain candy a colour of a pattern
     /// with no line ("ABCDE" by row + 2 col) and one spare move in the top right corner; tests then
     /// place "F" pieces, a colour the levels never spawn.
-    public static void OpenPattern(int n)
+    public static void OpenPattern(int n, bool china = false)
     {
-        OpenLevel(n, 0.02f);
+        OpenLevel(n, 0.02f, china: china);
         int h = LevelManager.Instance.GribVisibleSize.height, w = LevelManager.Instance.GribVisibleSize.width;
         for (int r = 0; r < h; r++)
             for (int c = 0; c < w; c++)

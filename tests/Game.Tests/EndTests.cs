@@ -96,8 +96,7 @@ public class EndTests
     [Fact]
     public void OnChinaOutOfMovesOpensTheBuyMovesPanelAtTheChinaPrice()
     {
-        OpenPattern(1);
-        InitGame.isChina = true;
+        OpenPattern(1, china: true);
         UserManager.Instance.addGold(12);
         LastMove();
         LoseBuyStepPanel panel = Boot.Find<LoseBuyStepPanel>();

@@ -119,18 +119,26 @@ public class ShopTests
     [Fact]
     public void AFreeGiftIsGivenOnceInEachWindowOfTheDay()
     {
-        System.TimeSpan noon = new System.TimeSpan(12, 10, 0), evening = new System.TimeSpan(20, 10, 0);
         Boot.Start();
-        Assert.Null(LevelSceneUI.FreeDropsKey("FreeDropsUI", new System.TimeSpan(15, 0, 0)));
-        Singleton<DataManager>.Instance.SaveDBKey(LevelSceneUI.FreeDropsKey("FreeDropsUI", noon), 1);
-        Assert.Null(LevelSceneUI.FreeDropsKey("FreeDropsUI", noon));
-        Singleton<DataManager>.Instance.SaveDBKey(LevelSceneUI.FreeDropsKey("FreeDropsUI", evening), 1);
+        LevelSceneUI map = Boot.Find<LevelSceneUI>();
+        void Gift(int hour)
+        {
+            LevelSceneUI.TimeOfDay = () => new System.TimeSpan(hour, 10, 0);
+            map.OpenFreeDrops();
+            Driver.Run(0.1f);
+        }
 
-        // both of today's gifts taken: the map's gift button gives nothing at any hour
-        Boot.Find<LevelSceneUI>().OpenFreeDrops();
-        Driver.Run(0.1f);
+        Gift(15);
         Assert.Null(Boot.Find<FreeDropsPanel>());
-        Assert.Equal(0, Singleton<UserManager>.Instance.getSkill_spoon());
+        Gift(12);
+        Assert.Equal("X1", Boot.Find<FreeDropsPanel>().TextCount.text);
+        Assert.Equal(1, Singleton<UserManager>.Instance.getSkill_spoon());
+        Boot.Find<FreeDropsPanel>().OnRetryt_Button();
+        Driver.Run(0.5f);
+        Gift(12);
+        Assert.Null(Boot.Find<FreeDropsPanel>());
+        Gift(20);
+        Assert.Equal(2, Singleton<UserManager>.Instance.getSkill_spoon());
     }
 
     [Fact]
@@ -167,6 +175,20 @@ public class ShopTests
         Assert.Equal(4, Singleton<UserManager>.Instance.getPower());
         Assert.Null(Boot.Find<GoogleVideoPanel>());
         Assert.Equal(1, Singleton<DataManager>.Instance.GetDBKey("GGVideoCallBack" + Util.getInterNetTime(), 0));
+    }
+
+    [Fact]
+    public void OnChinaAVideoNotReadyOpensTheAdNotice()
+    {
+        Boot.Start(china: true, before: () => Tired(3, 30));
+        AndroidBridge.AdAnswer = "13";
+        Boot.Open(UIPanelType.Lives);
+
+        Boot.Find<GoogleVideoPanel>().OnRetryt_Button();
+        Driver.Run(0.2f);
+
+        Assert.Equal("The video is not ready yet. Try again later.", Boot.Find<ADNotificationPanel>().NoticeText.text);
+        Assert.Equal(3, Singleton<UserManager>.Instance.getPower());
     }
 
     [Fact]

@@ -129,6 +129,19 @@ public class SocialTests
         Assert.Equal(3, Singleton<UserManager>.Instance.iNowPassLevelID);
         Assert.True(Boot.Find<SelcetLevel>("3").starLv[0].enabled);
         Assert.Null(Boot.Find<CdKeyUI>());
+
+        // clear empties the save, also for the next start
+        Singleton<UIManager>.Instance.OpenUI(EnumUIType.CdKeyUI);
+        Driver.Run(0.1f);
+        Boot.Find<CdKeyUI>().CdKeyText.text = "clear";
+        Boot.Find<CdKeyUI>().ClickCdKeyBtn();
+        string folder = Application.persistentDataPath;
+        TestWorld.Fresh();
+        Driver.Reset(folder);
+        new GameObject("InitGame").AddComponent<InitGame>();
+        Driver.Run(0.2f);
+        Assert.Equal("0", Boot.Find<LevelSceneUI>().GoldText.text);
+        Assert.False(Boot.Find<SelcetLevel>("3").starLv[0].enabled);
     }
 
     [Fact]
@@ -136,6 +149,10 @@ public class SocialTests
     {
         Boot.Start();
         Boot.Open(UIPanelType.CdKey);
+        Assert.Null(Boot.Find<CdKey2Panel>());
+        // behind the GM switch too: the test opens the panel itself
+        UI.Instance.OpenPanel(UIPanelType.CdKey, null);
+        Driver.Run(0.1f);
         CdKey2Panel cd = Boot.Find<CdKey2Panel>();
         cd.CdKeyText.text = "pay 100";
         cd.OnS_CdKeyButton();
