@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Resources and TextAsset: files under Resources/ next to the assemblies (<path>.txt texts,
-// <path>.prefab prefab files); sprites and fonts are blank placeholders.
+// <path>.prefab prefab files); sprites and fonts are blank placeholders. In a prefab file the word `inactive` among an
+// object's components makes the object start inactive, as a switched-off object in a Unity prefab.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -65,7 +66,8 @@ namespace UnityEngine
                 string path = colon < 0 ? line : line.Substring(0, colon).Trim();
                 string[] comps = colon < 0 ? new string[0] : line.Substring(colon + 1).Split(' ', StringSplitOptions.RemoveEmptyEntries);
                 GameObject go = root == null ? root = new GameObject(path, false) : Child(root, path);
-                foreach (string name in comps)
+                if (comps.Contains("inactive")) go.activeSelfField = false;
+                foreach (string name in comps.Where(n => n != "inactive"))
                 {
                     Type t = ComponentType(name);
                     if (t == null) Debug.LogError("prefab " + assetPath + ": unknown component " + name);

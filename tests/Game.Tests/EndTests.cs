@@ -79,6 +79,8 @@ public class EndTests
         LastMove();
         LoseBuyStepUI buy = Boot.Find<LoseBuyStepUI>();
         Assert.Equal("30", buy.tIgold.text);
+        // no free moves before level 20 is passed
+        Assert.False(buy.FreeBtn.activeSelf);
         buy.BuyMoves();
         Driver.Run(1f);
         Assert.Equal(5, LevelManager.iNowMove);
@@ -102,6 +104,8 @@ public class EndTests
         LastMove();
         LoseBuyStepPanel panel = Boot.Find<LoseBuyStepPanel>();
         Assert.Equal("12", panel.tIgold.text);
+        // no free moves before level 30 is passed
+        Assert.False(panel.FreeBtn.activeSelf);
         panel.OnBuy_Button();
         Driver.Run(0.5f);
         Assert.Equal(5, LevelManager.iNowMove);
