@@ -200,6 +200,7 @@ public class ChallengePanel : ChallengePanelBase
             if (idfind1 == 0 || idfind2 == 0 || idfind3 == 0)
             {
                 GameObject tmp = Instantiate(NullObj);
+                tmp.transform.SetParent(ChallengeFather.transform, false);
                 tmp.SetActive(true);
             }   
         }

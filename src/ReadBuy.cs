@@ -86,6 +86,7 @@ public class ReadBuy : BaseUI
                 DataManager.Language
             ];
             GameController.Instance.ShowToast(txt);
+            return;
         }
         benter = false;
         // Gold purchase. With too little gold a toast is shown and nothing is charged or granted.

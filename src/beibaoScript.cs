@@ -74,7 +74,7 @@ public class beibaoScript : MonoBehaviour {
             ShowTextTime(iCount);
             // This runs until the object is disabled or destroyed, refreshing once a minute to
             // match the hours:minutes display.
-            StartCoroutine(UpdateSkillTime(iCount-60));
+            StartCoroutine(UpdateSkillTime(iCount));
 
             Icon.sprite = Util.GetResourcesSprite("Img/ShowIcon/boosters_icon_" + iCon, 284, 200);
 

@@ -245,6 +245,7 @@ public class ShopTests
         ReadBuy confirm = Boot.Find<ReadBuy>();
         Assert.Equal("x3", confirm.SkillCount.text);
         confirm.Buy();
+        confirm.Buy(); // a second tap before the dialog closes buys nothing more
         Driver.Run(0.1f);
 
         Assert.Equal(70, Singleton<UserManager>.Instance.getGold());

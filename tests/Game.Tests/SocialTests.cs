@@ -179,5 +179,10 @@ public class SocialTests
         Assert.True(second.jiesuo.activeSelf);
         Driver.Run(2f);
         Assert.StartsWith("23:59:5", second.H24Text.text);
+
+        // a slot emptied while the panel is open shows the placeholder in the list
+        Singleton<DataManager>.Instance.SaveDBKey("DB_ChallengeID3", 0);
+        Boot.Find<ChallengePanel>().AddNull();
+        Assert.Equal(4, Boot.Find<ChallengePanel>().ChallengeFather.transform.childCount);
     }
 }
