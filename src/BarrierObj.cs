@@ -54,13 +54,14 @@ public class BarrierObj : MonoBehaviour {
         }
     }
     /// <summary>
-    /// Swaps the key and sprite only; position and Type field are kept as they were.
+    /// Swaps the key, Type and sprite; the position is kept as it was.
     /// </summary>
     public void changeTo(string key)
     {
         
         barrier.Key = key;
         int a = int.Parse(Singleton<DataManager>.Instance.dDataGameBarrier[key]["type"]);
+        barrier.Type = a;
         GetComponent<SpriteRenderer>().sprite = GameController.Instance.BarrierSprite[a-1];
     }
     /// <summary>

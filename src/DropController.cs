@@ -454,8 +454,7 @@ public class DropController : MonoBehaviour {
                             DropFunctionMerge(k, j);
                             break;
                         }
-                        // The sub layer is read at the gap row i, not the scanned row k.
-                        string subgame = Singleton<LevelManager>.Instance.sub[i, j];
+                        string subgame = Singleton<LevelManager>.Instance.sub[k, j];
                         string subkey = LevelManager.GetSubKeyByID(subgame);
 
                         if (CandySpawner.spawn.CandyObjArray[k, j])

@@ -40,12 +40,11 @@ public class GameUI : MonoBehaviour {
             image.sprite = ListImgText[1];
             image.SetNativeSize();
             mAnim.SetTrigger("show1");
-            // This effect has no Destroy timer, unlike the nice and wonderful branches, so each
-            // great adds a child that stays under Text_anim.
             var fx = Instantiate(FX_par_great);
             fx.transform.SetParent(transform.Find("Panel/Text_anim"), false);
             fx.transform.localPosition = transform.Find("Panel/Text_anim").localPosition;
             fx.transform.GetComponent<ParticleSystem>().Play();
+            Destroy(fx, 3f);
         } else if (skey == "nice") {
             image.sprite = ListImgText[2];
             image.SetNativeSize();
@@ -118,9 +117,9 @@ public class GameUI : MonoBehaviour {
     public void CloseSkill(bool bAnimation = true) {
         if (bAnimation) {
             BaseUIAnimation.action.CloseSkillblackBackgroundCenter(SkillMaskBg.gameObject);
+        } else {
+            SkillMaskBg.SetActive(false);
         }
-
-        SkillMaskBg.SetActive(false);
     }
     // Update is called once per frame
     void Update () {

@@ -991,7 +991,7 @@ public class TopObj : MonoBehaviour
 
     /// <summary>
     /// Shows the visuals again after a slide. The flea is shown if there is one, otherwise the base
-    /// sprite.
+    /// sprite, which an arrow keeps hidden.
     /// </summary>
     public void moveEnd()
     {
@@ -999,7 +999,7 @@ public class TopObj : MonoBehaviour
         {
             tiaosao.SetActive(true);
         }
-        else if (render != null)
+        else if (render != null && top.Key != "S")
         {
             render.gameObject.SetActive(true);
         }

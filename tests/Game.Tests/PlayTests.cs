@@ -127,6 +127,20 @@ public class PlayTests
     }
 
     [Fact]
+    public void AGapUnderAFloorThatHoldsItsPieceIsFilledFromTheSide()
+    {
+        OpenPattern(1);
+        // a floor whose piece may not move down, over the gap: only the diagonal fill reaches it
+        DataManager.Instance.dDataGameSub["G"] = new System.Collections.Generic.Dictionary<string, string> { ["ismovedown"] = "N", ["isgrid"] = "Y" };
+        LevelManager.Instance.sub[4, 3] = "G#@#0#@#";
+        CandyObj held = Candy(4, 3);
+        RemoveControlle.Controlle.RemoveSkills(new System.Collections.Generic.List<CandyObj> { Candy(3, 3) }, null);
+        Driver.Run(3f);
+        Assert.Same(held, Candy(4, 3));
+        Assert.True(Full());
+    }
+
+    [Fact]
     public void FleasJumpAfterAMoveAndAT2SplitsWhenHitBeside()
     {
         OpenPattern(5);
