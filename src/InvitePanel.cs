@@ -49,7 +49,7 @@ public class InvitePanel : InvitePanelBase
 		}
 		// The content box grows by 140 per friend beyond three and moves down by half that so its
 		// top edge stays put; for 6 friends it grows 420 and moves down 210.
-		if (count > 4)
+		if (count > 3)
 		{
 			int num2 = 140;
 			int num3 = count - 3;

@@ -41,9 +41,9 @@ public class InviteUI : BaseUI
             LoadFriend(FaceBookApi.Action.dFacebookName[FaceBookApi.Action.LFacebookFriend[i]], FaceBookApi.Action.LFacebookFriend[i]);
         }
 
-        // Each row is 140 high and the first four fit already; for 6 friends, Count is 3, so
+        // Each row is 140 high and the first three fit already; for 6 friends, Count is 3, so
         // height grows by 420 and the list moves down by 210 to keep its top edge still.
-        if (iCount > 4) {
+        if (iCount > 3) {
             int iHigth = 140;
             int Count = iCount - 3;
             RectTransform iRectTransform = LiveParent.transform.GetComponent<RectTransform>();

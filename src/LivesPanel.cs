@@ -65,6 +65,10 @@ public class LivesPanel : LivesPanelBase
 		// arrives.
 		FB.API("/me/apprequests", HttpMethod.GET, delegate(IGraphResult result)
 		{
+			if (result.Error != null)
+			{
+				return;
+			}
 			JsonData jsonData = JsonMapper.ToObject(result.RawResult);
 			Debug.Log("InitFaceBookSent> dJsonData 3" + jsonData);
 			for (int i = 0; i < jsonData["data"].Count; i++)
@@ -166,9 +170,14 @@ public class LivesPanel : LivesPanelBase
 		FB.AppRequest(FaceBookApi.FacebookSendLiftString, LSendFriendList, null, null, null, null, "Send Loves Title", delegate(IAppRequestResult result)
 		{
 			JsonData jsonData = JsonMapper.ToObject(result.RawResult.ToString());
+			// A cancelled or failed send names no recipients: nothing is saved and the panel stays open.
+			if (!jsonData.ContainsKey("to"))
+			{
+				return;
+			}
 			string text2 = string.Empty;
 			// A 15-character "to" value is handled as a single ID; otherwise the array is joined
-			// with a leading comma, which produces an empty first entry when split.
+			// with commas between the IDs.
 			if (jsonData["to"].ToString().Length == 15)
 			{
 				text2 = jsonData["to"].ToString();
@@ -177,7 +186,7 @@ public class LivesPanel : LivesPanelBase
 			{
 				for (int j = 0; j < jsonData["to"].Count; j++)
 				{
-					text2 = text2 + "," + jsonData["to"][j].ToString();
+					text2 = text2 + (j == 0 ? string.Empty : ",") + jsonData["to"][j].ToString();
 				}
 			}
 			text2 = text2.Replace("\"", string.Empty);
@@ -203,8 +212,8 @@ public class LivesPanel : LivesPanelBase
 				}
 				else
 				{
-					// The single-ID path deletes the message but does not record the send date.
 					FaceBookApi.Action.DeleteMsg(text2);
+					Singleton<DataManager>.Instance.SaveDBKey("SEND_" + text2, NowTime);
 				}
 				// Marks that lives were sent today.
 				Singleton<DataManager>.Instance.SaveDBKey("DB_iDaySendLives" + Util.GetNowTime_Day(), 1);

@@ -103,6 +103,8 @@ public class LivesUI : BaseUI
         FaceBookAskList = new List<FaceBookMessage>();
         FB.API("/me/apprequests", HttpMethod.GET, (IGraphResult result) =>
         {
+            if (result.Error != null)
+                return;
 
             JsonData dJsonData = LitJson.JsonMapper.ToObject(result.RawResult);
             Debug.Log("InitFaceBookSent> dJsonData 3" + dJsonData);
@@ -172,8 +174,8 @@ public class LivesUI : BaseUI
     }
 
     /// <summary>
-    /// Deletes this friend's request, shrinks the container by one row while more than four remain,
-    /// and drops the first row matching FriendID from the list.
+    /// Deletes this friend's request, shrinks the container by one row and moves it back up by half
+    /// a row while it is grown past four rows, and drops the first row matching FriendID from the list.
     /// </summary>
     public void UpdatePosition(string FriendID)
     {
@@ -181,9 +183,10 @@ public class LivesUI : BaseUI
 
         int ySpace = 140;
         iNowCount--;
-        if (iNowCount > 4)
+        if (iNowCount >= 4)
         {
             RectTransform rect = LiveParent.transform.GetComponent<RectTransform>();
+            rect.localPosition = new Vector3(rect.localPosition.x, rect.localPosition.y + ySpace / 2, rect.localPosition.z);
             rect.sizeDelta = new Vector2(rect.sizeDelta.x, rect.sizeDelta.y - ySpace);
         }
 
@@ -282,9 +285,12 @@ public class LivesUI : BaseUI
         FB.AppRequest(FaceBookApi.FacebookSendLiftString, LSendFriendList, null, null, null, null, "Send Loves Title", delegate (IAppRequestResult result)
          {
              JsonData dJsonData = LitJson.JsonMapper.ToObject(result.RawResult.ToString());
+             // A cancelled or failed send names no recipients: nothing is saved and the panel stays open.
+             if (!dJsonData.ContainsKey("to"))
+                 return;
              string tmpAll = string.Empty;
-             // A "to" value whose text is exactly 15 characters is taken as one id. Otherwise each
-             // element is appended after a comma, so the joined string starts with a comma.
+             // A "to" value whose text is exactly 15 characters is taken as one id. Otherwise the
+             // elements are joined with commas between them.
              if (dJsonData["to"].ToString().Length == 15)
              {
 
@@ -294,7 +300,7 @@ public class LivesUI : BaseUI
              {
                  for (int i = 0; i < dJsonData["to"].Count; i++)
                  {
-                     tmpAll = tmpAll + "," + dJsonData["to"][i].ToString();
+                     tmpAll = tmpAll + (i == 0 ? string.Empty : ",") + dJsonData["to"][i].ToString();
                  }
              }
              // Quotation marks are stripped so the ids can be used as plain keys.
@@ -319,6 +325,7 @@ public class LivesUI : BaseUI
                  else
                  {
                      FaceBookApi.Action.DeleteMsg(tmpAll);
+                     DataManager.Instance.SaveDBKey("SEND_" + tmpAll, NowTime);
 
                  }
 
@@ -358,6 +365,8 @@ public class LivesUI : BaseUI
 
 
             JsonData jsonData = LitJson.JsonMapper.ToObject(result.RawResult.ToString());
+            if (!jsonData.ContainsKey("to"))
+                return;
             string Getlife = jsonData["to"].ToString();
             if (Getlife.LastIndexOf(",") >= 0)
             {
@@ -371,6 +380,7 @@ public class LivesUI : BaseUI
             }
             else
             {
+                DataManager.Instance.SaveDBKey("SEND_" + Getlife, System.DateTime.Now.ToString("yyyy-MM-dd"));
                 DelAPPQuest(Getlife);
             }
 

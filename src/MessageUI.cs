@@ -131,6 +131,8 @@ public class MessageUI : BaseUI
         List<string> LMessageID = new List<string>();
         FB.API("/me/apprequests", HttpMethod.GET, (IGraphResult result) =>
            {
+               if (result.Error != null)
+                   return;
 
                JsonData dJsonData = LitJson.JsonMapper.ToObject(result.RawResult);
 
@@ -195,8 +197,8 @@ public class MessageUI : BaseUI
 
 
     /// <summary>
-    /// Call after one row is removed. It lowers the count and shrinks the container by one row
-    /// while more than five remain.
+    /// Call after one row is removed. It lowers the count, and while the container is grown past five
+    /// rows it shrinks it by one row and moves it back up by half a row.
     /// </summary>
     public void UpdatePosition()
     {
@@ -205,9 +207,10 @@ public class MessageUI : BaseUI
 
         UpdateMesCount(iNowCount);
 
-        if (iNowCount > 5)
+        if (iNowCount >= 5)
         {
             RectTransform rect = MsgParent.transform.GetComponent<RectTransform>();
+            rect.localPosition = new Vector3(rect.localPosition.x, rect.localPosition.y + ySpace / 2, rect.localPosition.z);
             rect.sizeDelta = new Vector2(rect.sizeDelta.x, rect.sizeDelta.y - ySpace);
         }
     }

@@ -53,6 +53,18 @@ public class SocialTests
     }
 
     [Fact]
+    public void FourFriendsGrowTheInviteListByOneRow()
+    {
+        Boot.Start(before: () => File.WriteAllText(Path.Combine(Application.persistentDataPath, "facebook.json"), @"{""user"": {""id"": ""100"", ""name"": ""Me""},
+  ""friends"": [{""id"": ""201"", ""name"": ""A""}, {""id"": ""202"", ""name"": ""B""}, {""id"": ""203"", ""name"": ""C""}, {""id"": ""204"", ""name"": ""D""}]}"));
+        SignIn();
+        Boot.Open(UIPanelType.Invite, 1.5f);
+        RectTransform content = Boot.Find<InvitePanel>().LiveParent.GetComponent<RectTransform>();
+        Assert.Equal(240f, content.sizeDelta.y);
+        Assert.Equal(-70f, content.localPosition.y);
+    }
+
+    [Fact]
     public void WithNoAccountSignInFails()
     {
         Boot.Start();
@@ -90,6 +102,18 @@ public class SocialTests
         Driver.Run(0.5f);
         Assert.Single(GraphText().Split(@"""to"": ""201""").Skip(1));
         Assert.NotNull(Boot.Find<LivesPanel>());
+    }
+
+    [Fact]
+    public void ALifeSentToOneFriendKeepsTheDayOfSending()
+    {
+        Boot.Start(before: Graph);
+        SignIn();
+        Boot.Open(EnumUIType.LivesUI, 0.5f);
+        Boot.Find<LivesUI>().SentLife();
+        Driver.Run(0.5f);
+        Assert.Null(Boot.Find<LivesUI>());
+        Assert.Equal(System.DateTime.Now.ToString("yyyy-MM-dd"), Singleton<DataManager>.Instance.GetDBKey("SEND_202", string.Empty));
     }
 
     [Fact]
