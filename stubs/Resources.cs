@@ -41,7 +41,7 @@ namespace UnityEngine
         }
     }
 
-    /// Reads a prefab file (DESIGN.md "Prefab files") into a template: not in the scene, no lifecycle.
+    /// Reads a prefab file (see the README's prefab paragraph) into a template: not in the scene, no lifecycle.
     static class PrefabFile
     {
         static readonly Regex fieldLine = new Regex(@"^(\w+)\.(\w+)\s*(=|->)\s*(.*)$");

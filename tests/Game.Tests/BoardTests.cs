@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// Jobs 4, 5 and 28: a level opened from the start builds its board, its objective bar and its moves; the touch log.
+/// A level opened from the start builds its board, its objective bar and its moves; the touch log.
 public class BoardTests
 {
     /// Boots (the China build when asked), loads level n and opens the game scene as Play does.

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static BoardTests;
 
-/// Jobs 16, 3 and 17: boosters in a level, the panda, the pre-level boosters and the tutorial.
+/// Boosters in a level, the panda, the pre-level boosters and the tutorial.
 public class BoosterTests
 {
     static void Tap(int row, int col)

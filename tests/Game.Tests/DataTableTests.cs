@@ -1,6 +1,6 @@
 using Xunit;
 
-/// Job 27: the floor table read by key and column.
+/// The floor table read by key and column.
 public class DataTableTests
 {
     [Fact]

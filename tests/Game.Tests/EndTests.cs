@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 using static BoardTests;
 
-/// Jobs 10-15: special pieces, the win with its bonus and stars, out of moves, lose, the boss turn, pause and exit.
+/// Special pieces, the win with its bonus and stars, out of moves, lose, the boss turn, pause and exit.
 public class EndTests
 {
     static bool Gone(int r, int c) => !Candy(r, c) || Candy(r, c).candy.State >= CandyState.REMOVE;

@@ -1,7 +1,7 @@
 using System.IO;
 using Xunit;
 
-/// Job 26: the level SaveLeveData exports loads in LevelManager.
+/// The level SaveLeveData exports loads in LevelManager.
 public class LevelTests
 {
     [Fact]

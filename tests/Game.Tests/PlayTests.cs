@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 using static BoardTests;
 
-/// Jobs 6-9: the swap, the match rules, the drop and refill, obstacles and targets.
+/// The swap, the match rules, the drop and refill, obstacles and targets.
 public class PlayTests
 {
     static bool Full()

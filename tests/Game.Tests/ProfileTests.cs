@@ -1,6 +1,6 @@
 using Xunit;
 
-/// Job 18: lives over time in the player profile (UserManager).
+/// Lives over time in the player profile (UserManager).
 public class ProfileTests
 {
     static UserManager User => UserManager.Instance;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// Jobs 1, 2, 3, 14 and 25: boot, the level map, the Play panel, the sound switches, the rate prompt.
+/// Boot, the level map, the Play panel, the sound switches, the rate prompt.
 public class ScreenTests
 {
     [Fact]

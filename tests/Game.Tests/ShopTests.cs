@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// Jobs 18, 19, 20, 24 and 15: lives, boosters, gold and packs, free gifts, and the exit panel on the map.
+/// Lives, boosters, gold and packs, free gifts, and the exit panel on the map.
 public class ShopTests
 {
     static void Tired(int lives, int max = 5)

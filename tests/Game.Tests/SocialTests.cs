@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// Jobs 21, 22, 23: Facebook, the CD-key screens, the daily challenges.
+/// Facebook, the CD-key screens, the daily challenges.
 public class SocialTests
 {
     static void Graph() => Graph(DataManager.FacebookSendLiftString);
