@@ -18,9 +18,9 @@ public class BarrierObj : MonoBehaviour {
         barrier.Key = key;
         transform.localPosition =
             Singleton<DataManager>.Instance.GetPositionByRowCol(row, col);
-        int a = int.Parse(Singleton<DataManager>.Instance.dDataGameBarrier[key]["type"]);
-        barrier.Type = a;
-        GetComponent<SpriteRenderer>().sprite = GameController.Instance.BarrierSprite[a-1];
+        int type = int.Parse(Singleton<DataManager>.Instance.dDataGameBarrier[key]["type"]);
+        barrier.Type = type;
+        GetComponent<SpriteRenderer>().sprite = GameController.Instance.BarrierSprite[type-1];
 
     }
     public void CheckRemove()
@@ -60,9 +60,9 @@ public class BarrierObj : MonoBehaviour {
     {
         
         barrier.Key = key;
-        int a = int.Parse(Singleton<DataManager>.Instance.dDataGameBarrier[key]["type"]);
-        barrier.Type = a;
-        GetComponent<SpriteRenderer>().sprite = GameController.Instance.BarrierSprite[a-1];
+        int type = int.Parse(Singleton<DataManager>.Instance.dDataGameBarrier[key]["type"]);
+        barrier.Type = type;
+        GetComponent<SpriteRenderer>().sprite = GameController.Instance.BarrierSprite[type-1];
     }
     /// <summary>
     /// The old cell is cleared before the new one is set, so the barrier is never listed in two
