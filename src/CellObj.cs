@@ -39,7 +39,7 @@ public class CellObj : MonoBehaviour
 
         // A new effect is spawned per call and destroyed after 1.3 seconds, so rapid repeats
         // overlap.
-        GameObject selectFx = (GameObject)Instantiate(par_underframe_light);
+        GameObject selectFx = Instantiate(par_underframe_light);
 
         selectFx.transform.SetParent(render.transform, false);
         Destroy(selectFx, 1.3f);
