@@ -170,23 +170,23 @@ public class TopObj : MonoBehaviour
         if (top.Key.Contains("SZB")) { type = 24; }
 
         string picStatue = LevelManager.GetTopTransferByID(Singleton<LevelManager>.Instance.top[(int)top.Position.x, (int)top.Position.y]);
-        char[] array = picStatue.ToCharArray();
-        if (array[0].ToString() == "1")
+        char[] quadrantFlags = picStatue.ToCharArray();
+        if (quadrantFlags[0].ToString() == "1")
         {
             topKey1 = top.Key;
             top1 = true;
         }
-        if (array[1].ToString() == "1")
+        if (quadrantFlags[1].ToString() == "1")
         {
             topKey2 = top.Key;
             top2 = true;
         }
-        if (array[2].ToString() == "1")
+        if (quadrantFlags[2].ToString() == "1")
         {
             topKey3 = top.Key;
             top3 = true;
         }
-        if (array[3].ToString() == "1")
+        if (quadrantFlags[3].ToString() == "1")
         {
             topKey4 = top.Key;
             top4 = true;
