@@ -35,12 +35,12 @@ public class CandyIco : MonoBehaviour {
             return new Vector3(0, 0, 0);
         }
 
-        int type = int.Parse(Singleton<DataManager>.Instance.dDataIce[key]["shape"]);
+        int shape = int.Parse(Singleton<DataManager>.Instance.dDataIce[key]["shape"]);
 
         int orientation = int.Parse(Singleton<DataManager>.Instance.dDataIce[key]["direction"]);
 
         Vector3 pos = new Vector3(0, 0, 0);
-        if (type == 2)
+        if (shape == 2)
         {
             if (orientation == 1)
             {
@@ -51,11 +51,11 @@ public class CandyIco : MonoBehaviour {
                 pos = new Vector3(DataManager.CandySzie / 2, 0, 0);
             }
         }
-        else if (type == 4)
+        else if (shape == 4)
         {
             pos = new Vector3(DataManager.CandySzie / 2, -DataManager.CandySzie / 2, 0);
         }
-        else if (type == 6)
+        else if (shape == 6)
         {
             if (orientation == 1)
             {
@@ -66,7 +66,7 @@ public class CandyIco : MonoBehaviour {
                 pos = new Vector3(DataManager.CandySzie, -DataManager.CandySzie / 2, 0);
             }
         }
-        else if (type == 8)
+        else if (shape == 8)
         {
             if (orientation == 1)
             {
@@ -77,7 +77,7 @@ public class CandyIco : MonoBehaviour {
                 pos = new Vector3(DataManager.CandySzie + DataManager.CandySzie / 2, -DataManager.CandySzie / 2, 0);
             }
         }
-        else if (type == 12)
+        else if (shape == 12)
         {
             if (orientation == 1)
             {
