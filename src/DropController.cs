@@ -1480,35 +1480,35 @@ public class DropController : MonoBehaviour {
             { 
                 return;
             }
-            Vector2 v1 = list[0];
-            // v1 is the chain start and v2 the chain end; with a single-cell chain both are the
+            Vector2 chainStart = list[0];
+            // chainStart is the chain start and chainEnd the chain end; with a single-cell chain both are the
             // same cell and the loop below does nothing.
-            Vector2 v2 = list[list.Count - 1];
+            Vector2 chainEnd = list[list.Count - 1];
 
-            int r1 = (int)v1.x;
-            int r2 = (int)v1.y;
+            int startRow = (int)chainStart.x;
+            int startCol = (int)chainStart.y;
 
-            int l1 = (int)v2.x;
-            int l2 = (int)v2.y;
+            int endRow = (int)chainEnd.x;
+            int endCol = (int)chainEnd.y;
             // The contents of the chain's last cell are lifted out and nulled first, so the shift
             // below can move everything forward without overwriting them; they are then placed at
             // the chain's first cell, making the belt a rotation.
-            CandyObj top = CandySpawner.spawn.CandyObjArray[l1, l2];
-            CandySpawner.spawn.CandyObjArray[l1, l2] = null;
+            CandyObj endCandy = CandySpawner.spawn.CandyObjArray[endRow, endCol];
+            CandySpawner.spawn.CandyObjArray[endRow, endCol] = null;
 
-            BarrierObj barrierTop2 = GribSpawner.spawn.BarrierArray[l1, l2];
-            GribSpawner.spawn.BarrierArray[l1, l2] = null;
+            BarrierObj endBarrier = GribSpawner.spawn.BarrierArray[endRow, endCol];
+            GribSpawner.spawn.BarrierArray[endRow, endCol] = null;
 
-            TopObj topObj2 = TopSpawner.spawn.TopObjArray[l1, l2];
-            TopSpawner.spawn.TopObjArray[l1, l2] = null;
+            TopObj endTop = TopSpawner.spawn.TopObjArray[endRow, endCol];
+            TopSpawner.spawn.TopObjArray[endRow, endCol] = null;
 
-            BeltObj beltObj2 = GribSpawner.spawn.BeltArray[l1, l2];
+            BeltObj endBelt = GribSpawner.spawn.BeltArray[endRow, endCol];
 
-            if (top)
+            if (endCandy)
             {
                 // Marks the lifted piece MOVE before the shift, so isCanMove and the drop passes
                 // treat it as busy until DropTo3 finishes.
-                top.candy.State = CandyState.MOVE;
+                endCandy.candy.State = CandyState.MOVE;
             }
             List<Vector2> listTemp = new List<Vector2>();
             for (int i = 0; i <  list.Count; i++)
@@ -1550,24 +1550,24 @@ public class DropController : MonoBehaviour {
                 belt.PlayMove();
             }
 
-            if (top)
+            if (endCandy)
             {
-                top.DropTo3(r1, r2);
+                endCandy.DropTo3(startRow, startCol);
             }
 
-            if (barrierTop2)
+            if (endBarrier)
             {
-                barrierTop2.DropTo2(r1, r2);
+                endBarrier.DropTo2(startRow, startCol);
             }
 
-            if (topObj2)
+            if (endTop)
             {
-                topObj2.DropTo2(r1, r2);
+                endTop.DropTo2(startRow, startCol);
             }
 
-            if (beltObj2)
+            if (endBelt)
             {
-                beltObj2.PlayMove();
+                endBelt.PlayMove();
             }
         }
 
