@@ -1588,12 +1588,12 @@ public class DropController : MonoBehaviour {
 
     /// <summary>
     /// Follows a chain of transfer cells with function "1" from this cell, one step per JU/JD/JL/JR
-    /// key, and records in listValue each cell where the direction changes, so the pieces moved
+    /// key, and records in corners each cell where the direction changes, so the pieces moved
     /// along the loop can turn at those corners.
     /// </summary>
     public void checkHui(int row, int col)
     {
-        List<Vector2> listValue = new List<Vector2>();
+        List<Vector2> corners = new List<Vector2>();
         List<Vector2> list = new List<Vector2>();
         list.Add(new Vector2(row, col));
 
@@ -1636,7 +1636,7 @@ public class DropController : MonoBehaviour {
                     // step's key; the first step sets the direction and is never a corner.
                     if (direction != string.Empty && direction != gametransferkey)
 					{
-						listValue.Add(new Vector2(j , k));
+						corners.Add(new Vector2(j , k));
 					}
 					direction = gametransferkey;
 					list.Add(v);
@@ -1644,45 +1644,45 @@ public class DropController : MonoBehaviour {
             }
         }
 
-		List<Vector2> list2 = new List<Vector2> ();
+		List<Vector2> loop = new List<Vector2> ();
 
-		// list2 is the chain reversed, so index 0 is the far end of the loop and pieces are pulled
+		// loop is the chain reversed, so index 0 is the far end of the loop and pieces are pulled
 		// toward it.
 		for (int i = list.Count - 1; i >= 0; i--) {
-			list2.Add( list [i]);
+			loop.Add( list [i]);
 		}
 
-		// For each empty loop cell, the first piece further back along list2 is sent to it through
+		// For each empty loop cell, the first piece further back along loop is sent to it through
 		// the corners between them; iCount is the number of steps counted, e.g. an empty cell at
 		// index 2 and a piece at index 4 give iCount 3.
-		for (int i = 0; i <  list2.Count; i++)
+		for (int i = 0; i <  loop.Count; i++)
 		{
-			if(CandySpawner.spawn.CandyObjArray[(int)list2 [i].x, (int)list2[i].y] == null)
+			if(CandySpawner.spawn.CandyObjArray[(int)loop [i].x, (int)loop[i].y] == null)
 			{
 				List<Vector2> listTmep = new List<Vector2> ();
 				int iCount = 0;
-				for(int j = i; j < list2.Count; j++){
+				for(int j = i; j < loop.Count; j++){
 
 
-					for (int k = 0; k < listValue.Count; k++) {
-						if(listValue[k].x == list2[j].x){
-							if(listValue[k].y == list2[j].y){
-								listTmep.Add(list2[j]);
+					for (int k = 0; k < corners.Count; k++) {
+						if(corners[k].x == loop[j].x){
+							if(corners[k].y == loop[j].y){
+								listTmep.Add(loop[j]);
 							}
 						}
 					}
 					
 					iCount++;
-					if (CandySpawner.spawn.CandyObjArray[(int)list2 [j].x, (int)list2[j].y])
+					if (CandySpawner.spawn.CandyObjArray[(int)loop [j].x, (int)loop[j].y])
 					{
-                        if (CandySpawner.spawn.CandyObjArray[(int)list2 [j].x, (int)list2[j].y].candy.State != CandyState.IDLE)
+                        if (CandySpawner.spawn.CandyObjArray[(int)loop [j].x, (int)loop[j].y].candy.State != CandyState.IDLE)
                         {
                             // Any non-idle piece on the loop aborts the whole pass, so nothing is
                             // moved past a piece that is still animating.
                             return;
                         }
 
-						CandySpawner.spawn.CandyObjArray [(int)list2 [j].x, (int)list2[j].y].DropTo5 (list2[i], listTmep, iCount);
+						CandySpawner.spawn.CandyObjArray [(int)loop [j].x, (int)loop[j].y].DropTo5 (loop[i], listTmep, iCount);
 						break;
 					}
 				}
@@ -1693,9 +1693,9 @@ public class DropController : MonoBehaviour {
 		// before the first empty cell and fixes how far above the loop's last cell each new piece
 		// starts.
 		int lastIndex = -1;
-		for (int i = 0; i < list2.Count; i++)
+		for (int i = 0; i < loop.Count; i++)
 		{
-			if (CandySpawner.spawn.CandyObjArray[(int)list2[i].x, (int)list2[i].y] == null)
+			if (CandySpawner.spawn.CandyObjArray[(int)loop[i].x, (int)loop[i].y] == null)
 			{
 				if (lastIndex == -1)
 				{
@@ -1703,17 +1703,17 @@ public class DropController : MonoBehaviour {
 				}
 
 				List<Vector2> listTmep = new List<Vector2>();
-				for (int j = i; j < list2.Count; j++)
+				for (int j = i; j < loop.Count; j++)
 				{
-					for (int k = 0; k < listValue.Count; k++) {
-						if (listValue[k].x == list2[j].x) {
-							if (listValue[k].y == list2[j].y) {
-								listTmep.Add(list2[j]);
+					for (int k = 0; k < corners.Count; k++) {
+						if (corners[k].x == loop[j].x) {
+							if (corners[k].y == loop[j].y) {
+								listTmep.Add(loop[j]);
 							}
 						}
 					}
 
-					if (CandySpawner.spawn.CandyObjArray[(int)list2[j].x, (int)list2[j].y])
+					if (CandySpawner.spawn.CandyObjArray[(int)loop[j].x, (int)loop[j].y])
 					{
 						// If any piece still sits behind this gap, the first pass will move it, so
 						// spawning stops here.
@@ -1726,9 +1726,9 @@ public class DropController : MonoBehaviour {
 				{
 					// Spawn point is offset from the last loop cell by the gap distance, e.g.
 					// lastIndex 1 and i 3 place the piece two rows below that cell's row.
-					Vector3 pos = Ulti.GetPositionByRowCol((int)list2[list2.Count - 1].x - (i - lastIndex), (int)list2[list2.Count - 1].y);
-					StartCoroutine(CandySpawner.spawn.createAndDropObjByPoint(pos, (int)list2[i].x, (int)list2[i].y));
-					CandySpawner.spawn.CandyObjArray[(int)list2[i].x, (int)list2[i].y].DropTo5(list2[i], listTmep, list2.Count - i + offset);
+					Vector3 pos = Ulti.GetPositionByRowCol((int)loop[loop.Count - 1].x - (i - lastIndex), (int)loop[loop.Count - 1].y);
+					StartCoroutine(CandySpawner.spawn.createAndDropObjByPoint(pos, (int)loop[i].x, (int)loop[i].y));
+					CandySpawner.spawn.CandyObjArray[(int)loop[i].x, (int)loop[i].y].DropTo5(loop[i], listTmep, loop.Count - i + offset);
 				}
 			}
 		}
