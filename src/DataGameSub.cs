@@ -23,13 +23,13 @@ public class DataGameSub :Singleton<DataGameSub>
         }
         return dDataObj[_key][_type];
     }
-    public string[] GetContentArr(GameSubKey _key,GameSubType _type, char str)
+    public string[] GetContentArr(GameSubKey _key,GameSubType _type, char separator)
     {
         if (dDataObj == null)
         {
             InitDate();
         }
-        return dDataObj[_key][_type].Split(str);
+        return dDataObj[_key][_type].Split(separator);
     }
 
     public void InitDate()
@@ -37,8 +37,8 @@ public class DataGameSub :Singleton<DataGameSub>
         dDataObj = new Dictionary<GameSubKey, Dictionary<GameSubType, string>>();
 
         string strContext = string.Empty;
-        TextAsset binAsset1 = Resources.Load(loadPath+"GameSub", typeof(TextAsset)) as TextAsset;
-        strContext = binAsset1.ToString();
+        TextAsset binAsset = Resources.Load(loadPath+"GameSub", typeof(TextAsset)) as TextAsset;
+        strContext = binAsset.ToString();
         string[] strRecord = strContext.Split(new char[] { '\n' });
 
         string strCellTmp;

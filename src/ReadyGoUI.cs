@@ -44,7 +44,7 @@ public class ReadyGoUI : BaseUI
         ][DataManager.Language];
         if (type <= 4 || type == 7)
         {
-            int d = int.Parse(
+            int iNumber = int.Parse(
                 Singleton<DataManager>
                     .Instance
                     .dDataLevelSelect[string.Empty + Singleton<LevelManager>.Instance.iLevelIndex][
@@ -52,7 +52,7 @@ public class ReadyGoUI : BaseUI
                     ]
                     .ToString()
             );
-            Remarkstr = Remarkstr.Replace("%s", d + string.Empty);
+            Remarkstr = Remarkstr.Replace("%s", iNumber + string.Empty);
         }
         Remarkstr = Remarkstr.Replace("BR", "\n");
         TextRemark.text = Remarkstr;

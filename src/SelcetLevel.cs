@@ -134,10 +134,10 @@ public class SelcetLevel : MonoBehaviour
     private void OpenFx_StarAni(GameObject starObj)
     {
 
-        GameObject g = GameObject.Instantiate(MapController.controller.LeveStarAniObj);
-        g.transform.SetParent(starObj.transform, false);
+        GameObject fx = GameObject.Instantiate(MapController.controller.LeveStarAniObj);
+        fx.transform.SetParent(starObj.transform, false);
         // The effect copy removes itself after 2 seconds, so repeated pops do not pile up.
-        Destroy(g, 2f);
+        Destroy(fx, 2f);
     }
 
 

@@ -14,21 +14,21 @@ public class Ulti : MonoBehaviour {
 	
 	}
 
-    public static List<CandyObj> ListPlus(List<CandyObj> l1, List<CandyObj> l2, CandyObj bonus)
+    public static List<CandyObj> ListPlus(List<CandyObj> before, List<CandyObj> after, CandyObj centre)
     {
         List<CandyObj> result = new List<CandyObj>();
 
-        for (int i = l1.Count - 1; i >= 0; i--)
+        for (int i = before.Count - 1; i >= 0; i--)
         {
-            result.Add(l1[i]);
+            result.Add(before[i]);
         }
-        if (bonus != null)
+        if (centre != null)
         {
-            result.Add(bonus);
+            result.Add(centre);
         }
-        for (int i = 0; i < l2.Count; i++)
+        for (int i = 0; i < after.Count; i++)
         {
-            result.Add(l2[i]);
+            result.Add(after[i]);
         }
 
         return result;
