@@ -103,11 +103,11 @@ public class ReadyGoUI : BaseUI
     {
         if (!bClose)
         {
-            CandySelecter();
+            CloseOnTap();
         }
     }
 
-    private void CandySelecter()
+    private void CloseOnTap()
     {
         if (Input.GetMouseButtonDown(0))
         {
