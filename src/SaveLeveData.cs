@@ -85,15 +85,15 @@ public class SaveLeveData : Singleton<SaveLeveData>
         // makes the array allocation throw.
         for (int y = 0; y < visibleSize_height; y++)
         {
-            string[] x = new string[visibleSize_width];
-            for (int u = 0; u < visibleSize_width; u++)
+            string[] cells = new string[visibleSize_width];
+            for (int x = 0; x < visibleSize_width; x++)
             {
-                x[u] = "X#0#N#";
+                cells[x] = "X#0#N#";
             }
             // Each row is stored as a JSON string, e.g. width 3 gives
             // "[\"X#0#N#\",\"X#0#N#\",\"X#0#N#\"]". The replacements after serialization turn
             // these strings back into nested arrays.
-            jsondata["board"]["ice"].Add(JsonMapper.ToJson(x));
+            jsondata["board"]["ice"].Add(JsonMapper.ToJson(cells));
         }
 
 
@@ -102,12 +102,12 @@ public class SaveLeveData : Singleton<SaveLeveData>
 
         for (int y = 0; y < visibleSize_height; y++)
         {
-            string[] x = new string[visibleSize_width];
-            for (int u = 0; u < visibleSize_width; u++)
+            string[] cells = new string[visibleSize_width];
+            for (int x = 0; x < visibleSize_width; x++)
             {
-                x[u] = "N#0#";
+                cells[x] = "N#0#";
             }
-            jsondata["board"]["transfer"].Add(JsonMapper.ToJson(x));
+            jsondata["board"]["transfer"].Add(JsonMapper.ToJson(cells));
         }
 
 
@@ -116,25 +116,25 @@ public class SaveLeveData : Singleton<SaveLeveData>
 
         for (int y = 0; y < visibleSize_height; y++)
         {
-            string[] x = new string[visibleSize_width];
-            for (int u = 0; u < visibleSize_width; u++)
+            string[] cells = new string[visibleSize_width];
+            for (int x = 0; x < visibleSize_width; x++)
             {
 
-                x[u] = "X#@#0#@#";
+                cells[x] = "X#@#0#@#";
             }
-            jsondata["board"]["sub"].Add(JsonMapper.ToJson(x));
+            jsondata["board"]["sub"].Add(JsonMapper.ToJson(cells));
         }
 
         //barrier item
         jsondata["board"]["barrier"] = new JsonData();
         for (int y = 0; y < visibleSize_height; y++)
         {
-            string[] x = new string[visibleSize_width];
-            for (int u = 0; u < visibleSize_width; u++)
+            string[] cells = new string[visibleSize_width];
+            for (int x = 0; x < visibleSize_width; x++)
             {
-                x[u] = "N#0#";
+                cells[x] = "N#0#";
             }
-            jsondata["board"]["barrier"].Add(JsonMapper.ToJson(x));
+            jsondata["board"]["barrier"].Add(JsonMapper.ToJson(cells));
         }
 
         //item
@@ -142,24 +142,24 @@ public class SaveLeveData : Singleton<SaveLeveData>
 
         for (int y = 0; y < visibleSize_height; y++)
         {
-            string[] x = new string[visibleSize_width];
-            for (int u = 0; u < visibleSize_width; u++)
+            string[] cells = new string[visibleSize_width];
+            for (int x = 0; x < visibleSize_width; x++)
             {
-                x[u] = "@#@#0#@#";
+                cells[x] = "@#@#0#@#";
             }
-            jsondata["board"]["obj"].Add(JsonMapper.ToJson(x));
+            jsondata["board"]["obj"].Add(JsonMapper.ToJson(cells));
         }
 
         jsondata["board"]["top"] = new JsonData();
 
         for (int y = 0; y < visibleSize_height; y++)
         {
-            string[] x = new string[visibleSize_width];
-            for (int u = 0; u < visibleSize_width; u++)
+            string[] cells = new string[visibleSize_width];
+            for (int x = 0; x < visibleSize_width; x++)
             {
-                x[u] = "@#0#0#";
+                cells[x] = "@#0#0#";
             }
-            jsondata["board"]["top"].Add(JsonMapper.ToJson(x));
+            jsondata["board"]["top"].Add(JsonMapper.ToJson(cells));
         }
         Debug.LogError("SavelevelData>" + jsondata);
 
