@@ -58,7 +58,7 @@ public class LivesPanel : LivesPanelBase
 	{
 		Debug.Log("InitFaceBookSent>2");
 		this.LiveListObj = new List<GameObject>();
-		int num = 0;
+		int iCount = 0;
 		List<string> lFaceListID = new List<string>();
 		this.FaceBookAskList = new List<FaceBookMessage>();
 		// Rows are built inside the Graph callback, so the list stays empty until the reply
@@ -92,12 +92,12 @@ public class LivesPanel : LivesPanelBase
 						Debug.Log("Live 2FaceBookMessage.message=" + item.message);
 						lFaceListID.Add(item.from_id);
 						this.FaceBookAskList.Add(item);
-						num++;
-						GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.LLive);
-						gameObject.transform.SetParent(this.LiveParent.transform, false);
-						LLives component = gameObject.GetComponent<LLives>();
-						component.SetFaceBookID(item.from_id);
-						this.LiveListObj.Add(gameObject);
+						iCount++;
+						GameObject oTmp = UnityEngine.Object.Instantiate<GameObject>(this.LLive);
+						oTmp.transform.SetParent(this.LiveParent.transform, false);
+						LLives tmpLMsg = oTmp.GetComponent<LLives>();
+						tmpLMsg.SetFaceBookID(item.from_id);
+						this.LiveListObj.Add(oTmp);
 					}
 					else
 					{
@@ -110,15 +110,15 @@ public class LivesPanel : LivesPanelBase
 			}
 			// Unlike the invite panel, the content box grows only past four rows: 140 per extra
 			// row, moved down half as much.
-			if (num > 4)
+			if (iCount > 4)
 			{
-				int num2 = 140;
-				int num3 = num - 4;
-				RectTransform component2 = this.LiveParent.transform.GetComponent<RectTransform>();
-				component2.localPosition = new Vector3(component2.localPosition.x, component2.localPosition.y - (float)(num2 * num3 / 2), component2.localPosition.z);
-				component2.sizeDelta = new Vector2(component2.sizeDelta.x, component2.sizeDelta.y + (float)(num2 * num3));
+				int ySpace = 140;
+				int yCnt = iCount - 4;
+				RectTransform rect = this.LiveParent.transform.GetComponent<RectTransform>();
+				rect.localPosition = new Vector3(rect.localPosition.x, rect.localPosition.y - ySpace * yCnt / 2, rect.localPosition.z);
+				rect.sizeDelta = new Vector2(rect.sizeDelta.x, rect.sizeDelta.y + ySpace * yCnt);
 			}
-			this.iNowCount = num;
+			this.iNowCount = iCount;
 		}, null);
 	}
 
@@ -148,15 +148,15 @@ public class LivesPanel : LivesPanelBase
 		int iCount = 0;
 		for (int j = 0; j < this.LiveListObj.Count; j++)
 		{
-			GameObject gameObject = this.LiveListObj[j];
-			LLives component = gameObject.GetComponent<LLives>();
-			if (component.getSelect())
+			GameObject oTmp = this.LiveListObj[j];
+			LLives iTmp = oTmp.GetComponent<LLives>();
+			if (iTmp.getSelect())
 			{
-				string friendID = component.getFriendID();
+				string friendID = iTmp.getFriendID();
 				// Friends already sent a life today are skipped; the key holds the last send date
 				// as yyyy-MM-dd.
-				string dBKey = Singleton<DataManager>.Instance.GetDBKey("SEND_" + friendID, string.Empty);
-				if (!(NowTime == dBKey))
+				string timeTmp = Singleton<DataManager>.Instance.GetDBKey("SEND_" + friendID, string.Empty);
+				if (!(NowTime == timeTmp))
 				{
 					LSendFriendList.Add(friendID);
 					iCount++;
@@ -175,36 +175,36 @@ public class LivesPanel : LivesPanelBase
 			{
 				return;
 			}
-			string text2 = string.Empty;
+			string tmpAll = string.Empty;
 			// A 15-character "to" value is handled as a single ID; otherwise the array is joined
 			// with commas between the IDs.
 			if (jsonData["to"].ToString().Length == 15)
 			{
-				text2 = jsonData["to"].ToString();
+				tmpAll = jsonData["to"].ToString();
 			}
 			else
 			{
 				for (int j = 0; j < jsonData["to"].Count; j++)
 				{
-					text2 = text2 + (j == 0 ? string.Empty : ",") + jsonData["to"][j].ToString();
+					tmpAll = tmpAll + (j == 0 ? string.Empty : ",") + jsonData["to"][j].ToString();
 				}
 			}
-			text2 = text2.Replace("\"", string.Empty);
+			tmpAll = tmpAll.Replace("\"", string.Empty);
 			// Fewer than 3 characters means nothing was sent, so the panel stays open.
-			if (text2.Length >= 3)
+			if (tmpAll.Length >= 3)
 			{
-				if (text2.LastIndexOf(",") >= 0)
+				if (tmpAll.LastIndexOf(",") >= 0)
 				{
-					for (int k = 0; k < text2.Split(new char[]
+					for (int k = 0; k < tmpAll.Split(new char[]
 					{
 						','
 					}).Length; k++)
 					{
-						FaceBookApi.Action.DeleteMsg(text2.Split(new char[]
+						FaceBookApi.Action.DeleteMsg(tmpAll.Split(new char[]
 						{
 							','
 						})[k]);
-						Singleton<DataManager>.Instance.SaveDBKey("SEND_" + text2.Split(new char[]
+						Singleton<DataManager>.Instance.SaveDBKey("SEND_" + tmpAll.Split(new char[]
 						{
 							','
 						})[k], NowTime);
@@ -212,8 +212,8 @@ public class LivesPanel : LivesPanelBase
 				}
 				else
 				{
-					FaceBookApi.Action.DeleteMsg(text2);
-					Singleton<DataManager>.Instance.SaveDBKey("SEND_" + text2, NowTime);
+					FaceBookApi.Action.DeleteMsg(tmpAll);
+					Singleton<DataManager>.Instance.SaveDBKey("SEND_" + tmpAll, NowTime);
 				}
 				// Marks that lives were sent today.
 				Singleton<DataManager>.Instance.SaveDBKey("DB_iDaySendLives" + Util.GetNowTime_Day(), 1);
@@ -227,15 +227,15 @@ public class LivesPanel : LivesPanelBase
 	{
 		for (int i = 0; i < this.LiveListObj.Count; i++)
 		{
-			GameObject gameObject = this.LiveListObj[i];
-			LLives component = gameObject.GetComponent<LLives>();
+			GameObject oTmp = this.LiveListObj[i];
+			LLives iTmp = oTmp.GetComponent<LLives>();
 			if (this.bSelect)
 			{
-				component.OffSelect();
+				iTmp.OffSelect();
 			}
 			else
 			{
-				component.OnSelect();
+				iTmp.OnSelect();
 			}
 		}
 		if (this.bSelect)
