@@ -35,29 +35,29 @@ public class InvitePanel : InvitePanelBase
 		this.LiveListObj = new List<GameObject>();
 		// An empty friend list means the list has not loaded yet; the coroutine waits for it and
 		// then calls this method again.
-		int count = FaceBookApi.Action.LFacebookFriend.Count;
-		if (count <= 0)
+		int iCount = FaceBookApi.Action.LFacebookFriend.Count;
+		if (iCount <= 0)
 		{
 			base.StartCoroutine(this.IELoadFirends());
 			return;
 		}
-		int num = 0;
-		while (num < count)
+		int i = 0;
+		while (i < iCount)
 		{
-			this.LoadFriend(FaceBookApi.Action.dFacebookName[FaceBookApi.Action.LFacebookFriend[num]], FaceBookApi.Action.LFacebookFriend[num]);
-			num++;
+			this.LoadFriend(FaceBookApi.Action.dFacebookName[FaceBookApi.Action.LFacebookFriend[i]], FaceBookApi.Action.LFacebookFriend[i]);
+			i++;
 		}
 		// The content box grows by 140 per friend beyond three and moves down by half that so its
 		// top edge stays put; for 6 friends it grows 420 and moves down 210.
-		if (count > 3)
+		if (iCount > 3)
 		{
-			int num2 = 140;
-			int num3 = count - 3;
-			RectTransform component = this.LiveParent.transform.GetComponent<RectTransform>();
-			component.localPosition = new Vector3(component.localPosition.x, component.localPosition.y - (float)(num2 * num3 / 2), component.localPosition.z);
-			component.sizeDelta = new Vector2(component.sizeDelta.x, component.sizeDelta.y + (float)(num2 * num3));
+			int iHigth = 140;
+			int Count = iCount - 3;
+			RectTransform iRectTransform = this.LiveParent.transform.GetComponent<RectTransform>();
+			iRectTransform.localPosition = new Vector3(iRectTransform.localPosition.x, iRectTransform.localPosition.y - iHigth * Count / 2, iRectTransform.localPosition.z);
+			iRectTransform.sizeDelta = new Vector2(iRectTransform.sizeDelta.x, iRectTransform.sizeDelta.y + iHigth * Count);
 		}
-		this.iNowCount = count;
+		this.iNowCount = iCount;
 	}
 
 	private IEnumerator IELoadFirends()
@@ -79,12 +79,12 @@ public class InvitePanel : InvitePanelBase
 
 	public void LoadFriend(string name, string id)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(this.LLive);
-		gameObject.transform.SetParent(this.LiveParent.transform, false);
-		gameObject.SetActive(true);
-		this.LiveListObj.Add(gameObject);
-		LLives component = gameObject.GetComponent<LLives>();
-		component.SetPeopleImage(id);
+		GameObject newObj = UnityEngine.Object.Instantiate<GameObject>(this.LLive);
+		newObj.transform.SetParent(this.LiveParent.transform, false);
+		newObj.SetActive(true);
+		this.LiveListObj.Add(newObj);
+		LLives iLive = newObj.GetComponent<LLives>();
+		iLive.SetPeopleImage(id);
 	}
 
 	public override void OnContinue_Button()
@@ -111,19 +111,19 @@ public class InvitePanel : InvitePanelBase
 		int iCount = 0;
 		for (int i = 0; i < this.LiveListObj.Count; i++)
 		{
-			GameObject gameObject = this.LiveListObj[i];
-			LLives component = gameObject.GetComponent<LLives>();
-			if (component.getSelect())
+			GameObject obj = this.LiveListObj[i];
+			LLives iLive = obj.GetComponent<LLives>();
+			if (iLive.getSelect())
 			{
 				if (iCount == 0)
 				{
-					requestTo += component.getFriendID();
-					LSendFriendList.Add(component.getFriendID());
+					requestTo += iLive.getFriendID();
+					LSendFriendList.Add(iLive.getFriendID());
 				}
 				else
 				{
-					LSendFriendList.Add(component.getFriendID());
-					requestTo = requestTo + "," + component.getFriendID();
+					LSendFriendList.Add(iLive.getFriendID());
+					requestTo = requestTo + "," + iLive.getFriendID();
 				}
 				iCount++;
 			}
@@ -156,15 +156,15 @@ public class InvitePanel : InvitePanelBase
 	{
 		for (int i = 0; i < this.LiveListObj.Count; i++)
 		{
-			GameObject gameObject = this.LiveListObj[i];
-			LLives component = gameObject.GetComponent<LLives>();
+			GameObject obj = this.LiveListObj[i];
+			LLives iLive = obj.GetComponent<LLives>();
 			if (this.bSelect)
 			{
-				component.OffSelect();
+				iLive.OffSelect();
 			}
 			else
 			{
-				component.OnSelect();
+				iLive.OnSelect();
 			}
 		}
 		if (this.bSelect)
