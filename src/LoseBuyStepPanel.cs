@@ -132,10 +132,10 @@ public class LoseBuyStepPanel : LoseBuyStepPanelBase
 		// Every fifth opening asks the Android activity whether a video is ready.
 		if (Application.platform == RuntimePlatform.Android && Singleton<DataManager>.Instance.b_isGoolge && Singleton<DataManager>.Instance.LoseBuyStepCount % 5 == 0 && Application.platform == RuntimePlatform.Android && Singleton<DataManager>.Instance.b_isGoolge)
 		{
-			AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			AndroidJavaObject androidJavaObject = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-			androidJavaObject.Call("hasVideo", new object[0]);
+			AndroidJavaClass classtype = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+			classtype = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+			AndroidJavaObject jo = classtype.GetStatic<AndroidJavaObject>("currentActivity");
+			jo.Call("hasVideo", new object[0]);
 		}
 		this.ChangeLoseType();
 	}
@@ -263,7 +263,7 @@ public class LoseBuyStepPanel : LoseBuyStepPanelBase
 
 	public override void OnExit()
 	{
-		if ((bool)SkillLevel.action)
+		if (SkillLevel.action)
 		{
 			SkillLevel.action.CloseSkill();
 		}
@@ -337,10 +337,10 @@ public class LoseBuyStepPanel : LoseBuyStepPanelBase
 		}
 		if (Application.platform == RuntimePlatform.Android && Singleton<DataManager>.Instance.b_isGoolge)
 		{
-			AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			AndroidJavaObject androidJavaObject = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-			androidJavaObject.Call("showVideo", new object[]
+			AndroidJavaClass classtype = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+			classtype = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+			AndroidJavaObject jo = classtype.GetStatic<AndroidJavaObject>("currentActivity");
+			jo.Call("showVideo", new object[]
 			{
 				"2"
 			});
