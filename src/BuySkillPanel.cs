@@ -118,42 +118,42 @@ public class BuySkillPanel : BuySkillPanelBase
 
     public void SwitchSkillIcon(Put_SkillType sktype)
     {
-        int back = 0;
+        int Skillicontype = 0;
         if (sktype == Put_SkillType.skill_spoon)
         {
-            back = 0;
+            Skillicontype = 0;
         }
         else if (sktype == Put_SkillType.skill_dropper)
         {
-            back = 1;
+            Skillicontype = 1;
         }
         else if (sktype == Put_SkillType.skill_brush)
         {
-            back = 2;
+            Skillicontype = 2;
         }
         else if (sktype == Put_SkillType.skill_xipai)
         {
-            back = 3;
+            Skillicontype = 3;
         }
         else if (sktype == Put_SkillType.skill_cream)
         {
-            back = 4;
+            Skillicontype = 4;
         }
         else if (sktype == Put_SkillType.play1)
         {
-            back = 8;
+            Skillicontype = 8;
         }
         else if (sktype == Put_SkillType.play2)
         {
-            back = 9;
+            Skillicontype = 9;
         }
         else if (sktype == Put_SkillType.play3)
         {
-            back = 10;
+            Skillicontype = 10;
         }
-        DataManager.Instance.SetLanguageFont(SKILLBUYREMARK, DataManager.Instance.LanguageColor[3], DataManager.Instance.LanguageColor[3], 0, "SKILLBUYREMARK" + (back + 1), "Public");
+        DataManager.Instance.SetLanguageFont(SKILLBUYREMARK, DataManager.Instance.LanguageColor[3], DataManager.Instance.LanguageColor[3], 0, "SKILLBUYREMARK" + (Skillicontype + 1), "Public");
 
-        int id = back + 1;
+        int id = Skillicontype + 1;
         if (id == 2)
         {
             id = 4;
