@@ -12,7 +12,7 @@ public class ChallengePanel : ChallengePanelBase
     public GameObject ChallengeObj;
     public GameObject NullObj;
 
-    private GameObject[] tmp;
+    private GameObject[] challengeObjs;
 
     private ChallengeObj ChallengeObjScript1;
     private ChallengeObj ChallengeObjScript2;
@@ -31,7 +31,7 @@ public class ChallengePanel : ChallengePanelBase
     {
         panel = this;
 
-        tmp = new GameObject[3];
+        challengeObjs = new GameObject[3];
 
         setChallengeID();
 
@@ -45,21 +45,21 @@ public class ChallengePanel : ChallengePanelBase
         {
             n = n + 1;
 
-            tmp[0] = Instantiate(ChallengeObj);
-            tmp[0].transform.SetParent(ChallengeFather.transform, false);
-            ChallengeObjScript1 = tmp[0].GetComponent<ChallengeObj>();
+            challengeObjs[0] = Instantiate(ChallengeObj);
+            challengeObjs[0].transform.SetParent(ChallengeFather.transform, false);
+            ChallengeObjScript1 = challengeObjs[0].GetComponent<ChallengeObj>();
             ChallengeObjScript1.InitObj(ChallengeID1, 1);
-            tmp[0].SetActive(true);
+            challengeObjs[0].SetActive(true);
         }     
      
         if (ChallengeID2 > 0)
         {
             n = n + 1;
-            tmp[1] = Instantiate(ChallengeObj);
-            tmp[1].transform.SetParent(ChallengeFather.transform, false);
-            ChallengeObjScript2 = tmp[1].GetComponent<ChallengeObj>();
+            challengeObjs[1] = Instantiate(ChallengeObj);
+            challengeObjs[1].transform.SetParent(ChallengeFather.transform, false);
+            ChallengeObjScript2 = challengeObjs[1].GetComponent<ChallengeObj>();
             ChallengeObjScript2.InitObj(ChallengeID2, 2);
-            tmp[1].SetActive(true);
+            challengeObjs[1].SetActive(true);
             CheckLBTime();
         }
 
@@ -67,11 +67,11 @@ public class ChallengePanel : ChallengePanelBase
         {
             n = n + 1;
 
-            tmp[2] = Instantiate(ChallengeObj);
-            tmp[2].transform.SetParent(ChallengeFather.transform, false);
-            ChallengeObjScript3 = tmp[2].GetComponent<ChallengeObj>();
+            challengeObjs[2] = Instantiate(ChallengeObj);
+            challengeObjs[2].transform.SetParent(ChallengeFather.transform, false);
+            ChallengeObjScript3 = challengeObjs[2].GetComponent<ChallengeObj>();
             ChallengeObjScript3.InitObj(ChallengeID3, 3);
-            tmp[2].SetActive(true);
+            challengeObjs[2].SetActive(true);
         }
 
         NullObj.SetActive(false);
@@ -123,15 +123,15 @@ public class ChallengePanel : ChallengePanelBase
 
     private void CheckLBTime()
     {
-        int iLastupGold = DataManager.Instance.GetDBKey("DB_sGoogleTime", 0);
-        if (iLastupGold == 0)
+        int iStartTime = DataManager.Instance.GetDBKey("DB_sGoogleTime", 0);
+        if (iStartTime == 0)
         {
             DataManager.Instance.SaveDBKey("DB_sGoogleTime", Util.GetNowTime());
-            iLastupGold = Util.GetNowTime();
+            iStartTime = Util.GetNowTime();
         }
 
         int iNow = Util.GetNowTime();
-        int iSurTime = iNow - iLastupGold;
+        int iSurTime = iNow - iStartTime;
 
         int iAddTime = 24*60*60;
 
