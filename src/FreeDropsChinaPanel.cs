@@ -20,24 +20,24 @@ public class FreeDropsChinaPanel : FreeDropsChinaPanelBase
     public override void InitUI()
     {
         panel = this;
-        string str1 = "12:00";
-        string str2 = "12:30";
-		string str3 = "20:00";
-		string str4 = "20:30";
-		TimeSpan ts1 = DateTime.Parse(str1).TimeOfDay;
-        TimeSpan ts2 = DateTime.Parse(str2).TimeOfDay;
-        TimeSpan ts3 = DateTime.Parse(str3).TimeOfDay;
-        TimeSpan ts4 = DateTime.Parse(str4).TimeOfDay;
+        string sNoonStart = "12:00";
+        string sNoonEnd = "12:30";
+		string sEveningStart = "20:00";
+		string sEveningEnd = "20:30";
+		TimeSpan tsNoonStart = DateTime.Parse(sNoonStart).TimeOfDay;
+        TimeSpan tsNoonEnd = DateTime.Parse(sNoonEnd).TimeOfDay;
+        TimeSpan tsEveningStart = DateTime.Parse(sEveningStart).TimeOfDay;
+        TimeSpan tsEveningEnd = DateTime.Parse(sEveningEnd).TimeOfDay;
         DateTime now = DateTime.Now;
         TimeSpan ts = now.TimeOfDay;
 
-        if (ts > ts1 && ts < ts2)
+        if (ts > tsNoonStart && ts < tsNoonEnd)
         {
 			RewardID = 13;
 			TextCount.text = "x2";
 			OpenSkillImg.sprite = Util.GetResourcesSprite("Img/ShowIcon/boosters_icon_" + RewardID, 284, 200);
         }
-        else if(ts > ts3 && ts < ts4)
+        else if(ts > tsEveningStart && ts < tsEveningEnd)
         {
             
             int _iRoute = UnityEngine.Random.Range(1, 100);
@@ -60,21 +60,21 @@ public class FreeDropsChinaPanel : FreeDropsChinaPanelBase
 
     public override void OnRetrytBtn()
     {
-        string str1 = "12:00";
-        string str2 = "12:30";
-		string str3 = "20:00";
-		string str4 = "20:30";
+        string sNoonStart = "12:00";
+        string sNoonEnd = "12:30";
+		string sEveningStart = "20:00";
+		string sEveningEnd = "20:30";
 
-        TimeSpan ts1 = DateTime.Parse(str1).TimeOfDay;
-        TimeSpan ts2 = DateTime.Parse(str2).TimeOfDay;
-        TimeSpan ts3 = DateTime.Parse(str3).TimeOfDay;
-        TimeSpan ts4 = DateTime.Parse(str4).TimeOfDay;
+        TimeSpan tsNoonStart = DateTime.Parse(sNoonStart).TimeOfDay;
+        TimeSpan tsNoonEnd = DateTime.Parse(sNoonEnd).TimeOfDay;
+        TimeSpan tsEveningStart = DateTime.Parse(sEveningStart).TimeOfDay;
+        TimeSpan tsEveningEnd = DateTime.Parse(sEveningEnd).TimeOfDay;
         DateTime now = DateTime.Now;
         TimeSpan ts = now.TimeOfDay;
 
         string nowTimeSY = Util.getInterNetTime();
 
-        if (ts > ts1 && ts < ts2)
+        if (ts > tsNoonStart && ts < tsNoonEnd)
         {
 			int ilvAM=DataManager.Instance.GetDBKey("FreeDropsChinaUIAM"+ nowTimeSY,0);
 
@@ -93,7 +93,7 @@ public class FreeDropsChinaPanel : FreeDropsChinaPanelBase
             
         }
 
-		if (ts > ts3 && ts < ts4)
+		if (ts > tsEveningStart && ts < tsEveningEnd)
 		{
 			int ilvPM=DataManager.Instance.GetDBKey("FreeDropsChinaUIPM"+ nowTimeSY,0);
 
