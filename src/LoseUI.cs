@@ -281,7 +281,7 @@ public class LoseUI : BaseUI
 	public IEnumerator IEStarAni( int iFlaseIndex )
 	{
 		yield return new WaitForSeconds(1f);
-		GameObject _LoseLiveObj = Instantiate(LoseLiveObj) as GameObject;
+		GameObject _LoseLiveObj = Instantiate(LoseLiveObj);
 		
 		_LoseLiveObj.transform.SetParent(star[iFlaseIndex].transform,false);
 		
