@@ -133,11 +133,11 @@ public class LivesUI : BaseUI
                         lFaceListID.Add(tmpFaceBookSent.from_id);
                         FaceBookAskList.Add(tmpFaceBookSent);
                         iCount++;
-                        GameObject oTmp = Instantiate(LLive);
-                        oTmp.transform.SetParent(LiveParent.transform, false);
-                        LLives tmpLMsg = oTmp.GetComponent<LLives>();
-                        tmpLMsg.SetFaceBookID(tmpFaceBookSent.from_id);
-                        LiveListObj.Add(oTmp);
+                        GameObject rowObj = Instantiate(LLive);
+                        rowObj.transform.SetParent(LiveParent.transform, false);
+                        LLives row = rowObj.GetComponent<LLives>();
+                        row.SetFaceBookID(tmpFaceBookSent.from_id);
+                        LiveListObj.Add(rowObj);
 
                     }
                     else
@@ -192,9 +192,8 @@ public class LivesUI : BaseUI
 
         for (int i = 0; i < LiveListObj.Count; i++)
         {
-            GameObject oTmp = LiveListObj[i];
-            LLives iTmp = oTmp.GetComponent<LLives>();
-            if (iTmp.getFriendID() == FriendID)
+            LLives row = LiveListObj[i].GetComponent<LLives>();
+            if (row.getFriendID() == FriendID)
             {
                 LiveListObj.RemoveAt(i);
                 break;
@@ -215,13 +214,13 @@ public class LivesUI : BaseUI
         // panel.
         if (Input.GetMouseButtonDown(0))
         {
-            GameObject oTmp = GameControllerStart.Instance.TouchChecker(Input.mousePosition);
-            if (oTmp == null)
+            GameObject touched = GameControllerStart.Instance.TouchChecker(Input.mousePosition);
+            if (touched == null)
             {
                 CloseUI();
                 return;
             }
-            if (oTmp.name.LastIndexOf("LivesUI") < 0)
+            if (touched.name.LastIndexOf("LivesUI") < 0)
             {
 
                 CloseUI();
@@ -257,21 +256,20 @@ public class LivesUI : BaseUI
         int iCount = 0;
         for (int i = 0; i < LiveListObj.Count; i++)
         {
-            GameObject oTmp = LiveListObj[i];
-            LLives iTmp = oTmp.GetComponent<LLives>();
-            if (iTmp.getSelect() == true)
+            LLives row = LiveListObj[i].GetComponent<LLives>();
+            if (row.getSelect() == true)
             {
-                string IDTmp = iTmp.getFriendID();
-                string timeTmp = DataManager.Instance.GetDBKey("SEND_" + IDTmp, string.Empty);
+                string friendID = row.getFriendID();
+                string sentDate = DataManager.Instance.GetDBKey("SEND_" + friendID, string.Empty);
 
                 // A stored date equal to today means this friend was already sent a life today, so
                 // they are skipped until the date changes.
-                if (NowTime == timeTmp)
+                if (NowTime == sentDate)
                 {
                     continue;
                 }
 
-                LSendFriendList.Add(IDTmp);
+                LSendFriendList.Add(friendID);
                 iCount++;
              }
 
@@ -288,44 +286,44 @@ public class LivesUI : BaseUI
              // A cancelled or failed send names no recipients: nothing is saved and the panel stays open.
              if (!dJsonData.ContainsKey("to"))
                  return;
-             string tmpAll = string.Empty;
+             string recipientIds = string.Empty;
              // A "to" value whose text is exactly 15 characters is taken as one id. Otherwise the
              // elements are joined with commas between them.
              if (dJsonData["to"].ToString().Length == 15)
              {
 
-                 tmpAll = dJsonData["to"].ToString();
+                 recipientIds = dJsonData["to"].ToString();
              }
              else
              {
                  for (int i = 0; i < dJsonData["to"].Count; i++)
                  {
-                     tmpAll = tmpAll + (i == 0 ? string.Empty : ",") + dJsonData["to"][i].ToString();
+                     recipientIds = recipientIds + (i == 0 ? string.Empty : ",") + dJsonData["to"][i].ToString();
                  }
              }
              // Quotation marks are stripped so the ids can be used as plain keys.
-             tmpAll = tmpAll.Replace("\"", string.Empty);
+             recipientIds = recipientIds.Replace("\"", string.Empty);
 
              // A result shorter than 3 characters counts as no recipients. Nothing is saved and
              // the panel stays open.
-             if (tmpAll.Length >= 3)
+             if (recipientIds.Length >= 3)
              {
-                 if (tmpAll.LastIndexOf(",") >= 0)
+                 if (recipientIds.LastIndexOf(",") >= 0)
                  {
-                     for (int i = 0; i < tmpAll.Split(',').Length; i++)
+                     for (int i = 0; i < recipientIds.Split(',').Length; i++)
                      {
-                         FaceBookApi.Action.DeleteMsg(tmpAll.Split(',')[i]);
+                         FaceBookApi.Action.DeleteMsg(recipientIds.Split(',')[i]);
 
                          // Stores today's date under SEND_ plus the id, which the check before
                          // sending reads.
-                         DataManager.Instance.SaveDBKey("SEND_" + tmpAll.Split(',')[i], NowTime);
+                         DataManager.Instance.SaveDBKey("SEND_" + recipientIds.Split(',')[i], NowTime);
                      }
 
                  }
                  else
                  {
-                     FaceBookApi.Action.DeleteMsg(tmpAll);
-                     DataManager.Instance.SaveDBKey("SEND_" + tmpAll, NowTime);
+                     FaceBookApi.Action.DeleteMsg(recipientIds);
+                     DataManager.Instance.SaveDBKey("SEND_" + recipientIds, NowTime);
 
                  }
 
@@ -421,15 +419,14 @@ public class LivesUI : BaseUI
         for (int i = 0; i < LiveListObj.Count; i++)
         {
 
-            GameObject oTmp = LiveListObj[i];
-            LLives iTmp = oTmp.GetComponent<LLives>();
+            LLives row = LiveListObj[i].GetComponent<LLives>();
             if (bSelect == true)
             {
-                iTmp.OffSelect();
+                row.OffSelect();
             }
             else
             {
-                iTmp.OnSelect();
+                row.OnSelect();
             }
         }
 
