@@ -72,13 +72,13 @@ public class MessageUI : BaseUI
         // A press on nothing, or on an object whose name lacks "MessageUI", closes the panel.
         if (Input.GetMouseButtonDown(0))
         {
-            GameObject oTmp = GameControllerStart.Instance.TouchChecker(Input.mousePosition);
-            if (oTmp == null)
+            GameObject touched = GameControllerStart.Instance.TouchChecker(Input.mousePosition);
+            if (touched == null)
             {
                 CloseUI();
                 return;
             }
-            if (oTmp.name.LastIndexOf("MessageUI") < 0)
+            if (touched.name.LastIndexOf("MessageUI") < 0)
             {
                 CloseUI();
             }
@@ -153,11 +153,11 @@ public class MessageUI : BaseUI
                        if (!LMessageID.Contains(tmpFaceBookSent.from_id))
                        {
                            LMessageID.Add(tmpFaceBookSent.from_id);
-                           GameObject oTmp = Instantiate(lMsg);
-                           oTmp.transform.SetParent(MsgParent.transform, false);
+                           GameObject rowObj = Instantiate(lMsg);
+                           rowObj.transform.SetParent(MsgParent.transform, false);
 
-                           LMsg tmpLMsg = oTmp.GetComponent<LMsg>();
-                           tmpLMsg.SetMsg(tmpFaceBookSent);
+                           LMsg row = rowObj.GetComponent<LMsg>();
+                           row.SetMsg(tmpFaceBookSent);
                            iCount++;
                        }
                        else
