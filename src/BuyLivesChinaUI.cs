@@ -52,14 +52,14 @@ public class BuyLivesChinaUI : BaseUI {
 
 	IEnumerator IELoadTime(){
 		yield return new WaitForSeconds(0.1f);
-		bool b = true;
-		while(b){			
+		bool counting = true;
+		while(counting){			
 			if(iRtime > 0){
-				b = true;
+				counting = true;
 				yield return new WaitForSeconds(1f);
 				LoadTime();
 			}else{
-				b = false;
+				counting = false;
 			}
 		}
 	}
