@@ -93,11 +93,11 @@ public class LivesPanel : LivesPanelBase
 						lFaceListID.Add(item.from_id);
 						this.FaceBookAskList.Add(item);
 						iCount++;
-						GameObject oTmp = UnityEngine.Object.Instantiate<GameObject>(this.LLive);
-						oTmp.transform.SetParent(this.LiveParent.transform, false);
-						LLives tmpLMsg = oTmp.GetComponent<LLives>();
-						tmpLMsg.SetFaceBookID(item.from_id);
-						this.LiveListObj.Add(oTmp);
+						GameObject rowObj = UnityEngine.Object.Instantiate<GameObject>(this.LLive);
+						rowObj.transform.SetParent(this.LiveParent.transform, false);
+						LLives row = rowObj.GetComponent<LLives>();
+						row.SetFaceBookID(item.from_id);
+						this.LiveListObj.Add(rowObj);
 					}
 					else
 					{
@@ -148,15 +148,14 @@ public class LivesPanel : LivesPanelBase
 		int iCount = 0;
 		for (int j = 0; j < this.LiveListObj.Count; j++)
 		{
-			GameObject oTmp = this.LiveListObj[j];
-			LLives iTmp = oTmp.GetComponent<LLives>();
-			if (iTmp.getSelect())
+			LLives row = this.LiveListObj[j].GetComponent<LLives>();
+			if (row.getSelect())
 			{
-				string friendID = iTmp.getFriendID();
+				string friendID = row.getFriendID();
 				// Friends already sent a life today are skipped; the key holds the last send date
 				// as yyyy-MM-dd.
-				string timeTmp = Singleton<DataManager>.Instance.GetDBKey("SEND_" + friendID, string.Empty);
-				if (!(NowTime == timeTmp))
+				string sentDate = Singleton<DataManager>.Instance.GetDBKey("SEND_" + friendID, string.Empty);
+				if (!(NowTime == sentDate))
 				{
 					LSendFriendList.Add(friendID);
 					iCount++;
@@ -175,36 +174,36 @@ public class LivesPanel : LivesPanelBase
 			{
 				return;
 			}
-			string tmpAll = string.Empty;
+			string recipientIds = string.Empty;
 			// A 15-character "to" value is handled as a single ID; otherwise the array is joined
 			// with commas between the IDs.
 			if (jsonData["to"].ToString().Length == 15)
 			{
-				tmpAll = jsonData["to"].ToString();
+				recipientIds = jsonData["to"].ToString();
 			}
 			else
 			{
 				for (int j = 0; j < jsonData["to"].Count; j++)
 				{
-					tmpAll = tmpAll + (j == 0 ? string.Empty : ",") + jsonData["to"][j].ToString();
+					recipientIds = recipientIds + (j == 0 ? string.Empty : ",") + jsonData["to"][j].ToString();
 				}
 			}
-			tmpAll = tmpAll.Replace("\"", string.Empty);
+			recipientIds = recipientIds.Replace("\"", string.Empty);
 			// Fewer than 3 characters means nothing was sent, so the panel stays open.
-			if (tmpAll.Length >= 3)
+			if (recipientIds.Length >= 3)
 			{
-				if (tmpAll.LastIndexOf(",") >= 0)
+				if (recipientIds.LastIndexOf(",") >= 0)
 				{
-					for (int k = 0; k < tmpAll.Split(new char[]
+					for (int k = 0; k < recipientIds.Split(new char[]
 					{
 						','
 					}).Length; k++)
 					{
-						FaceBookApi.Action.DeleteMsg(tmpAll.Split(new char[]
+						FaceBookApi.Action.DeleteMsg(recipientIds.Split(new char[]
 						{
 							','
 						})[k]);
-						Singleton<DataManager>.Instance.SaveDBKey("SEND_" + tmpAll.Split(new char[]
+						Singleton<DataManager>.Instance.SaveDBKey("SEND_" + recipientIds.Split(new char[]
 						{
 							','
 						})[k], NowTime);
@@ -212,8 +211,8 @@ public class LivesPanel : LivesPanelBase
 				}
 				else
 				{
-					FaceBookApi.Action.DeleteMsg(tmpAll);
-					Singleton<DataManager>.Instance.SaveDBKey("SEND_" + tmpAll, NowTime);
+					FaceBookApi.Action.DeleteMsg(recipientIds);
+					Singleton<DataManager>.Instance.SaveDBKey("SEND_" + recipientIds, NowTime);
 				}
 				// Marks that lives were sent today.
 				Singleton<DataManager>.Instance.SaveDBKey("DB_iDaySendLives" + Util.GetNowTime_Day(), 1);
@@ -227,15 +226,14 @@ public class LivesPanel : LivesPanelBase
 	{
 		for (int i = 0; i < this.LiveListObj.Count; i++)
 		{
-			GameObject oTmp = this.LiveListObj[i];
-			LLives iTmp = oTmp.GetComponent<LLives>();
+			LLives row = this.LiveListObj[i].GetComponent<LLives>();
 			if (this.bSelect)
 			{
-				iTmp.OffSelect();
+				row.OffSelect();
 			}
 			else
 			{
-				iTmp.OnSelect();
+				row.OnSelect();
 			}
 		}
 		if (this.bSelect)
