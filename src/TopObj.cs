@@ -20,7 +20,7 @@ public class TopObj : MonoBehaviour
     public GameObject tiaosao;
     public GameObject jumpObj;
     public GameObject parSuo;
-    GameObject hopEffect;
+    GameObject jumpClone;
     public GameObject pararrows;
 
     /// <summary>
@@ -533,10 +533,10 @@ public class TopObj : MonoBehaviour
                 Destroy(tiaosao);
             }
             SoundController.Sound.play("flea_jump_to_candy", 300);
-            hopEffect = Instantiate(jumpObj) as GameObject;
-            hopEffect.transform.SetParent(this.transform.parent, false);
-            hopEffect.transform.localPosition = this.transform.localPosition;
-            SkeletonAnimation anim = hopEffect.GetComponent<SkeletonAnimation>();
+            jumpClone = Instantiate(jumpObj) as GameObject;
+            jumpClone.transform.SetParent(this.transform.parent, false);
+            jumpClone.transform.localPosition = this.transform.localPosition;
+            SkeletonAnimation anim = jumpClone.GetComponent<SkeletonAnimation>();
             anim.Initialize(true);
             if (top.Key == "T2") { anim.Skeleton.SetSkin("flea2"); }
             Vector3 pos = Ulti.GetPositionByRowCol((int)toplist[jumpIndex].candy.Position.x,(int)toplist[jumpIndex].candy.Position.y);
@@ -544,7 +544,7 @@ public class TopObj : MonoBehaviour
             isJump = true;
             // The hop waits 0.25 s and then flies for 0.25 s, so it lands about 0.5 s after the
             // call.
-            hopEffect.transform.DOLocalMove(pos,0.25f,false).SetEase(Ease.Linear).SetDelay(0.25f).OnComplete(() =>
+            jumpClone.transform.DOLocalMove(pos,0.25f,false).SetEase(Ease.Linear).SetDelay(0.25f).OnComplete(() =>
             {
                 jumpEnd(toplist[jumpIndex].candy.Position);
             });
@@ -585,10 +585,10 @@ public class TopObj : MonoBehaviour
         
         isJump = false;
         TopSpawner.spawn.TopObjArray[(int)top.Position.x, (int)top.Position.y] = null;
-        if (this.hopEffect)
+        if (this.jumpClone)
         {
            
-            Destroy(hopEffect);
+            Destroy(jumpClone);
         }
         if (this.gameObject)
         {
