@@ -100,14 +100,14 @@ public class Box : MonoBehaviour {
             {
                 // Trips once per SetNumberSum call, the first time progress reaches 50%; the flag
                 // only records that.
-                if ((float)(iNumberSum - iNumber) / (float)iNumberSum * 100f >= 50 && role_boss_tiger_get)
+                if ((float)(iNumberSum - iNumber) / iNumberSum * 100f >= 50 && role_boss_tiger_get)
                 {
                     role_boss_tiger_get = false;
                 }
 
                 // TIGER levels use 31% and 10% steps. Below 10% the sprite is left as set by
                 // SetBoxStyle.
-                if ((float)(iNumberSum - iNumber) / (float)iNumberSum * 100f >= 31)
+                if ((float)(iNumberSum - iNumber) / iNumberSum * 100f >= 31)
                 {
                     //变成完成的背景图
                     if (objTypeRemember == ObjType.CANDY)
@@ -128,7 +128,7 @@ public class Box : MonoBehaviour {
                         }
                     }
                 }
-                else if ((float)(iNumberSum - iNumber) / (float)iNumberSum * 100f >= 10)
+                else if ((float)(iNumberSum - iNumber) / iNumberSum * 100f >= 10)
                 {
                     //把原先的图片变透明，把新的图片叠加上去
                     BoxChangeAnimation();
@@ -154,7 +154,7 @@ public class Box : MonoBehaviour {
             {
                 // Other level types switch to the finished look at 90% and use the in-progress
                 // look for everything below it, including 0%.
-                if ((float)(iNumberSum - iNumber) / (float)iNumberSum * 100f >= 90)
+                if ((float)(iNumberSum - iNumber) / iNumberSum * 100f >= 90)
                 {
                     //变成完成的背景图
                     if (objTypeRemember == ObjType.CANDY)
