@@ -17,7 +17,7 @@ public class BuyChinaUI : BaseUI {
 	public void InitBuyUI()
 	{
 		for (int i = 1; i <= 9; i++) {
-			GameObject go = Object.Instantiate (DaojuSon) as GameObject;
+			GameObject go = Object.Instantiate (DaojuSon);
 			
 			go.transform.SetParent (DaojuSonF.transform, false);
 			

@@ -86,7 +86,7 @@ public class CandySpawner : MonoBehaviour
 
     public CandyObj CreateCandy(int row, int col, string key, Vector3 pos)
     {
-        GameObject go = Instantiate(CandyPrefab) as GameObject;
+        GameObject go = Instantiate(CandyPrefab);
         go.transform.SetParent(transform, false);
         go.transform.localPosition = pos;
         CandyObj co = go.GetComponent<CandyObj>();

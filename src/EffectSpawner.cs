@@ -26,7 +26,7 @@ public class EffectSpawner : MonoBehaviour
 
     void Play(GameObject prefab, int row, int col)
     {
-        GameObject go = Instantiate(prefab) as GameObject;
+        GameObject go = Instantiate(prefab);
         go.transform.SetParent(transform, false);
         go.transform.localPosition = Ulti.GetPositionByRowCol(row, col);
         Destroy(go, 1f);

@@ -48,7 +48,7 @@ public class GamePanelUI : BaseUI
         for (int i = 0; i < PassLevel.action.lTargetKey.Count; i++)
         {
             string key = PassLevel.action.lTargetKey[i];
-            GameObject go = Instantiate(CowPrefab) as GameObject;
+            GameObject go = Instantiate(CowPrefab);
             go.transform.SetParent(CowParent.transform, false);
             Sprite_cow cow = go.GetComponent<Sprite_cow>();
             cow.InitCow(i + 1, key, PassLevel.GetObjType(key), PassLevel.action.dTarget[key]);

@@ -72,7 +72,7 @@ public class GribSpawner : MonoBehaviour
 
     GameObject Create(GameObject prefab, string name)
     {
-        GameObject go = Instantiate(prefab) as GameObject;
+        GameObject go = Instantiate(prefab);
         go.name = name;
         go.transform.SetParent(transform, false);
         return go;

@@ -85,7 +85,7 @@ public class PassLevel : MonoBehaviour
     /// </summary>
     CandyIco NewIco(Vector3 pos)
     {
-        GameObject go = Instantiate(CandyIcoPrefab) as GameObject;
+        GameObject go = Instantiate(CandyIcoPrefab);
         go.transform.SetParent(CandySpawner.spawn.transform, false);
         go.transform.localPosition = pos;
         return go.GetComponent<CandyIco>();

@@ -95,7 +95,7 @@ public class TopObj : MonoBehaviour
         // Arrows hide the base sprite and show only the arrow effect.
         if (key == "S")
         {
-            GameObject par = Instantiate(pararrows) as GameObject;
+            GameObject par = Instantiate(pararrows);
             par.transform.SetParent(this.transform, false);
             render.SetActive(false);
         }
@@ -103,7 +103,7 @@ public class TopObj : MonoBehaviour
         // is kept in tiaosao.
         if (key == "T" || key == "T2")
         {
-            tiaosao = Instantiate(tiaosaoObj) as GameObject;
+            tiaosao = Instantiate(tiaosaoObj);
             tiaosao.transform.SetParent(this.transform, false);
             render.SetActive(false);
         }
@@ -118,13 +118,13 @@ public class TopObj : MonoBehaviour
 
         if (key == "O")
         {
-            GameObject par = Instantiate(GameController.Instance.par_door_out) as GameObject;
+            GameObject par = Instantiate(GameController.Instance.par_door_out);
             par.transform.SetParent(this.transform, false);
         }
 
         if (key == "I")
         {
-            GameObject par = Instantiate(GameController.Instance.par_door_in) as GameObject;
+            GameObject par = Instantiate(GameController.Instance.par_door_in);
             par.transform.SetParent(this.transform, false);
         }
         // This must run after the T/T2 branch above, because it reads the tiaosao object created
@@ -342,19 +342,19 @@ public class TopObj : MonoBehaviour
         GameObject par = null;
         if (type == 1)
         {
-            par = Instantiate(parSZ1) as GameObject;
+            par = Instantiate(parSZ1);
         }
         else if (type == 2)
         {
-            par = Instantiate(parSZ2) as GameObject;
+            par = Instantiate(parSZ2);
         }
         else if (type == 3)
         {
-            par = Instantiate(parSZ3) as GameObject;
+            par = Instantiate(parSZ3);
         }
         else if (type == 4)
         {
-            par = Instantiate(parSZ4) as GameObject;
+            par = Instantiate(parSZ4);
         }
         par.transform.SetParent(this.transform, false);
         Destroy(par, 0.8f);
@@ -533,7 +533,7 @@ public class TopObj : MonoBehaviour
                 Destroy(tiaosao);
             }
             SoundController.Sound.play("flea_jump_to_candy", 300);
-            jumpClone = Instantiate(jumpObj) as GameObject;
+            jumpClone = Instantiate(jumpObj);
             jumpClone.transform.SetParent(this.transform.parent, false);
             jumpClone.transform.localPosition = this.transform.localPosition;
             SkeletonAnimation anim = jumpClone.GetComponent<SkeletonAnimation>();
@@ -647,7 +647,7 @@ public class TopObj : MonoBehaviour
         }
         else if (top.Key == "Z")
         {
-            GameObject par = Instantiate(parSuo) as GameObject;
+            GameObject par = Instantiate(parSuo);
             par.transform.SetParent(this.transform, false);
             render.SetActive(false);
             TopSpawner.spawn.TopObjArray[(int)top.Position.x, (int)top.Position.y] = null;
@@ -660,7 +660,7 @@ public class TopObj : MonoBehaviour
             TopSpawner.spawn.TopObjArray[(int)top.Position.x, (int)top.Position.y] = null;
             Destroy(this.gameObject, 0.8f);
             this.gameObject.transform.localScale = new Vector3(0f, 0f, 0f);
-            GameObject par = Instantiate(parXZ1) as GameObject;
+            GameObject par = Instantiate(parXZ1);
             par.transform.SetParent(this.transform, false);
 
             Destroy(par, 0.8f);
@@ -670,7 +670,7 @@ public class TopObj : MonoBehaviour
             TopSpawner.spawn.TopObjArray[(int)top.Position.x, (int)top.Position.y] = null;
             Destroy(this.gameObject, 0.8f);
             this.gameObject.transform.localScale = new Vector3(0f, 0f, 0f);
-            GameObject par = Instantiate(parXZ1) as GameObject;
+            GameObject par = Instantiate(parXZ1);
             par.transform.SetParent(this.transform, false);
 
             Destroy(par, 0.8f);
@@ -685,7 +685,7 @@ public class TopObj : MonoBehaviour
             TopSpawner.spawn.TopObjArray[(int)top.Position.x, (int)top.Position.y] = null;
             Destroy(this.gameObject, 0.8f);
             this.gameObject.transform.localScale = new Vector3(0f, 0f, 0f);
-            GameObject par = Instantiate(parhuasuo1) as GameObject;
+            GameObject par = Instantiate(parhuasuo1);
             // The chain effect is parented to the board, not this tile, so it keeps its scale
             // after the tile shrinks to zero. It is still placed at this tile's world position.
             par.transform.SetParent(this.transform.parent, false);
@@ -697,7 +697,7 @@ public class TopObj : MonoBehaviour
             TopSpawner.spawn.TopObjArray[(int)top.Position.x, (int)top.Position.y] = null;
             Destroy(this.gameObject, 0.8f);
             this.gameObject.transform.localScale = new Vector3(0f, 0f, 0f);
-            GameObject par = Instantiate(parhuasuo2) as GameObject;
+            GameObject par = Instantiate(parhuasuo2);
             par.transform.SetParent(this.transform.parent, false);
             par.transform.position = this.transform.position;
             Destroy(par, 1.5f);
@@ -711,7 +711,7 @@ public class TopObj : MonoBehaviour
             TopSpawner.spawn.TopObjArray[(int)top.Position.x, (int)top.Position.y] = null;
             Destroy(this.gameObject, 0.8f);
             this.gameObject.transform.localScale = new Vector3(0f, 0f, 0f);
-            GameObject par = Instantiate(parhuasuo3) as GameObject;
+            GameObject par = Instantiate(parhuasuo3);
             par.transform.SetParent(this.transform.parent, false);
             par.transform.position = this.transform.position;
             Destroy(par, 1.5f);
@@ -739,7 +739,7 @@ public class TopObj : MonoBehaviour
             TopSpawner.spawn.TopObjArray[(int)top.Position.x, (int)top.Position.y] = null;
             Destroy(this.gameObject, 0.8f);
             this.gameObject.transform.localScale = new Vector3(0f, 0f, 0f);
-            GameObject par = Instantiate(parhuasuo1) as GameObject;
+            GameObject par = Instantiate(parhuasuo1);
             par.transform.SetParent(this.transform, false);
             Destroy(par, 0.8f);
         }
@@ -748,7 +748,7 @@ public class TopObj : MonoBehaviour
             TopSpawner.spawn.TopObjArray[(int)top.Position.x, (int)top.Position.y] = null;
             Destroy(this.gameObject, 0.8f);
             this.gameObject.transform.localScale = new Vector3(0f, 0f, 0f);
-            GameObject par = Instantiate(parhuasuo2) as GameObject;
+            GameObject par = Instantiate(parhuasuo2);
             par.transform.SetParent(this.transform, false);
             Destroy(par, 0.8f);
             TopSpawner.spawn.NewTop((int)top.Position.x, (int)top.Position.y, "bgdj1");
@@ -759,7 +759,7 @@ public class TopObj : MonoBehaviour
             TopSpawner.spawn.TopObjArray[(int)top.Position.x, (int)top.Position.y] = null;
             Destroy(this.gameObject, 0.8f);
             this.gameObject.transform.localScale = new Vector3(0f, 0f, 0f);
-            GameObject par = Instantiate(parhuasuo3) as GameObject;
+            GameObject par = Instantiate(parhuasuo3);
             par.transform.SetParent(this.transform, false);
             Destroy(par, 0.8f);
             TopSpawner.spawn.NewTop((int)top.Position.x, (int)top.Position.y, "bgdj2");
@@ -797,7 +797,7 @@ public class TopObj : MonoBehaviour
                 TopSpawner.spawn.TopObjArray[(int)top.Position.x, (int)top.Position.y] = null;
                 Destroy(this.gameObject, 0.8f);
                 this.gameObject.transform.localScale = new Vector3(0f, 0f, 0f);
-                GameObject par = Instantiate(parXZ1) as GameObject;
+                GameObject par = Instantiate(parXZ1);
                 par.transform.SetParent(this.transform, false);
                 Destroy(par, 0.8f);
                 SoundController.Sound.playNow("obstacle_woodbox");
@@ -807,7 +807,7 @@ public class TopObj : MonoBehaviour
                 TopSpawner.spawn.TopObjArray[(int)top.Position.x, (int)top.Position.y] = null;
                 Destroy(this.gameObject, 0.8f);
                 this.gameObject.transform.localScale = new Vector3(0f, 0f, 0f);
-                GameObject par = Instantiate(parXZ1) as GameObject;
+                GameObject par = Instantiate(parXZ1);
                 par.transform.SetParent(this.transform, false);
                 Destroy(par, 0.8f);
 
@@ -820,7 +820,7 @@ public class TopObj : MonoBehaviour
                 TopSpawner.spawn.TopObjArray[(int)top.Position.x, (int)top.Position.y] = null;
                 Destroy(this.gameObject, 0.8f);
                 this.gameObject.transform.localScale = new Vector3(0f, 0f, 0f);
-                GameObject par = Instantiate(parhuasuo1) as GameObject;
+                GameObject par = Instantiate(parhuasuo1);
                 par.transform.SetParent(this.transform.parent, false);
                 par.transform.position = this.transform.position;
                 Destroy(par, 1.5f);
@@ -830,7 +830,7 @@ public class TopObj : MonoBehaviour
                 TopSpawner.spawn.TopObjArray[(int)top.Position.x, (int)top.Position.y] = null;
                 Destroy(this.gameObject, 0.8f);
                 this.gameObject.transform.localScale = new Vector3(0f, 0f, 0f);
-                GameObject par = Instantiate(parhuasuo2) as GameObject;
+                GameObject par = Instantiate(parhuasuo2);
                 par.transform.SetParent(this.transform.parent, false);
                 par.transform.position = this.transform.position;
                 Destroy(par, 1.5f);
@@ -844,7 +844,7 @@ public class TopObj : MonoBehaviour
                 TopSpawner.spawn.TopObjArray[(int)top.Position.x, (int)top.Position.y] = null;
                 Destroy(this.gameObject, 0.8f);
                 this.gameObject.transform.localScale = new Vector3(0f, 0f, 0f);
-                GameObject par = Instantiate(parhuasuo3) as GameObject;
+                GameObject par = Instantiate(parhuasuo3);
                 par.transform.SetParent(this.transform.parent, false);
                 par.transform.position = this.transform.position;
                 Destroy(par, 1.5f);

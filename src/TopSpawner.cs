@@ -35,7 +35,7 @@ public class TopSpawner : MonoBehaviour
 
     public void NewTop(int row, int col, string key)
     {
-        GameObject go = Instantiate(TopPrefab) as GameObject;
+        GameObject go = Instantiate(TopPrefab);
         go.transform.SetParent(transform, false);
         TopObj top = go.GetComponent<TopObj>();
         // only a flea has its animation object
