@@ -54,18 +54,18 @@ public class GoogleVideoPanel : GoogleVideoPanelBase
 		{
 			// The result code picks the branch: "10" and "13" open the ad notice with different
 			// message numbers, "15" plays the ad, and any other code does nothing.
-			string text = PayManager.pay.HasChinaAwardAd("gift");
-			if (text == "10")
+			string adState = PayManager.pay.HasChinaAwardAd("gift");
+			if (adState == "10")
 			{
 				Singleton<DataManager>.Instance.ADNotificationNumber = 2;
 				UI.Instance.OpenPanel(UIPanelType.ADNotification, null);
 			}
-			else if (text == "13")
+			else if (adState == "13")
 			{
 				Singleton<DataManager>.Instance.ADNotificationNumber = 1;
 				UI.Instance.OpenPanel(UIPanelType.ADNotification, null);
 			}
-			else if (text == "15")
+			else if (adState == "15")
 			{
 				PayManager.pay.ShowChinaAwardAd("gift");
 			}

@@ -105,12 +105,12 @@ public class LoseBuyStepPanel : LoseBuyStepPanelBase
 			}
 			else
 			{
-				int num = 0;
+				int iBuyCount = 0;
 				for (int i = 0; i < Singleton<LevelManager>.Instance.bBuySetupOne - 1; i++)
 				{
-					num += 5;
+					iBuyCount += 5;
 				}
-				this.price = 30 + num;
+				this.price = 30 + iBuyCount;
 			}
 			this.tIgold.text = this.price.ToString();
 			if (Singleton<LevelManager>.Instance.bLose && Singleton<DataManager>.Instance.b_isGoolge && Singleton<UserManager>.Instance.iNowPassLevelID > 20 && Singleton<DataManager>.Instance.GetDBKey("db_PayLog", 0) == 0 && PayManager.pay.bhasVideo && Singleton<DataManager>.Instance.GetDBKey("GGVideoErrorCallBack" + Util.getInterNetTime(), 0) <= 2)
@@ -290,9 +290,9 @@ public class LoseBuyStepPanel : LoseBuyStepPanelBase
 	{
 		// Presses within 2 seconds of the last recorded one are ignored; the time is stored before
 		// the gold check, so a press without enough gold also counts.
-		int dBKey = Singleton<DataManager>.Instance.GetDBKey("DB_BuyMoenyLast", 0);
+		int lastBuyTime = Singleton<DataManager>.Instance.GetDBKey("DB_BuyMoenyLast", 0);
 		int nowTime = Util.GetNowTime();
-		if (dBKey > 0 && Mathf.Abs((float)(nowTime - dBKey)) < 2f)
+		if (lastBuyTime > 0 && Mathf.Abs((float)(nowTime - lastBuyTime)) < 2f)
 		{
 			Debug.Log("点击频繁");
 			return;
@@ -356,18 +356,18 @@ public class LoseBuyStepPanel : LoseBuyStepPanelBase
 		}
 		else if (InitGame.isChina)
 		{
-			string text = PayManager.pay.HasChinaAwardAd("free");
-			if (text == "10")
+			string adState = PayManager.pay.HasChinaAwardAd("free");
+			if (adState == "10")
 			{
 				Singleton<DataManager>.Instance.ADNotificationNumber = 2;
 				UI.Instance.OpenPanel(UIPanelType.ADNotification, null);
 			}
-			else if (text == "13")
+			else if (adState == "13")
 			{
 				Singleton<DataManager>.Instance.ADNotificationNumber = 1;
 				UI.Instance.OpenPanel(UIPanelType.ADNotification, null);
 			}
-			else if (text == "15")
+			else if (adState == "15")
 			{
 				PayManager.pay.ShowChinaAwardAd("free");
 			}
